@@ -1,0 +1,13 @@
+using Assets.Scripts.Entities;
+using Firebase;
+using FitnessRun;
+using SeralizedClassServer;
+using UnityEngine;
+using UnityEngine.Analytics;
+
+/// <summary>
+/// Holds no members; adding it to a scene has no effect.
+/// </summary>
+public class FirebaseAnalyticsController : MonoBehaviour
+{
+}

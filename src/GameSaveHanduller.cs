@@ -1,0 +1,70 @@
+using System.Collections;
+using System.Collections.Generic;
+using FitnessRun;
+using Newtonsoft.Json;
+using SeralizedClassServer;
+using SimpleHTTP;
+using UnityEngine;
+using Facebook.MiniJSON;
+
+/// <summary>
+/// Sends the finished race's results; the reply is only checked, and it never changes the UI.
+/// </summary>
+public class GameSaveHanduller
+{
+	public GameSaveController controller;
+
+	public void GameSave (GameSaveController instance)
+	{
+		controller = instance;
+
+		FitnessApi mFitnessApi = new FitnessApi (ServerConstant.GAME_SAVE, ServerResponseForGameSave); 
+
+		mFitnessApi.param ("userId", ServerAPIManager.Instance.userID);
+		mFitnessApi.param ("accessToken", ServerAPIManager.Instance.accessToken); 
+		// Game and round ids are read from the singleton, so they must be set before this call.
+		mFitnessApi.param ("game_id",SingletonManager.Instance.gameID);
+		mFitnessApi.param ("round_id",SingletonManager.Instance.roundId);
+		// Lap times are sent as a string.
+		mFitnessApi.param ("laps_time",SingletonManager.Instance.laps_time.ToString());
+		mFitnessApi.param ("speed",SingletonManager.Instance.speed);
+		// Best speed is truncated to an int, so a value like 12.9 is sent as 12.
+		mFitnessApi.param ("best_speed",(int)SingletonManager.Instance.bestSpeed);
+		mFitnessApi.param ("point",SingletonManager.Instance.point);
+		mFitnessApi.param ("medal",SingletonManager.Instance.medal);
+			
+		mFitnessApi.get (instance);
+	}
+
+	//Server Response For game save
+	private void ServerResponseForGameSave (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+	{
+		// Every response code ends the same way, so a failed save is not shown to the player.
+		if (output != null) {
+			// Message Fetching
+			var resposeMsg = (string)output [ServerConstant.RESPONSE_INFO];
+			switch (responseCode) {
+			case ServerConstant.STATUS_SUCCESS:
+				break;
+
+			case ServerConstant.RESPONSE_CODE_NETWORK_CONNECTIVITY_TIMEOUT:
+
+				break;
+			default:
+
+				break;
+
+			}
+		} else {
+			Debug.Log ("WWW Error from Server: " + MiniJSON.Json.Serialize (output) + " " + text);
+		}
+	}
+
+	//Method for deserializeobject from string
+	string GetResponseMessage (string serverResponse)
+	{
+		IDictionary serverMessage = (IDictionary)Facebook.MiniJSON.Json.Deserialize (serverResponse);
+		string responseItem = JsonConvert.SerializeObject (serverMessage [ServerConstant.RESPONSE_MSG]);
+		return responseItem;
+	}
+}
