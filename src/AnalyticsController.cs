@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Entities;
-using UnityEngine.Advertisements;
 
 using FitnessRun.GamePlay;
 using FitnessRun;
-using SeralizedClassServer;
-using AppLocalizationSetup;
+using static SeralizedClassServer;
 
 using UnityEngine.Analytics;
 

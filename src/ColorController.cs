@@ -171,7 +171,7 @@ public class ColorController : MonoBehaviour
             // Any gender other than Male or Female returns null.
             switch (SingletonManager.Instance.gender)
             {
-                case (int)Gender.Male:
+                case (int)SingletonManager.Gender.Male:
                     foreach (SeralizedClassServer.partDetails pd in mpartDetailsList)
                     {
                         string[] str = pd.title.Split(delimiterChars);
@@ -180,7 +180,7 @@ public class ColorController : MonoBehaviour
                     }
                     break;
 
-                case (int)Gender.Female:
+                case (int)SingletonManager.Gender.female:
                     foreach (SeralizedClassServer.partDetails pd in mpartDetailsList)
                     {
                         string[] str = pd.title.Split(delimiterChars);
@@ -278,7 +278,7 @@ public class ColorController : MonoBehaviour
             string tmp_id = string.Empty;
             switch (SingletonManager.Instance.gender)
             {
-                case (int)Gender.Male:
+                case (int)SingletonManager.Gender.Male:
                     foreach (SeralizedClassServer.PurchaseDetails pd in mpartDetailsList)
                     {
                         str = pd.title.Split(delimiterChars);
@@ -303,7 +303,7 @@ public class ColorController : MonoBehaviour
 
                 // This is the same as the male branch; the title's gender piece is not checked in
                 // either branch.
-                case (int)Gender.Female:
+                case (int)SingletonManager.Gender.female:
                     foreach (SeralizedClassServer.PurchaseDetails pd in mpartDetailsList)
                     {
                         str = pd.title.Split(delimiterChars);

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using FitnessRun.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -2,7 +2,7 @@ using Facebook.MiniJSON;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 
 public class FeedBackFormController : MonoBehaviour
 {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using FitnessRun;
 using Facebook.MiniJSON;
 using Newtonsoft.Json;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 
 public class FeedBackFormHandler
 {

@@ -1,7 +1,7 @@
 using Assets.Scripts.Entities;
 using Firebase;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using UnityEngine;
 using UnityEngine.Analytics;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using FitnessRun;
 
 public class FriendInviteAPIController :  MonoBehaviour

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 
 using System.Linq;
 using System.Collections.Generic;

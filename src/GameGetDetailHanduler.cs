@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
-using SeralizedClassServer;
-using SimpleHTTP;
+using static SeralizedClassServer;
 using Newtonsoft.Json;
 using UnityEngine;
 using Assets.Scripts.Entities;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Entities;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 
 /// <summary>
 /// Starts the save and game-over requests for a finished race and holds the game-over screens for

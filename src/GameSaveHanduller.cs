@@ -2,8 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using FitnessRun;
 using Newtonsoft.Json;
-using SeralizedClassServer;
-using SimpleHTTP;
+using static SeralizedClassServer;
 using UnityEngine;
 using Facebook.MiniJSON;
 

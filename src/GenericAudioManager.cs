@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Global;
+using static Assets.Scripts.Global;
 using FitnessRun;
 using FitnessRun.GamePlay;
 

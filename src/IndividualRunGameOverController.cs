@@ -40,7 +40,7 @@ public class IndividualRunGameOverController : MonoBehaviour
         Singleton<SingletonManager>.Instance.SetMatchCount();
                 
         // In SINGLE mode, or for a level other than 1 to 3, the label keeps its previous text.
-        if (Singleton<SingletonManager>.Instance.gameModeSelected != SingletonManager.GAMEMODE.SINGLE)
+        if (Singleton<SingletonManager>.Instance.gameModeSelected != Assets.Scripts.Entities.GameMode.IndividualRun)
         {
             switch (Singleton<SingletonManager>.Instance.difficultyLevel)
             {

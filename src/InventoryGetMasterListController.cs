@@ -1,7 +1,7 @@
 using UnityEngine;
 using FitnessRun.UI;
 using Newtonsoft.Json;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Facebook.MiniJSON;
 using FitnessRun;
 

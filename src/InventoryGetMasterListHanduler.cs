@@ -1,5 +1,5 @@
 using System.Collections;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Newtonsoft.Json;
 using Facebook.MiniJSON;
 using UnityEngine;

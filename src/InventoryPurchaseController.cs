@@ -1,8 +1,7 @@
 using UnityEngine.UI;
 using FitnessRun.UI;
 using UnityEngine;
-using SimpleHTTP;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Facebook.MiniJSON;
 
 /// <summary>

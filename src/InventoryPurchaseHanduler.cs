@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Newtonsoft.Json;
 using UnityEngine;
 using Facebook.MiniJSON;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System.Collections;
 using FitnessRun;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Newtonsoft.Json;
 using Facebook.MiniJSON;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Model;
 using Assets.Scripts.Extensions;
-using Assets.Scripts.Sound;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Purchasing;

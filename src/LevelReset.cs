@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.EventSystems;
 
 public class LevelReset : MonoBehaviour, IPointerClickHandler {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Facebook.MiniJSON;
 using Newtonsoft.Json.Linq;
 

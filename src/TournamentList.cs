@@ -67,9 +67,7 @@ public class TournamentList : MonoBehaviour
 			// Handled like code 1, but PlayerData.tournamentID keeps its previous value.
 			case 247:
 				{
-					// This is the variable declared under case 1. Switch sections share one scope,
-					// and it is assigned here before use.
-					tournamentDetails = new List<SeralizedClassServer.TournamentInfo>();
+					var tournamentDetails = new List<SeralizedClassServer.TournamentInfo>();
 					tournamentDetails = JsonConvert.DeserializeObject<List<SeralizedClassServer.TournamentInfo>>(GetResponseMessage (text));
 					if (tournamentDetails.Count > 0) {
 						TournamentListDisplay(tournamentDetails);

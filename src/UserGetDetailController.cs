@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using MiniJSON;
 using Facebook.Unity;
 using Facebook.MiniJSON;
-using DG.Tweening;
 using Newtonsoft.Json;
 using Firebase;
 

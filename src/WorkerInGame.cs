@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Global;
+using static Assets.Scripts.Global;
 using FitnessRun;
 using FitnessRun.GamePlay;
 using UnityEngine;

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using Assets.Scripts.Entities;
 using GameState = Assets.Scripts.Entities.GameState;
-using Assets.Scripts.GamePlay;
 using Assets.Scripts.Extensions;
 using Assets.Scripts.Libraries;
 using System.IO;
 using FitnessRun;
-using FitnessRun.Photon;
-using FitnessRun.Server_Connection;
 using Newtonsoft.Json;
 using UnityEngine;
 using Global = Assets.Scripts.Global;

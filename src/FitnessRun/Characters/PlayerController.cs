@@ -6,11 +6,9 @@ using Newtonsoft.Json;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UIManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UsefulEvents;
 
 namespace FitnessRun.Characters
 {
@@ -230,7 +228,7 @@ namespace FitnessRun.Characters
                 float floatDistance = distance;
                 if ((transform.position.z + floatDistance) >= Global.SelectedTrackDistance)
                 {
-                    floatDistance = Global.SelectedTrackDistance - transform.position.z;
+                    floatDistance = (float)Global.SelectedTrackDistance - transform.position.z;
                 }
                 transform.position = transform.position + new Vector3(0, 0, floatDistance);
             }

@@ -1,16 +1,9 @@
 using Assets.Scripts.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Audio;
 using Newtonsoft.Json;
-using Assets.Scripts.Networking;
-using Assets.Scripts.Models;
-using Assets.Scripts.Navigation;
-using Assets.Scripts.Networking.Responses;
 using Assets.Scripts.Entities;
 using Assets.Scripts.Gps;
-using Assets.Scripts.Character;
-using UIManager;
 
 namespace FitnessRun.GamePlay
 {

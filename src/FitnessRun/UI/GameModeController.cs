@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using FitnessRun.Option;
 using UnityEngine;
 using UnityEngine.UI;
 using FitnessRun.GamePlay;

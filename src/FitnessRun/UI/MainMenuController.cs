@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using Assets.Scripts.Entities;
-using Magnum.Game;
 using Newtonsoft.Json;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using SeralizedClassServer;
+using static SeralizedClassServer;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using Facebook.MiniJSON;

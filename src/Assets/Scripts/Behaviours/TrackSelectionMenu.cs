@@ -324,7 +324,7 @@ namespace Assets.Scripts.Behaviours
         public void PlayClick()
         {
             Global.StartTime.Reset();
-            Global.Game.Start();
+            Global.Game.Start(GameState.GameCountDown);
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
             LevelService.LoadTrackLevel();
         }
