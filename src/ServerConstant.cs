@@ -38,6 +38,24 @@ public static class ServerConstant
 	/// Key of the payload object in every reply. The handlers and GetResponseMessage read it.
 	/// </summary>
 	public static string RESPONSE_MSG = "responseMsg";
+	public static string RESPONSE_INFO = "responseInfo";
+
+	/// <summary>
+	/// Codes of the reply's responseCode. STATUS_* are also the game status values of game.getDetail:
+	/// 1 open, 2 closed, 3 finished.
+	/// </summary>
+	public const int STATUS_SUCCESS = 1;
+	public const int STATUS_CHALLENGE_CLOSED = 2;
+	public const int STATUS_CHALLENGE_FINISHED = 3;
+	public const int RESPONSE_CODE_ACCESS_TOKEN_EXPIRY = 205;
+	public const int RESPONSE_CODE_NETWORK_CONNECTIVITY_TIMEOUT = 207;
+
+	public enum ResponseCode
+	{
+		SUCCESS = 1,
+		INVALID_USERDETAIL = 207,
+		TOURNAMENT_DETAILS_EMPTY = 238
+	}
 
 
     public static string INVENTORY_GET_MASTERLIST = "inventory.getMasterList";

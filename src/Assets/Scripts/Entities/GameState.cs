@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Entities
+{
+    public enum GameState
+    {
+        NotInitialized,
+        GameCountDown,
+        GameRunning,
+        GameFinished
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Entities
+{
+    public enum MessageMode
+    {
+        EnableGps,
+        Disclaimer,
+        Exit
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Entities
+{
+    public enum StatsMode
+    {
+        Medals,
+        Time
+    }
+}
