@@ -1,3 +1,5 @@
+using System.Collections;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using FitnessRun;
@@ -29,5 +31,62 @@ public class LoginController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Checks the e-mail and password fields; a wrong one is shown in AlertPopUp.
+	/// </summary>
+	public bool ValidateFields(string emailId, string password)
+	{
+		string error = null;
+		if (string.IsNullOrEmpty(emailId) || !System.Text.RegularExpressions.Regex.IsMatch(emailId, @"^[^@\s]+@[^@\s]+\.[^@\s]+$")) {
+			error = EMAIL_ID_ERROR;
+		} else if (string.IsNullOrEmpty(password)) {
+			error = PASSWORD_ERROR;
+		} else if (password.Length < 8) {
+			error = PASSWORD_ERROR_LENGTH;
+		}
+		if (error != null) {
+			ShowAlert(error);
+		}
+		return error == null;
+	}
+
+	public void ShowAlert(string message)
+	{
+		AlertPopUp.GetComponent<AlertController>().Initialize(null);
+		AlertPopUp.GetComponent<AlertController>().alertText.text = message;
+	}
+
+	/// <summary>
+	/// Reply of user.login and user.register: on success the user is kept in ServerAPIManager and
+	/// PlayerPrefs and the main menu is loaded; otherwise the server's message is shown.
+	/// </summary>
+	public void OnLoginResponse(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+	{
+		if (output == null) {
+			ShowAlert(ERROR);
+			Debug.Log("WWW Error from Server: " + MiniJSON.Json.Serialize(output) + " " + text);
+			return;
+		}
+		if (responseCode != ServerConstant.STATUS_SUCCESS) {
+			ShowAlert((string)output[ServerConstant.RESPONSE_INFO]);
+			return;
+		}
+		var loginInfo = JsonConvert.DeserializeObject<LoginInfo>(JsonConvert.SerializeObject(output[ServerConstant.RESPONSE_MSG]));
+		ServerAPIManager.Instance.userID = loginInfo.user_info.user_id;
+		ServerAPIManager.Instance.userName = loginInfo.user_info.name;
+		ServerAPIManager.Instance.emailId = loginInfo.user_info.email_id;
+		ServerAPIManager.Instance.accessToken = loginInfo.access_token;
+		PlayerPrefs.SetInt("userID", loginInfo.user_info.user_id);
+		PlayerPrefs.SetString("userName", loginInfo.user_info.name);
+		PlayerPrefs.SetString("accessToken", loginInfo.access_token);
+		Debug.Log(LOGIN_SUCCESS);
+		SceneManager.LoadScene("MainMenu");
+	}
+
+	private class LoginInfo
+	{
+		public SeralizedClassServer.UserInfo user_info { get; set; }
+		public string access_token { get; set; }
+	}
 
 }

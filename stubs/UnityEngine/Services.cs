@@ -127,6 +127,18 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+        /// <summary>Every GameObject or component of type T in the loaded scenes, inactive ones too.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject go in UnityStandIn.Engine.AllObjects())
+            {
+                if (go is T g) found.Add(g);
+                foreach (Component c in go.components) if (c is T t) found.Add(t);
+            }
+            return found.ToArray();
+        }
     }
 
     /// <summary>Hands on to Newtonsoft.Json with Unity's rule: public and [SerializeField] fields only.</summary>

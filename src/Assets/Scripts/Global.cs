@@ -13,6 +13,8 @@ namespace Assets.Scripts
     public static class Global
     {
         public const int LogLevel = 5;
+        public const double SecondsInHour = 3600;
+        public const double MetersInKm = 1000;
 
         // game engine variables
         public const float MinCpuSpeedUpdateTime = 1f;
