@@ -116,6 +116,8 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+
         public T GetComponentInChildren<T>()
         {
             if (!activeInHierarchy) return default(T);

@@ -1,5 +1,10 @@
+using System;
 using System.Linq;
+using FitnessRun.GameServer;
+using FitnessRunPlayer;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
@@ -7,31 +12,158 @@ using Xunit;
 
 namespace FitnessRun.Tests
 {
+    /// <summary>The game-server stand-in, started once on a free loopback port, and the host map pointing at it.</summary>
+    public static class TestServer
+    {
+        private static readonly Lazy<Server> server = new Lazy<Server>(() =>
+        {
+            var s = new Server();
+            s.Start();
+            return s;
+        });
+
+        public static Server Use()
+        {
+            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.Value.BaseUrl);
+            return server.Value;
+        }
+    }
+
+    /// <summary>Jobs B1-B7: the login scene as the player builds it, against the game-server stand-in.</summary>
     public class OpeningScreenTests
     {
-        public OpeningScreenTests() { Engine.Reset(); }
+        public OpeningScreenTests()
+        {
+            Engine.Reset();
+            TestServer.Use();
+            Engine.RegisterScene("SignUp", OpeningScreen.Build);
+            SceneManager.LoadScene("SignUp");
+            Engine.RunFrames(2);
+        }
+
+        private static string Alert() { return Engine.Find("AlertPanel").activeSelf ? Engine.Find("AlertText").GetComponent<Text>().text : null; }
+        private static void Type(string field, string text) { Engine.Find(field).GetComponent<InputField>().text = text; }
+        private static T Get<T>(string name) { return Engine.Find(name).GetComponent<T>(); }
+
+        private static void SignUp(string email, string password)
+        {
+            Get<PanelSwitchController>("LoginCanvas").ShowPanel("SignUp");
+            Type("SignUpEmail", email);
+            Type("SignUpPassword", password);
+            Get<UserSignUp>("SignUp").OnSignUpButtonClicked();
+            Engine.RunFrames(3);
+        }
+
+        private static void SignIn(string email, string password)
+        {
+            Get<PanelSwitchController>("LoginCanvas").ShowPanel("SignIn");
+            Type("SignInEmail", email);
+            Type("SignInPassword", password);
+            Get<UserLogin>("SignIn").OnSignInButtonClicked();
+            Engine.RunFrames(3);
+        }
 
         [Fact]
-        public void DisclaimerStartsAttributionOpensLinksAndAgreeShowsLogin()
+        public void DisclaimerStartsAttributionOpensLinksAgreeShowsLoginAndDisagreeQuits()
         {
-            var root = new GameObject("DisclaimerScreen");
-            root.SetActive(false);
-            var screen = root.AddComponent<DisclaimerScreen>();
-            screen.loginPanel = new GameObject("LoginPanel");
-            screen.loginPanel.SetActive(false);
-            root.SetActive(true);
-            Engine.Frame();
             Assert.Contains(AppsFlyer.Recorded, r => r.Call == "init");
-
+            var screen = Get<DisclaimerScreen>("DisclaimerScreen");
             screen.OnClickTermsAndUse();
             screen.OnClickPrivacyPolicy();
             Assert.Equal(2, Application.OpenedUrls.Count(u => u.StartsWith("https://www.runningapp.example/")));
-
             screen.OnClickAgreeButton();
-            Assert.False(root.activeSelf);
-            Assert.True(screen.loginPanel.activeSelf);
+            Assert.False(Engine.Find("DisclaimerScreen").activeSelf);
+            Assert.True(Engine.Find("Login").activeSelf);
             screen.OnClickDisagreeButton();
             Assert.True(Application.QuitCalled);
+        }
+
+        [Fact]
+        public void SignUpThenSignInReachesTheMainMenuWithTheUserKept()
+        {
+            string email = "runner" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
+            SignUp(email, "password1");
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            Assert.Equal(1, PlayerPrefs.GetInt("firstLogin"));
+            Assert.Contains(AppsFlyer.Recorded, r => r.Arg == "registration_Email");
+
+            Engine.Reset();
+            TestServer.Use();
+            Engine.RegisterScene("SignUp", OpeningScreen.Build);
+            SceneManager.LoadScene("SignUp");
+            Engine.RunFrames(2);
+            SignIn(email, "password1");
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            Assert.NotEqual(0, Singleton<ServerAPIManager>.Instance.userID);
+            Assert.Equal(Singleton<ServerAPIManager>.Instance.userID, PlayerPrefs.GetInt("userID"));
+            Assert.Equal(Singleton<ServerAPIManager>.Instance.accessToken, PlayerPrefs.GetString("accessToken"));
+            Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("accessToken")));
+            Assert.Contains(AppsFlyer.Recorded, r => r.Arg == "login_email");
+        }
+
+        [Fact]
+        public void WrongFieldsAndRefusedLoginShowTheirMessagesAndStay()
+        {
+            foreach (var (email, password, message) in new[]
+            {
+                ("not-an-email", "password1", "Please enter a valid Email ID."),
+                ("ann@example.org", "", "Password can't be empty."),
+                ("ann@example.org", "short", "Password should be at least 8 characters."),
+                ("nobody@example.org", "password1", "Invalid Email ID or Password"),
+            })
+            {
+                SignIn(email, password);
+                Assert.Equal(message, Alert());
+                Get<FitnessRun.UI.AlertController>("AlertPanel").OnOkButtonClicked();
+            }
+            Assert.Equal("SignUp", Engine.ActiveScene);
+        }
+
+        [Fact]
+        public void ForgotPasswordConfirmsAKnownAddressAndShowsTheServersMessageOtherwise()
+        {
+            string email = "forgot" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
+            SignUp(email, "password1");
+            SceneManager.LoadScene("SignUp");
+            Engine.RunFrames(2);
+            Get<PanelSwitchController>("LoginCanvas").ShowPanel("SignIn");
+            Get<UserLogin>("SignIn").OpenForgotPopUpPanel();
+            Get<ResetPasswordController>("SignIn").ResetPassword(email);
+            Engine.RunFrames(3);
+            Assert.False(Engine.Find("ForgotPasswordPanel").activeSelf);
+            Assert.Equal("Password Reset link sent to the mentioned email ID.\nPlease check your email", Alert());
+
+            Get<ResetPasswordController>("SignIn").ResetPassword("unknown@example.org");
+            Engine.RunFrames(3);
+            Assert.Equal("Email ID is not registered", Alert());
+
+            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=http://127.0.0.1:9");
+            Get<ResetPasswordController>("SignIn").ResetPassword(email);
+            Engine.RunFrames(3);
+            Assert.Equal("Incorrect Mail Id", Alert());
+        }
+
+        [Fact]
+        public void EscapeWalksBackThroughTheLoginPanels()
+        {
+            Get<DisclaimerScreen>("DisclaimerScreen").OnClickAgreeButton();
+            Get<PanelSwitchController>("LoginCanvas").ShowPanel("SignIn");
+            Get<UserLogin>("SignIn").OpenForgotPopUpPanel();
+            Engine.PressKey(KeyCode.Escape);
+            Engine.RunFrames(1);
+            Assert.False(Engine.Find("ForgotPasswordPanel").activeSelf);
+            Assert.True(Engine.Find("SignIn").activeSelf);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.RunFrames(1);
+            Assert.False(Engine.Find("SignIn").activeSelf);
+            Assert.True(Engine.Find("Login").activeSelf);
+            Get<PanelSwitchController>("LoginCanvas").ShowPanel("SignUp");
+            Engine.PressKey(KeyCode.Escape);
+            Engine.RunFrames(1);
+            Assert.True(Engine.Find("Login").activeSelf);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.RunFrames(1);
+            Assert.True(Engine.Find("FeedbackPanel").activeSelf || Engine.Find("QuitPanel").activeSelf);
         }
     }
 }

@@ -1,0 +1,103 @@
+// The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
+// (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
+// press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | show | quit
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using FitnessRun.GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+
+namespace FitnessRunPlayer
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            if (Environment.GetEnvironmentVariable("UNITY_HOST_MAP") == null)
+            {
+                var server = new Server();
+                server.Start();
+                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.BaseUrl);
+                Environment.SetEnvironmentVariable("CONTROL_SERVER", "127.0.0.1:" + server.TcpPort);
+                Console.WriteLine("[Player] game server stand-in at " + server.BaseUrl);
+            }
+            Engine.RegisterScene("SignUp", OpeningScreen.Build);
+            SceneManager.LoadScene("SignUp");
+            List<string> screen = Screen();
+            Engine.RunFrames(2);
+            screen = PrintChanges(screen);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                try
+                {
+                    switch (words[0])
+                    {
+                        case "quit": return;
+                        case "show": foreach (string s in Screen()) Console.WriteLine("  " + s); continue;
+                        case "press": Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
+                        case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
+                        case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
+                        case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit"); continue;
+                    }
+                }
+                catch (Exception ex) when (!(ex is TargetInvocationException))
+                {
+                    Console.WriteLine("[Player] " + ex.Message);
+                }
+                screen = PrintChanges(screen);
+            }
+        }
+
+        private static GameObject Find(string name)
+        {
+            return Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
+        }
+
+        /// <summary>What a button's persistent listener does: calls the method on a component of the object.</summary>
+        private static void Press(string objectName, string[] call)
+        {
+            foreach (MonoBehaviour mb in Find(objectName).GetComponents<MonoBehaviour>())
+            {
+                MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == call[0] && x.GetParameters().Length == call.Length - 1);
+                if (m == null) continue;
+                object[] args = m.GetParameters().Select(p => p.ParameterType == typeof(GameObject) ? Find(call[1])
+                    : Convert.ChangeType(call[1], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                try { m.Invoke(mb, args); }
+                catch (TargetInvocationException ex) { Console.WriteLine("ERROR: " + ex.InnerException); }
+                return;
+            }
+            throw new ArgumentException("no method " + call[0] + " on " + objectName);
+        }
+
+        /// <summary>The active objects and their texts, one line each.</summary>
+        private static List<string> Screen()
+        {
+            var lines = new List<string>();
+            foreach (GameObject go in Engine.AllObjects().Where(g => g.activeInHierarchy))
+            {
+                string path = go.name;
+                for (Transform p = go.transform.parent; p != null; p = p.parent) path = p.gameObject.name + "/" + path;
+                Text text = go.GetComponent<Text>();
+                InputField field = go.GetComponent<InputField>();
+                lines.Add(path + (text != null ? ": " + text.text : field != null ? " [" + field.text + "]" : ""));
+            }
+            return lines;
+        }
+
+        private static List<string> PrintChanges(List<string> before)
+        {
+            List<string> now = Screen();
+            foreach (string s in before.Except(now)) Console.WriteLine("- " + s);
+            foreach (string s in now.Except(before)) Console.WriteLine("+ " + s);
+            return now;
+        }
+    }
+}
