@@ -32,6 +32,21 @@ public class LoginController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Sends user.login or user.register from the host's e-mail and password fields once they pass
+	/// ValidateFields.
+	/// </summary>
+	public void SendLogin(MonoBehaviour host, string methodName, string emailId, string password, RestApiHelper.CallBack callBack)
+	{
+		if (!ValidateFields(emailId, password)) {
+			return;
+		}
+		FitnessApi api = new FitnessApi(methodName, callBack);
+		api.param("email_id", emailId);
+		api.param("password", password);
+		api.post(host);
+	}
+
+	/// <summary>
 	/// Checks the e-mail and password fields; a wrong one is shown in AlertPopUp.
 	/// </summary>
 	public bool ValidateFields(string emailId, string password)

@@ -14,14 +14,7 @@ public class UserLogin : MonoBehaviour
 
     public void OnSignInButtonClicked()
     {
-        if (!LoginController.Instance.ValidateFields(emailInput.text, passwordInput.text))
-        {
-            return;
-        }
-        FitnessApi api = new FitnessApi(ServerConstant.USER_LOGIN, ServerResponseForLogin);
-        api.param("email_id", emailInput.text);
-        api.param("password", passwordInput.text);
-        api.post(this);
+        LoginController.Instance.SendLogin(this, ServerConstant.USER_LOGIN, emailInput.text, passwordInput.text, ServerResponseForLogin);
     }
 
     void ServerResponseForLogin(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)

@@ -13,14 +13,7 @@ public class UserSignUp : MonoBehaviour
 
     public void OnSignUpButtonClicked()
     {
-        if (!LoginController.Instance.ValidateFields(emailInput.text, passwordInput.text))
-        {
-            return;
-        }
-        FitnessApi api = new FitnessApi(ServerConstant.USER_REGISTER, ServerResponseForRegister);
-        api.param("email_id", emailInput.text);
-        api.param("password", passwordInput.text);
-        api.post(this);
+        LoginController.Instance.SendLogin(this, ServerConstant.USER_REGISTER, emailInput.text, passwordInput.text, ServerResponseForRegister);
     }
 
     void ServerResponseForRegister(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
