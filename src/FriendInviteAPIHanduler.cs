@@ -48,11 +48,8 @@ public class FriendInviteAPIHanduler : MonoBehaviour {
                 // Any code other than 1 or 207 shows the server's responseInfo text in the alert
                 // panel.
                 default:
-                    // This assumes a PanelSwitchController exists in the scene. If none is found,
-                    // the next line throws.
-                    PanelSwitchController switchController = FindObjectOfType<PanelSwitchController>();
-                    switchController.alertPanel.transform.gameObject.GetComponent<AlertController>().Initialize(null);
-                    switchController.alertPanel.transform.gameObject.GetComponent<AlertController>().alertText.text = statusString;
+                    UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().Initialize(null);
+                    UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().alertText.text = statusString;
 
                     break;
             }
@@ -60,9 +57,8 @@ public class FriendInviteAPIHanduler : MonoBehaviour {
         else
         {
             // A null output shows a fixed alert text, whatever the actual failure was.
-            PanelSwitchController switchController = FindObjectOfType<PanelSwitchController>();
-            switchController.alertPanel.transform.gameObject.GetComponent<AlertController>().Initialize(null);
-            switchController.alertPanel.transform.gameObject.GetComponent<AlertController>().alertText.text = "Incorrect Mail Id";
+            UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().Initialize(null);
+            UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().alertText.text = "Incorrect Mail Id";
             Debug.Log("WWW Error from Server: " + MiniJSON.Json.Serialize(output) + " " + text);
         }
     }

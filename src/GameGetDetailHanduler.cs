@@ -82,13 +82,13 @@ public class GameGetDetailHanduler : MonoBehaviour
 				// A connectivity timeout is ignored and no alert is raised.
 				break;
 			default:
-				FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().Initialize (null);
-				FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().alertText.text = resposeMsg;
+				UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().Initialize (null);
+				UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = resposeMsg;
 				break;
 			}
 		} else {
-			FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().Initialize (null);
-			FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().alertText.text = "Incorrect Mail Id";
+			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().Initialize (null);
+			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = "Incorrect Mail Id";
 			Debug.Log ("WWW Error from Server: " + MiniJSON.Json.Serialize (output) + " " + text);
 		}
 	}
@@ -140,13 +140,13 @@ public class GameGetDetailHanduler : MonoBehaviour
 			case ServerConstant.RESPONSE_CODE_NETWORK_CONNECTIVITY_TIMEOUT:
 				break;
 			default:
-				FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().Initialize (null);
-				FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().alertText.text = resposeMsg;
+				UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().Initialize (null);
+				UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = resposeMsg;
 				break;
 			}
 		} else {
-			FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().Initialize (null);
-			FindObjectOfType<PanelSwitchController> ().alertPanel.transform.GetComponent<AlertController> ().alertText.text = "Incorrect Mail Id";
+			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().Initialize (null);
+			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = "Incorrect Mail Id";
 			Debug.Log ("WWW Error from Server: " + MiniJSON.Json.Serialize (output) + " " + text);
 		}
 	}

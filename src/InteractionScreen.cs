@@ -5,8 +5,11 @@ using UnityEngine;
 /// </summary>
 public class InteractionScreen : MonoBehaviour
 {
+    /// <summary>
+    /// Opens Facebook's share page for the image's address in the browser.
+    /// </summary>
     public void FeedShare(string imageUrl)
     {
-        throw new System.NotImplementedException("issue 3");
+        Application.OpenURL("https://www.facebook.com/sharer/sharer.php?u=" + System.Uri.EscapeDataString(imageUrl));
     }
 }

@@ -3,6 +3,7 @@ using FitnessRun;
 using FitnessRun.GamePlay;
 using FitnessRun.UI;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,6 +61,8 @@ public class TournamentGameOverRecord : MonoBehaviour
         // row is created.
         ScrollGameObjectList = new GameObject[8];
 
+        // The finished players' times (ms) from the race, in finishing order.
+        SingletonManager.Instance.playerTournamentReachedStatus = SingletonManager.Instance.playerUsrVSUsrReachedStatus.Where(p => p.Value.isGameOver).OrderBy(p => p.Value.rank).ToDictionary(p => p.Key, p => double.Parse(p.Value.time));
         // i counts only finished players, so it is both the row index and the rank shown (i + 1),
         // and it ends as the number of finished players.
         int i = 0;

@@ -158,7 +158,7 @@ public class TournamentList : MonoBehaviour
 				// up on one object.
 				temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().TournamentClick += OnClickTournamentInfo;
 				i++;
-			} else if (ScrollObject.childCount == 0) {
+			} else if (i == 0 && singleObject == TournamentDataList[TournamentDataList.Count - 1]) {
 				UIManager.Instance.mainMenuController.AlertPop.SetActive (true);
 				UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().alertText.text = "Currently no tournament is available";
 				UIManager.Instance.mainMenuController.homePanel.SetActive (true);

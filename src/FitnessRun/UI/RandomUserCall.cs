@@ -41,7 +41,7 @@ namespace FitnessRun.UI
         public GameObject exitLobbyPopUp;
 
 		/// <summary>
-		/// This class only ever resets this to false. The countdown in Update runs only while it is
+		/// Set on joining the room (OnJoinedRoom). The countdown in Update runs only while it is
 		/// true.
 		/// </summary>
 		public bool isTimerShouldStart;
@@ -341,6 +341,7 @@ namespace FitnessRun.UI
             yield return new WaitForSeconds(0.1f);
             Debug.Log("Updation roomCreationGameObject happen -------:");
             roomCreationGameObject.SetActive(true);
+            PhotonNetwork.ConnectUsingSettings("1");
         }
 
 
@@ -369,6 +370,7 @@ namespace FitnessRun.UI
                         roomID.text = "Room Id : " + Singleton<SingletonManager>.Instance.roomName;
                         Debug.Log("2211111SingletonManager.Instance.roomName--->>>" + Singleton<SingletonManager>.Instance.roomName);
                         roomCreationGameObject.SetActive(true);
+                        PhotonNetwork.ConnectUsingSettings("1");
 
                         break;
                     case (int)ServerConstant.ResponseCode.INVALID_USERDETAIL:
@@ -489,6 +491,26 @@ namespace FitnessRun.UI
 		{
 			PhotonNetwork.LoadLevel("GamePlay");
 		}
+
+        /// <summary>
+        /// Joins the room named after the game id once connected (ConnectUsingSettings follows
+        /// each showing of roomCreationGameObject).
+        /// </summary>
+        public void OnConnectedToMaster()
+        {
+            PhotonNetwork.JoinRoom(Singleton<SingletonManager>.Instance.roomName);
+        }
+
+        /// <summary>
+        /// The room's first player (master client) runs the wait clock and starts the match for
+        /// everyone; a later player waits for that start. In a tournament every player counts as
+        /// joined.
+        /// </summary>
+        public void OnJoinedRoom()
+        {
+            isTimerShouldStart = true;
+            isJoinedRoom = !PhotonNetwork.player.IsMasterClient || Singleton<SingletonManager>.Instance.gameModeSelected == Assets.Scripts.Entities.GameMode.TournamentVsUsers;
+        }
 
         public void OnPhotonPlayerConnected(PhotonPlayer player)
         {
