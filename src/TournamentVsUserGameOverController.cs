@@ -1,17 +1,16 @@
-using UnityEngine;
+using FitnessRun;
 
 /// <summary>
-/// Results screen of a tournament round against users.
+/// Results screen of a tournament round against users: as GameOverController, headed with the
+/// round (SingletonManager.roundId, e.g. "1" or "Final").
 /// </summary>
-public class TournamentVsUserGameOverController : MonoBehaviour
+public class TournamentVsUserGameOverController : GameOverController
 {
-    public void CallGameOverAPI()
-    {
-        throw new System.NotImplementedException("issue 3");
-    }
+    public UnityEngine.UI.Text tournamentRoundTxt;
 
-    public void DisplayResult()
+    protected override void Start()
     {
-        throw new System.NotImplementedException("issue 3");
+        tournamentRoundTxt.text = "Tournament VS User : " + SingletonManager.Instance.roundId;
+        base.Start();
     }
 }
