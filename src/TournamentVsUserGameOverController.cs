@@ -8,9 +8,8 @@ public class TournamentVsUserGameOverController : GameOverController
 {
     public UnityEngine.UI.Text tournamentRoundTxt;
 
-    protected override void Start()
+    void Awake()
     {
         tournamentRoundTxt.text = "Tournament VS User : " + SingletonManager.Instance.roundId;
-        base.Start();
     }
 }

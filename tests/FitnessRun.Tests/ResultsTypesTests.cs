@@ -57,6 +57,7 @@ namespace FitnessRun.Tests
             var screen = go.AddComponent<T>();
             foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text)))
                 f.SetValue(screen, new GameObject(f.Name).AddComponent<Text>());
+            if (screen is IndividualRunGameOverController results) results.loadingPanel = GameData.GetInstance().gameSaveController.loadingPanel;
             return screen;
         }
 
