@@ -370,7 +370,7 @@ public class WorkerInGame : Photon.PunBehaviour
 		values[2] = PhotonNetwork.player.ID.ToString();
 
 		Debug.LogError("Photon RPc Pass Game Over Details --------------:" + ServerAPIManager.Instance.userName + "Id---:" + PhotonNetwork.player.ID);
-		myPhotonView.RPC("AddReachedUser", PhotonTargets.All, values);
+		myPhotonView.RPC("AddReachedUser", PhotonTargets.All, (object)values);
 	}
 
 	[PunRPC]

@@ -174,7 +174,7 @@ namespace FitnessRun
         public bool isRegistorForTournament;
 
         public UpdatePlayerDetailsMultiplayer myPlayer;
-        public Dictionary<string, GraphController> GraphManager;
+        public Dictionary<string, GraphController> GraphManager = new Dictionary<string, GraphController>();
         public GraphController IsMinePlayerGraphManager;
         public int UserVsFriendsCount;
         public int Graph_XAxixFrequency;

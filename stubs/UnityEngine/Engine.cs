@@ -253,7 +253,7 @@ namespace UnityStandIn
             var map = new Dictionary<object, object>();
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
-            foreach (var pair in map.Where(p => p.Key is Component).ToList()) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+            foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList()) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             if (!inactive) Activate(copy);
             return (Object)map[original];
         }

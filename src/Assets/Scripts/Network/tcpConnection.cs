@@ -12,8 +12,10 @@ namespace Assets.Scripts.Network
     /// </summary>
     public class TcpConnection
     {
-        private const string Host = "203.0.113.10";
-        private const int Port = 9973;
+        // The control server's "host:port" comes from the setting CONTROL_SERVER; unset, this machine.
+        private static readonly string[] Address = (Environment.GetEnvironmentVariable("CONTROL_SERVER") ?? "127.0.0.1:9973").Split(':');
+        private static readonly string Host = Address[0];
+        private static readonly int Port = int.Parse(Address[1]);
 
         private readonly Timer _configWait;
         private readonly Timer _contimer;
