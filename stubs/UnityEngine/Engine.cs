@@ -72,7 +72,8 @@ namespace UnityStandIn
         /// <summary>Clears everything for a fresh start (tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject root in roots.ToList()) DestroyNow(root);
+            // What scripts make while being destroyed (a singleton looked up in OnDisable, say) goes too.
+            for (int pass = 0; pass < 10 && roots.Count > 0; pass++) foreach (GameObject root in roots.ToList()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); sceneBuilders.Clear();
             Exceptions.Clear(); keysDown.Clear(); keysNext.Clear();
             pendingScene = null; ActiveScene = ""; FrameCount = 0;
