@@ -32,13 +32,13 @@ public class RestApiExtention
 
     public void get(MonoBehaviour host)
     {
-        string query = string.Join("&", parameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? "")));
+        string query = string.Join("&", parameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
         host.StartCoroutine(Send(UnityWebRequest.Get(baseUrl + query)));
     }
 
     public void post(MonoBehaviour host)
     {
-        host.StartCoroutine(Send(UnityWebRequest.Post(baseUrl, parameters.ToDictionary(p => p.Key, p => p.Value ?? ""))));
+        host.StartCoroutine(Send(UnityWebRequest.Post(baseUrl, parameters)));
     }
 
     private IEnumerator Send(UnityWebRequest request)

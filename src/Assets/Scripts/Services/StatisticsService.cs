@@ -43,8 +43,8 @@ namespace Assets.Scripts.Services
 
         private static List<T> Ranked<T>(double distance)
         {
-            List<TimeStats> best = ReadTimes().Where(t => t.Distance == distance)
-                .GroupBy(t => t.Name).Select(g => g.OrderBy(t => t.Time).First())
+            List<TimeStats> times = ReadTimes().Where(t => t.Distance == distance).ToList();
+            List<TimeStats> best = times.GroupBy(t => t.Name).Select(g => g.OrderBy(t => t.Time).First())
                 .OrderBy(t => t.Time).ToList();
             for (int i = 0; i < best.Count; i++)
             {
@@ -55,7 +55,7 @@ namespace Assets.Scripts.Services
                 return best.Cast<T>().ToList();
             }
             var medals = new List<MedalStats>();
-            foreach (IGrouping<string, TimeStats> runner in ReadTimes().Where(t => t.Distance == distance).GroupBy(t => t.Name))
+            foreach (IGrouping<string, TimeStats> runner in times.GroupBy(t => t.Name))
             {
                 var medal = new MedalStats(runner.Key, runner.First().CountryCode, distance, 0, 0, 0, 0);
                 int place = best.FindIndex(t => t.Name == runner.Key);
