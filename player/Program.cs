@@ -1,6 +1,6 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
-// press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | show | quit
+// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +26,7 @@ namespace FitnessRunPlayer
                 Console.WriteLine("[Player] game server stand-in at " + server.BaseUrl);
             }
             Engine.RegisterScene("SignUp", OpeningScreen.Build);
+            Engine.RegisterScene("MainMenu", MainMenu.Build);
             SceneManager.LoadScene("SignUp");
             List<string> screen = Screen();
             Engine.RunFrames(2);
@@ -44,8 +45,9 @@ namespace FitnessRunPlayer
                         case "press": Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
+                        case "gps": Gps(words[1] == "off" ? null : line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
                         case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -61,10 +63,20 @@ namespace FitnessRunPlayer
             return Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
         }
 
-        /// <summary>What a button's persistent listener does: calls the method on a component of the object.</summary>
+        /// <summary>The phone's location: switched on with a fix, or switched off by the user.</summary>
+        private static void Gps(string[] fix)
+        {
+            Input.location.isEnabledByUser = fix != null;
+            if (fix == null) { Input.location.Stop(); return; }
+            Input.location.Start(5f, 0f);
+            Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>What a button's persistent listener does: calls the method on the object or on a component of it.</summary>
         private static void Press(string objectName, string[] call)
         {
-            foreach (MonoBehaviour mb in Find(objectName).GetComponents<MonoBehaviour>())
+            GameObject go = Find(objectName);
+            foreach (object mb in new object[] { go }.Concat(go.GetComponents<MonoBehaviour>()))
             {
                 MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == call[0] && x.GetParameters().Length == call.Length - 1);
                 if (m == null) continue;
