@@ -229,7 +229,7 @@ namespace FitnessRun.UI
                     case 247: // for "not_available_tournament_found"
 
                         Singleton<UIManager>.Instance.mainMenuController.EnableLogo();
-                        Singleton<UIManager>.Instance.mainMenuController.AlertPop.SetActive(true);
+                        Singleton<UIManager>.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().Initialize(null);
                         Singleton<UIManager>.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().alertText.text = "Currently no tournament is available";
 
                         break;

@@ -73,8 +73,8 @@ namespace FitnessRun.UI
 
             if (Singleton<SingletonManager>.Instance != null)
             {
-                Singleton<SingletonManager>.Instance.sfxSound = PlayerPrefs.GetInt("sfxsoundState");
-                Singleton<SingletonManager>.Instance.crowdSound = PlayerPrefs.GetInt("crowdsoundState");
+                Singleton<SingletonManager>.Instance.sfxSound = PlayerPrefs.GetInt("sfxsoundState", 1);
+                Singleton<SingletonManager>.Instance.crowdSound = PlayerPrefs.GetInt("crowdsoundState", 1);
             }
 
             UserNameTxt.text = Singleton<SingletonManager>.Instance.CropUsername(Singleton<ServerAPIManager>.Instance.userName);
@@ -82,6 +82,7 @@ namespace FitnessRun.UI
             Singleton<UIManager>.Instance.mainMenuController = this;
             Singleton<SingletonManager>.Instance.userLevel = 0;
             Singleton<SingletonManager>.Instance.difficultyLevel = 1;
+            Singleton<SingletonManager>.Instance.gameDifficultySelected = GameDifficulty.Easy;
             homePanel.SetActive(true);
 
             mInventoryGetMasterListController.CallInventoryGetMasterList();
@@ -894,8 +895,8 @@ namespace FitnessRun.UI
         /// </summary>
         public void OnSettingsClick()
         {
-            Singleton<SingletonManager>.Instance.sfxSound = PlayerPrefs.GetInt("sfxsoundState");
-            Singleton<SingletonManager>.Instance.crowdSound = PlayerPrefs.GetInt("crowdsoundState");
+            Singleton<SingletonManager>.Instance.sfxSound = PlayerPrefs.GetInt("sfxsoundState", 1);
+            Singleton<SingletonManager>.Instance.crowdSound = PlayerPrefs.GetInt("crowdsoundState", 1);
             // Each top-menu handler checks topMenuState, so a second tap does not push the same
             // panel onto the back stack twice.
             if (topMenuState != TopMenu.settings)
