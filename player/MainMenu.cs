@@ -26,7 +26,7 @@ namespace FitnessRunPlayer
             Alerts(menu, canvas);
             History(menu, canvas);
             Settings(menu, canvas);
-            Audio();
+            Managers();
             canvas.SetActive(true);
         }
 
@@ -45,8 +45,7 @@ namespace FitnessRunPlayer
         /// <summary>Mode selection (home's first child; the user-vs-user sub-menu its second) and track selection.</summary>
         static void Modes(MainMenuController menu, GameObject canvas)
         {
-            GameObject modes = Panel("ModeSelection", menu.homePanel, true, null);
-            menu.gameModeSelectionPanel = Panel("GameModeSelection", modes, true, "SingleRun TournamentVsCPU SingleRunVsCPU TournamentVsUser SingleRunVsUsers Customize");
+            menu.gameModeSelectionPanel = Panel("GameModeSelection", menu.homePanel, true, "SingleRun TournamentVsCPU SingleRunVsCPU TournamentVsUser SingleRunVsUsers Customize");
             menu.userVsUserMode = Panel("GameUsrVsUsrMode", menu.homePanel, false, "SingleRunVsFriends SingleRunVsOther");
             menu.trackSelectionPanel = Panel("SelectionPanel", canvas, false, "Tracks 400 800 1500 3000 5000 10000; levels 1 Amateur, 2 Semi-Pro, 3 Pro");
             menu.gameModeSelectionPanel.AddComponent<GameModeController>().trackSelectionPanel = menu.trackSelectionPanel;
@@ -137,9 +136,10 @@ namespace FitnessRunPlayer
             credits.settingsText = Panel("SettingsText", menu.settingsPanel, true, "Settings");
         }
 
-        /// <summary>The sound manager, kept across scenes: one source per clip.</summary>
-        static void Audio()
+        /// <summary>The managers kept across scenes (a later copy destroys itself): analytics, and sounds with one source per clip.</summary>
+        static void Managers()
         {
+            new GameObject("AnalyticsController").AddComponent<AnalyticsController>();
             var audio = new GameObject("GenericAudioManager");
             audio.SetActive(false);
             GenericAudioManager manager = audio.AddComponent<GenericAudioManager>();
