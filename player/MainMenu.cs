@@ -108,9 +108,9 @@ namespace FitnessRunPlayer
             back.quitPanel = Panel("QuitPanel", canvas, false, "Do you want to quit?");
             back.feedbackPanel = Panel("FeedbackPanel", canvas, false, null);
             back.feedbackPanel.AddComponent<FeedBackFormController>();
-            back.feedbackPanel.AddComponent<FeedbackSystem>().replyText = Input("ReplyText", back.feedbackPanel);
             back.feedbackLikePanel = Panel("FeedBackSystem", back.feedbackPanel, false, "Do you enjoy FitnessRun?");
             back.feedbackReplyPanel = Panel("FeedbackReplyPanel", back.feedbackPanel, false, "Tell us what to make better.");
+            back.feedbackPanel.AddComponent<FeedbackSystem>().replyText = Input("ReplyText", back.feedbackReplyPanel);
         }
 
         /// <summary>The last race's result screen, its rows made from a row prefab (rank, name, time).</summary>

@@ -59,7 +59,7 @@ namespace FitnessRun.Tests
             Open(firstLogin: true);
             Assert.Equal("Runner1..", Text("UserName"));
             Assert.Equal("1000", Text("CoinValue"));
-            Assert.Equal(new[] { "user.getDetail", "inventory.getMasterList", "inventory.userList" }.OrderBy(m => m), new[] { "user.getDetail", "inventory.getMasterList", "inventory.userList" }.Where(m => Last(m).Method != null).OrderBy(m => m));
+            Assert.All(new[] { "user.getDetail", "inventory.getMasterList", "inventory.userList" }, m => Assert.NotNull(Last(m).Method));
             Assert.False(Shown("LoadingIcon"));
             Engine.RunSeconds(0.2f);
             Assert.True(Shown("CharacterCustomization"));
