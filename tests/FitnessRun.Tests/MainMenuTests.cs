@@ -182,6 +182,9 @@ namespace FitnessRun.Tests
                 Engine.RunSeconds(0.2f);
                 Assert.Equal(new[] { panel }, screens.Where(Shown));
             }
+            menu.OnSettingsClick();
+            menu.OnMainMenuButtonClicked();
+            Assert.Equal((true, "HomePanel"), (Shown("GameModeSelection"), BackBtnController.Instance.screenHolder.Single().name));
         }
 
         [Fact]
