@@ -60,7 +60,7 @@ namespace FitnessRunPlayer
         /// <summary>The top menu's screens, blank here until their areas fill them.</summary>
         static void Screens(MainMenuController menu, GameObject canvas)
         {
-            menu.leaderBoardPanel = Panel("LeaderBoardPanel", canvas, false, null);
+            menu.leaderBoardPanel = LeaderBoard(Panel("LeaderBoardPanel", canvas, false, null));
             menu.interactionPanel = Panel("InteractionPanel", canvas, false, null);
             menu.StorePanelPanel = Panel("StorePanel", canvas, false, null);
             menu.CharacterCustomizationPanel = Panel("CharacterCustomization", canvas, false, null);
@@ -146,6 +146,67 @@ namespace FitnessRunPlayer
             foreach (var field in typeof(GenericAudioManager).GetFields())
                 if (field.FieldType == typeof(AudioSource)) field.SetValue(manager, audio.AddComponent<AudioSource>());
             audio.SetActive(true);
+        }
+
+        /// <summary>The leaderboards: medal and time tabs, a view each with its distance tabs (child 0; a tab's child 1 marks it) and one
+        /// grid per distance, row prefabs (rank, flag, name, gold, silver, bronze, points / time), the own bars, difficulty and gender toggles.</summary>
+        static GameObject LeaderBoard(GameObject panel)
+        {
+            var board = panel.AddComponent<LeaderBoardController>();
+            board.MedalSelectObject = Panel("MedalsTabOn", panel, true, "Medals");
+            board.MedalUnSelectObject = Panel("MedalsTabOff", panel, false, "Medals");
+            board.TimeSelectObject = Panel("TimeTabOn", panel, false, "Time");
+            board.TimeUnSelectObject = Panel("TimeTabOff", panel, true, "Time");
+            board.MedalsPanel = Panel("MedalsPanel", panel, true, null);
+            board.TimesPanel = Panel("TimesPanel", panel, false, null);
+            foreach (string view in new[] { "", "Time" })
+            {
+                GameObject parent = view == "" ? board.MedalsPanel : board.TimesPanel, tabs = Panel(view + "DistanceTabs", parent, true, null);
+                foreach (int m in new[] { 400, 800, 1500, 3000, 5000, 10000 })
+                {
+                    Panel(view + "Tab" + m + "On", Panel(view + "Tab" + m, tabs, true, m + " m"), false, null);
+                    GameObject distance = Panel(view + "Distance" + m + "MPanel", parent, m == 400, null);
+                    typeof(LeaderBoardController).GetField(view + "Distance" + m + "MPanel").SetValue(board, distance);
+                    typeof(LeaderBoardController).GetField(view + "ScrollRectTransform" + m + "M").SetValue(board, Panel(view + "Rows" + m, distance, true, null).transform);
+                }
+            }
+            GameObject prefabs = Panel("LeaderBoardPrefabs", panel, false, null);
+            board.playerstatusPrefab = Row("MedalRow", prefabs, "Rank Flag Name Gold Silver Bronze Points");
+            board.TimePlayerstatusPrefab = Row("TimeRow", prefabs, "Rank Flag Name Time");
+            board.UserStatus = Row("UserStatus", panel, "rank name gold silver bronze point");
+            board.timeUserStatus = Row("TimeUserStatus", panel, "Rank Name Time");
+            board.timeUserStatus.SetActive(false);
+            GameObject difficulty = Panel("DifficultyToggles", panel, true, null), gender = Panel("GenderToggles", panel, true, null);
+            board.AmateurToggle = Toggle("AmateurToggle", difficulty, "Amateur");
+            board.AmateurToggle.isOn = true;
+            board.semiProToggle = Toggle("SemiProToggle", difficulty, "Semi-Pro");
+            board.proToggle = Toggle("ProToggle", difficulty, "Pro");
+            board.maleToggle = Toggle("MaleToggle", gender, "Male");
+            board.femaleToggle = Toggle("FemaleToggle", gender, "Female");
+            board.loadingIcon = Panel("LeaderBoardLoading", panel, false, "Loading...");
+            board.noDataAvailable = Label("NoDataAvailable", panel, "No data available");
+            board.noDataAvailable.gameObject.SetActive(false);
+            board.blankImage = new GameObject("BlankFlag").AddComponent<RawImage>();
+            board.blankImage.transform.SetParent(prefabs.transform, false);
+            return panel;
+        }
+
+        /// <summary>A row of cells (a RawImage for "Flag", a Text else) in the given order.</summary>
+        private static GameObject Row(string name, GameObject parent, string cells)
+        {
+            GameObject row = Panel(name, parent, true, null);
+            foreach (string cell in cells.Split(' '))
+                if (cell == "Flag") new GameObject(cell).AddComponent<RawImage>().transform.SetParent(row.transform, false);
+                else Label(cell, row, "-");
+            return row;
+        }
+
+        /// <summary>A toggle with its label, in its parent's toggle group.</summary>
+        private static Toggle Toggle(string name, GameObject group, string text)
+        {
+            var toggle = Panel(name, group, true, text).AddComponent<Toggle>();
+            toggle.group = group.GetComponent<ToggleGroup>() ?? group.AddComponent<ToggleGroup>();
+            return toggle;
         }
 
         private static GameObject Panel(string name, GameObject parent, bool active, string text)

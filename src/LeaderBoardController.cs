@@ -53,17 +53,11 @@ public class LeaderBoardController : MonoBehaviour
     int selectedGender;
 
     /// <summary>
-    /// Listeners are attached before the gender toggle is set, so switching isOn here can already
+    /// Listeners are attached once, in Start; on a later opening switching isOn here can already
     /// fire the gender handler and trigger a fetch.
     /// </summary>
     void OnEnable()
     {
-        AmateurToggle.onValueChanged.AddListener(OnAmateurToggleClicked);
-        semiProToggle.onValueChanged.AddListener(OnSemiProToggleClicked);
-        proToggle.onValueChanged.AddListener(OnProToggleClicked);
-        maleToggle.onValueChanged.AddListener(OnClickLeaderboardMale);
-        femaleToggle.onValueChanged.AddListener(OnClickLeaderboardFemale);
-
         // Gender codes sent to the server: 1 is male, and any other stored value selects the
         // female toggle, which sends 2.
         selectedGender = SingletonManager.Instance.gender;
@@ -93,7 +87,11 @@ public class LeaderBoardController : MonoBehaviour
 
     void Start()
     {
-
+        AmateurToggle.onValueChanged.AddListener(OnAmateurToggleClicked);
+        semiProToggle.onValueChanged.AddListener(OnSemiProToggleClicked);
+        proToggle.onValueChanged.AddListener(OnProToggleClicked);
+        maleToggle.onValueChanged.AddListener(OnClickLeaderboardMale);
+        femaleToggle.onValueChanged.AddListener(OnClickLeaderboardFemale);
     }
 
     /// <summary>

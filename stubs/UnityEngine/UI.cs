@@ -84,7 +84,25 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         private bool _isOn;
         public ToggleEvent onValueChanged { get; } = new ToggleEvent();
-        public bool isOn { get { return _isOn; } set { if (_isOn == value) return; _isOn = value; onValueChanged.Invoke(value); } }
+        private ToggleGroup _group;
+        public ToggleGroup group { get { return _group; } set { _group?.toggles.Remove(this); _group = value; value?.toggles.Add(this); } }
+        /// <summary>Switched on, it switches the others of its group off first (their events fire too).</summary>
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                if (_isOn == value) return;
+                _isOn = value;
+                if (value && _group != null) foreach (Toggle t in _group.toggles.ToArray()) if (t != this) t.isOn = false;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Selectable
