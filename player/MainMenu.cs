@@ -26,6 +26,7 @@ namespace FitnessRunPlayer
             Alerts(menu, canvas);
             History(menu, canvas);
             Settings(menu, canvas);
+            Tournaments(menu, canvas);
             Managers();
             canvas.SetActive(true);
         }
@@ -146,6 +147,66 @@ namespace FitnessRunPlayer
             foreach (var field in typeof(GenericAudioManager).GetFields())
                 if (field.FieldType == typeof(AudioSource)) field.SetValue(manager, audio.AddComponent<AudioSource>());
             audio.SetActive(true);
+        }
+
+        /// <summary>The tournaments: the CPU bracket (32 name slots in four groups of 8, 16 in two, the final's 8) with its reset
+        /// prompt, the user tournaments' list with its row prefab, the begin panel (time to start, unregister/quit), the results
+        /// of a round against users, and the active-tournament calls.</summary>
+        static void Tournaments(MainMenuController menu, GameObject canvas)
+        {
+            GameObject chart = menu.TournamentVsCPUChartPanel, prefabs = Panel("TournamentPrefabs", canvas, false, null);
+            var cpu = chart.AddComponent<TournamentVsCpu.TournamentVsCpuController>();
+            cpu.mGameCreateController = menu.mGameCreateController;
+            cpu.SelectedDistace = Label("SelectedDistance", chart, "");
+            cpu.SelectedDifficulty = Label("SelectedDifficulty", chart, "");
+            (cpu.redRef = Panel("RedRef", prefabs, true, null).AddComponent<Image>()).color = Color.red;
+            (cpu.greyref = Panel("GreyRef", prefabs, true, null).AddComponent<Image>()).color = new Color(0.5f, 0.5f, 0.5f);
+            cpu.RoundOnePlayersName = Bracket(cpu.RoundOnePanel = Panel("RoundOne", chart, false, "Round 1"), "Group1 Group2 Group3 Group4");
+            cpu.RoundTwoPlayersName = Bracket(cpu.RoundTwoPanel = Panel("RoundTwo", chart, false, "Round 2"), "Group1 Group2");
+            cpu.RoundThreePlayersName = Bracket(cpu.RoundThreePanel = Panel("RoundThree", chart, false, "Final"), "Final");
+            cpu.resetButton = Panel("ResetButton", chart, false, "Reset");
+            menu.tournamentResetPopUp = Panel("TournamentReset-PopUp", canvas, false, "Your tournament progress will be lost. Reset?");
+
+            menu.TournamentListPanel = Panel("TournamentList", canvas, false, "Tournaments");
+            var list = menu.TournamentListPanel.AddComponent<TournamentList>();
+            list.ScrollObject = Panel("TournamentRows", menu.TournamentListPanel, true, null).transform;
+            list.TounamentPrefab = Panel("TournamentRow", prefabs, true, null);
+            var row = list.TounamentPrefab.AddComponent<FitnessRun.Tournament.Tournament>();
+            row.titleTxt = Label("Title", list.TounamentPrefab, "");
+            row.registrationEndTime = Label("RegistrationEnds", list.TounamentPrefab, "");
+            row.tournamentStartTime = Label("StartsAt", list.TounamentPrefab, "");
+
+            menu.TournamentBeginPanel.AddComponent<TournamentNextRoundHaduler>().remainingTime = Label("NextRoundTime", menu.TournamentBeginPanel, "");
+            menu.TournamentBeginPanel.AddComponent<TournamentUnRegisterController>();
+            Panel("TournamentApiCalls", canvas, true, null).AddComponent<TounamentApiCalllsHanduler>();
+
+            GameObject over = menu.TournamentGameOver;
+            var record = over.AddComponent<TournamentGameOverRecord>();
+            foreach (var field in typeof(TournamentGameOverRecord).GetFields())
+                if (field.FieldType == typeof(Text) && field.Name != "qualifiedText" && field.Name != "numberOfRound") field.SetValue(record, Label(field.Name, over, ""));
+            record.CONGRATSTxt = Panel("CONGRATS", over, false, "CONGRATS");
+            record.noticeText = Panel("NextRoundNotice", over, false, "Wait for the next round");
+            record.ScrollParentTransform = Panel("TournamentResultRows", over, true, null).transform;
+            record.memberStatusPrefab = Panel("TournamentResultRow", prefabs, true, null);
+            record.memberStatusPrefab.AddComponent<Image>();
+            foreach (string cell in new[] { "Rank", "Name", "Label", "Time" }) Label(cell, record.memberStatusPrefab, "");
+        }
+
+        /// <summary>A bracket round: per group 8 slots (an Image each, the colour marking the user) with a name label, in blocks of 8.</summary>
+        static List<Text> Bracket(GameObject round, string groups)
+        {
+            var names = new List<Text>();
+            foreach (string group in groups.Split(' '))
+            {
+                GameObject g = Panel(group, round, true, null);
+                for (int i = 0; i < 8; i++)
+                {
+                    GameObject slot = Panel("Slot" + i, g, true, null);
+                    slot.AddComponent<Image>();
+                    names.Add(Label("Name", slot, ""));
+                }
+            }
+            return names;
         }
 
         private static GameObject Panel(string name, GameObject parent, bool active, string text)

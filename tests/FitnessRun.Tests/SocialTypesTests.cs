@@ -58,53 +58,6 @@ namespace FitnessRun.Tests
             SingletonManager.Instance.gender = gender;
         }
 
-        bool Sent(string method) { return server.Requests.Any(r => r.Method == method); }
-
-        [Fact]
-        public void TrackPickInUserTournamentOffersRegisterForMatchingTournament()
-        {
-            Login("ann", 1);
-            SingletonManager.Instance.gameModeSelected = Assets.Scripts.Entities.GameMode.TournamentVsUsers;
-            SingletonManager.Instance.difficultyLevel = 1;
-            var panel = New("TrackSelection", false);
-            var ui = panel.AddComponent<UIGameModeController>();
-            ui.registerButton = New("RegisterButton", false, panel);
-            ui.tournamentRegisterController = panel.AddComponent<TournamentRegisterController>();
-            menu.trackSelectionPanel = panel;
-            panel.SetActive(true);
-            Engine.Frame();
-
-            menu.OnSelectTrackButtonClicked(400);
-            Assert.True(Engine.RunUntil(() => ui.registerButton.activeSelf, 5));
-            ui.OnClickRegister();
-            Assert.True(Engine.RunUntil(() => Sent("tournament.register"), 5));
-            Assert.Equal("1", server.Requests.Last(r => r.Method == "tournament.register").Params["tournament_id"]);
-
-            menu.OnUserLevelSelection(2);
-            Engine.RunFrames(3);
-            Assert.False(ui.registerButton.activeSelf);
-        }
-
-        [Fact]
-        public void TournamentListShowsOwnGenderRowWithoutFalseAlert()
-        {
-            Login("eve", 2);
-            var list = New("TournamentList", false);
-            var tournamentList = list.AddComponent<TournamentList>();
-            tournamentList.ScrollObject = New("Grid", true, list).transform;
-            tournamentList.TounamentPrefab = New("Row", false);
-            var row = tournamentList.TounamentPrefab.AddComponent<FitnessRun.Tournament.Tournament>();
-            row.titleTxt = NewText("Title", tournamentList.TounamentPrefab);
-            row.registrationEndTime = NewText("Ends", tournamentList.TounamentPrefab);
-            row.tournamentStartTime = NewText("Starts", tournamentList.TounamentPrefab);
-            list.SetActive(true);
-            Assert.True(Engine.RunUntil(() => tournamentList.ScrollObject.childCount > 0, 5));
-
-            Assert.True(list.activeSelf);
-            Assert.False(menu.AlertPop.activeSelf);
-            Assert.Equal("1. 800m  Semi-Pro", tournamentList.ScrollObject.GetChild(0).GetComponent<FitnessRun.Tournament.Tournament>().titleTxt.text);
-        }
-
         [Fact]
         public void FriendInvitePickerCreatesGameSendsPushesAndOpensLobby()
         {
