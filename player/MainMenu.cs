@@ -26,6 +26,7 @@ namespace FitnessRunPlayer
             Alerts(menu, canvas);
             History(menu, canvas);
             Settings(menu, canvas);
+            StoreAndCustomization(menu, canvas);
             Managers();
             canvas.SetActive(true);
         }
@@ -146,6 +147,154 @@ namespace FitnessRunPlayer
             foreach (var field in typeof(GenericAudioManager).GetFields())
                 if (field.FieldType == typeof(AudioSource)) field.SetValue(manager, audio.AddComponent<AudioSource>());
             audio.SetActive(true);
+        }
+
+        /// <summary>The store's free coins (the packs are IAPService's, on the menu's object) and the avatar editor: each gender's category
+        /// list, its category panels of variant slots ("top" > Viewport > Content > "top_1" > "top_1"), the two avatars with their part
+        /// meshes, the swatch grid, the buy buttons (one cost/id label pair for both part buttons) and the camera anchors; blank art.</summary>
+        static void StoreAndCustomization(MainMenuController menu, GameObject canvas)
+        {
+            menu.StorePanelPanel.AddComponent<UserUpdateController>();
+            GameObject cc = menu.CharacterCustomizationPanel, art = Panel("CustomizationArt", canvas, false, null);
+            var editor = cc.AddComponent<CharacterCustomizationController>();
+            var purchase = editor.mInventoryPurchaseController = cc.AddComponent<InventoryPurchaseController>();
+            purchase.mCharacterCustomizationController = menu.mInventoryGetMasterListController.mCharacterCustomizationController = editor;
+            purchase.mInventoryUserListController = menu.mInventoryUserListController;
+            editor.mUserGetDetailController = menu.GetComponent<UserGetDetailController>();
+            editor.playerCamera = Panel("PlayerCamera", cc, true, null);
+            editor.zoomInPos = Panel("ZoomIn", art, true, null);
+            editor.femaleZoomIn = Panel("FemaleZoomIn", art, true, null);
+            editor.zoomOutPos = Panel("ZoomOut", art, true, null);
+            editor.zoomInPos.transform.position = new Vector3(0, 1.6f, -1);
+            editor.femaleZoomIn.transform.position = new Vector3(0, 1.5f, -1);
+            editor.zoomOutPos.transform.position = new Vector3(0, 1, -4);
+            editor.flags = Images("flag", art, 3);
+            editor.tattooshoulderMale = editor.tattooshoulderFemale = Images("tattooshoulder", art, 2);
+            editor.tattookneeMale = editor.tattookneeFemale = Images("tattooknee", art, 2);
+
+            GameObject male = Panel("MaleAvatar", cc, false, null), female = Panel("FemaleAvatar", cc, false, null);
+            editor.Characters = new[] { null, male, female };
+            editor.haircuts = Parts("haircuts", male, 2);
+            editor.top = Parts("top", male, 2);
+            editor.bottoms = Parts("bottom", male, 2);
+            editor.shoes = Parts("shoes", male, 2, "Male_Shoes_mat");
+            editor.beard = Parts("beard", male, 2);
+            editor.female_haircuts = Parts("haircuts", female, 2);
+            editor.female_top = Parts("top", female, 2);
+            editor.female_bottoms = Parts("bottom", female, 2);
+            editor.female_shoes = Parts("shoes", female, 2, "Female__Shoe_Mat");
+            editor.female_beard = new GameObject[0];
+            editor.bodyGeoBlends = Mesh("MaleBody", male, "Male_Skin", "Male_Shoulder_Tattoo", "Male_Knee_Tattoo");
+            editor.femaleBodyBlends = Mesh("FemaleBody", female, "Female_Skin", "Female_Shoulder_Tattoo", "Female_Knee_Tattoo");
+            editor.eyebroBlend = Mesh("MaleEyebrows", male);
+            editor.femaleEyebroBlend = Mesh("FemaleEyebrows", female);
+            editor.eyeLashBlends = Mesh("FemaleEyelashes", female);
+            editor.maleEyeRenderer = Mesh("MaleEyes", male, "Male_Diff").GetComponent<SkinnedMeshRenderer>();
+            editor.femaleEyeRenderers = new[] { Mesh("FemaleEyes", female, "Female__eye_Mat").GetComponent<SkinnedMeshRenderer>() };
+            editor.maleFlagMat = Mesh("MaleFlag", male);
+            editor.femaleFlagMat = Mesh("FemaleFlag", female);
+            foreach (GameObject avatar in new[] { male, female })
+            {
+                var look = avatar.AddComponent<UpdatePlayerCustomDetails>();
+                bool m = avatar == male;
+                (look.haircuts, look.top, look.bottom, look.shoes, look.beard) = m ? (editor.haircuts, editor.top, editor.bottoms, editor.shoes, editor.beard)
+                    : (editor.female_haircuts, editor.female_top, editor.female_bottoms, editor.female_shoes, editor.female_beard);
+                if (m) look.maleFlagMat = editor.maleFlagMat; else look.femaleFlagMat = editor.femaleFlagMat;
+                look.flags = editor.flags;
+                look.skin = (m ? editor.bodyGeoBlends : editor.femaleBodyBlends).GetComponent<SkinnedMeshRenderer>();
+                var turn = avatar.AddComponent<PlayerRotation>();
+                turn.maleFlag = editor.maleFlagMat;
+                turn.femaleFlag = editor.femaleFlagMat;
+            }
+
+            editor.CharacterPartsPanel = Panel("CategoryLists", cc, true, null);
+            editor.male_CharacterPartCatagoryPanel = Panel("MaleParts", cc, false, null);
+            editor.female_CharacterPartCatagoryPanel = Panel("FemaleParts", cc, false, null);
+            GameObject partsUp = Panel("PartsUp", cc, true, null), partsDown = Panel("PartsDown", cc, true, null);
+            partsUp.AddComponent<CCScrolling>().type = "partUp";
+            partsDown.AddComponent<CCScrolling>().type = "partDown";
+            string[] categories = { "top", "bottom", "shoes", "haircuts", "beard", "eyebrows", "eyes", "lips", "nose", "flag", "tattooshoulder", "tattooknee", "skintone" };
+            foreach (bool m in new[] { true, false })
+            {
+                GameObject list = Panel(m ? "MaleCategories" : "FemaleCategories", editor.CharacterPartsPanel, false, null);
+                list.AddComponent<ScrollRect>();
+                var detector = list.AddComponent<ScrollDetector>();
+                (detector.upArrow, detector.downArrow) = (partsUp, partsDown);
+                foreach (string c in categories)
+                {
+                    if (c == "beard" && !m) continue;
+                    GameObject button = Panel(c, list, true, null);
+                    if (c == "top") { if (m) editor.maleTopRef = button.AddComponent<Toggle>(); else editor.femaleTopRef = button.AddComponent<Toggle>(); }
+                    GameObject panel = Panel(c, m ? editor.male_CharacterPartCatagoryPanel : editor.female_CharacterPartCatagoryPanel, false, null);
+                    panel.AddComponent<ScrollRect>();
+                    GameObject content = Panel("Content", Panel("Viewport", panel, true, null), true, null);
+                    int first = c == "haircuts" || c == "beard" ? 0 : 1, last = c == "flag" ? 3 : 2;
+                    for (int i = first; i <= last; i++)
+                    {
+                        GameObject slot = Panel(c + "_" + i, content, true, null);
+                        Color tone = c != "skintone" ? new Color(1, 1, 1) : i == 1 ? new Color(0.83f, 0.67f, 0.55f) : new Color(0.55f, 0.33f, 0.14f);
+                        slot.AddComponent<Image>().color = tone;
+                        Panel(c + "_" + i, slot, true, null).AddComponent<Image>().color = tone;
+                    }
+                }
+            }
+            editor.upArrow = Panel("VariantsUp", cc, false, null);
+            editor.downArrow = Panel("VariantsDown", cc, false, null);
+            editor.upArrow.AddComponent<CCScrolling>().type = "categoryMaleUp";
+            editor.downArrow.AddComponent<CCScrolling>().type = "categoryMaleDown";
+            editor.leftArrow = Panel("PartLeft", cc, true, null);
+            editor.rightArrow = Panel("PartRight", cc, true, null);
+            editor.CharacterPartDesinPanel = Panel("PartDesign", cc, true, null);
+            Panel("PartPreview", editor.CharacterPartDesinPanel, true, null).AddComponent<Image>();
+            editor.CharacterPartColorSelectionPanel = Panel("ColorPanel", cc, false, null);
+            editor.CharacterPartColorSelectionScrollContent = Panel("Swatches", editor.CharacterPartColorSelectionPanel, true, null).transform;
+            editor.ColorPrefab = Panel("Swatch", art, true, null);
+            editor.ColorPrefab.AddComponent<Image>();
+            var swatch = editor.ColorPrefab.AddComponent<ColorController>();
+            swatch.lockImg = Panel("Lock", editor.ColorPrefab, false, null);
+            swatch.highlight = Panel("Highlight", editor.ColorPrefab, false, null);
+
+            GameObject price = Panel("PartPrice", cc, true, null);
+            editor.partCost = Label("PartCost", price, "");
+            editor.partInventoryId = Label("PartInventoryId", price, "");
+            editor.normalPurchaseButton = Buy(Panel("BuyItem", cc, false, null), editor.partCost, editor.partInventoryId);
+            editor.itemColorPurchaseButton = Buy(Panel("BuyItemWithColor", cc, false, null), editor.partCost, editor.partInventoryId);
+            editor.normalPurchaseButton.gameObject.AddComponent<OnClickPurchase>();
+            editor.itemColorPurchaseButton.gameObject.AddComponent<OnClickPurchase>();
+            GameObject buyColor = Panel("BuyColor", cc, false, null);
+            editor.colorPurchaseButton = Buy(buyColor, editor.colorPartCost = Label("ColorCost", buyColor, ""), editor.colorInventoryId = Label("ColorInventoryId", buyColor, ""));
+        }
+
+        /// <summary>A buy button (hidden until a part or colour is not owned) showing the given cost and id labels.</summary>
+        private static PurchaseButton Buy(GameObject go, Text cost, Text id)
+        {
+            var button = go.AddComponent<PurchaseButton>();
+            (button.partCostText, button.idText) = (cost, id);
+            return button;
+        }
+
+        /// <summary>A blank mesh whose materials have the names the editor tints or textures.</summary>
+        private static GameObject Mesh(string name, GameObject parent, params string[] materials)
+        {
+            GameObject go = Panel(name, parent, true, null);
+            go.AddComponent<SkinnedMeshRenderer>().sharedMaterials = Array.ConvertAll(materials, m => new Material { name = m });
+            return go;
+        }
+
+        /// <summary>The avatar's variants of one part ("top_1", "top_2"...), only the first shown.</summary>
+        private static GameObject[] Parts(string part, GameObject avatar, int count, params string[] materials)
+        {
+            var parts = new GameObject[count];
+            for (int i = 0; i < count; i++) (parts[i] = Mesh(part + "_" + (i + 1), avatar, materials)).SetActive(i == 0);
+            return parts;
+        }
+
+        /// <summary>Flag and tattoo images, each holding a blank texture named after it.</summary>
+        private static RawImage[] Images(string name, GameObject parent, int count)
+        {
+            var images = new RawImage[count];
+            for (int i = 0; i < count; i++) (images[i] = Panel(name + (i + 1), parent, true, null).AddComponent<RawImage>()).texture = Resources.Load<Texture>(name + "_" + (i + 1));
+            return images;
         }
 
         private static GameObject Panel(string name, GameObject parent, bool active, string text)

@@ -1,12 +1,13 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
-// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | wait <seconds> | show | quit
+// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | mouse <dx> | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using FitnessRun.GameServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandIn;
@@ -46,8 +47,9 @@ namespace FitnessRunPlayer
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
                         case "gps": Gps(words[1] == "off" ? null : line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+                        case "mouse": Engine.SetAxis("Mouse X", float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); continue;
                         case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -72,15 +74,15 @@ namespace FitnessRunPlayer
             Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        /// <summary>What a button's persistent listener does: calls the method on the object or on a component of it.</summary>
+        /// <summary>What a button's persistent listener (or the event system, for pointer handlers) does: calls the method on the object or on a component of it.</summary>
         private static void Press(string objectName, string[] call)
         {
             GameObject go = Find(objectName);
             foreach (object mb in new object[] { go }.Concat(go.GetComponents<MonoBehaviour>()))
             {
-                MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == call[0] && x.GetParameters().Length == call.Length - 1);
+                MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == call[0] && x.GetParameters().Count(p => p.ParameterType != typeof(PointerEventData)) == call.Length - 1);
                 if (m == null) continue;
-                object[] args = m.GetParameters().Select(p => p.ParameterType == typeof(GameObject) ? Find(call[1])
+                object[] args = m.GetParameters().Select(p => p.ParameterType == typeof(PointerEventData) ? new PointerEventData() : p.ParameterType == typeof(GameObject) ? Find(call[1])
                     : Convert.ChangeType(call[1], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                 try { m.Invoke(mb, args); }
                 catch (TargetInvocationException ex) { Console.WriteLine("ERROR: " + ex.InnerException); }

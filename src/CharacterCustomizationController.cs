@@ -3059,7 +3059,6 @@ public class CharacterCustomizationController : MonoBehaviour
         {
             return;
         }
-        BackBtnController.Instance.screenHolder.Add(Singleton<UIManager>.Instance.mainMenuController.loadingIcon);
         Singleton<UIManager>.Instance.mainMenuController.loadingIcon.SetActive(true);
         if (colorCheck == 2)
         {
@@ -3068,7 +3067,6 @@ public class CharacterCustomizationController : MonoBehaviour
     }
     void OnColorPurchase(int colorCheck, string value, string inventoryID, string partName)
     {
-        BackBtnController.Instance.screenHolder.Add(Singleton<UIManager>.Instance.mainMenuController.loadingIcon);
         Singleton<UIManager>.Instance.mainMenuController.loadingIcon.SetActive(true);
         if (colorCheck != 2)
         {
@@ -3078,7 +3076,6 @@ public class CharacterCustomizationController : MonoBehaviour
         {
             return;
         }
-        BackBtnController.Instance.screenHolder.Add(Singleton<UIManager>.Instance.mainMenuController.loadingIcon);
         Singleton<UIManager>.Instance.mainMenuController.loadingIcon.SetActive(true);
         if (colorCheck == 2)
         {
@@ -3122,7 +3119,7 @@ public class CharacterCustomizationController : MonoBehaviour
         request.param("character_customization", character_custom_data);
         request.param("gender", Singleton<SingletonManager>.Instance.gender);
 
-        request.post(this);
+        request.post(Singleton<UIManager>.Instance.mainMenuController);
     }
 
     /// <summary>

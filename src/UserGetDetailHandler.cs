@@ -42,6 +42,8 @@ public class UserGetDetailHandler
                         {
                             SingletonManager.Instance.mGenderCharacterCustomList = JsonConvert.DeserializeObject<SeralizedClassServer.GenderCharacterCustomList>(SingletonManager.Instance.mUserInfo.user_info.character_customization.ToString());
                         }
+                        SingletonManager.Instance.mMaleCharacterCustomList = SingletonManager.Instance.mGenderCharacterCustomList.male;
+                        SingletonManager.Instance.mFemaleCharacterCustomList = SingletonManager.Instance.mGenderCharacterCustomList.female;
 
                         SingletonManager.Instance.SetCoin(SingletonManager.Instance.mUserInfo.user_info.coin_count);
 

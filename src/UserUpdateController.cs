@@ -30,7 +30,7 @@ public class UserUpdateController : MonoBehaviour
         {
             return;
         }
-        mUserUpdateHanduller = new UserUpdateHanduller();
+        mUserUpdateHanduller = mUserUpdateHanduller ?? gameObject.AddComponent<UserUpdateHanduller>();
         int coins = SingletonManager.Instance.coinCount;
         coins = coins + 10000;
         mUserUpdateHanduller.UserUpdate(coins);

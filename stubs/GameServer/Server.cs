@@ -42,6 +42,7 @@ namespace FitnessRun.GameServer
             public int start_coins;
             public Dictionary<string, List<Item>> catalogue;
             public Dictionary<int, List<string>> starter;
+            public JObject look;
             public List<Tour> tournaments;
             public Control control;
         }
@@ -146,7 +147,7 @@ namespace FitnessRun.GameServer
                     var nu = new User
                     {
                         Id = users.Count + 1, Email = email, Password = S(p, "password"), Coins = seed.start_coins,
-                        Name = S(p, "name") != "" ? S(p, "name") : email.Split('@')[0], Gender = I(p, "gender") == 2 ? 2 : 1
+                        Name = S(p, "name") != "" ? S(p, "name") : email.Split('@')[0], Gender = I(p, "gender") == 2 ? 2 : 1, Look = seed.look?.ToString(Formatting.None)
                     };
                     foreach (var kv in seed.starter) nu.Owned[kv.Key] = new List<string>(kv.Value);
                     users.Add(nu);

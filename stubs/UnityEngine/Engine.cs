@@ -36,6 +36,9 @@ namespace UnityStandIn
 
         public static void PressKey(KeyCode key) { keysNext.Add(key); }
 
+        /// <summary>Holds an input axis (e.g. "Mouse X" while the user drags) at a value until set again.</summary>
+        public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+
         public static void FeedGps(double latitude, double longitude, float accuracy = 5f)
         {
             Input.location.Feed(new LocationInfo
@@ -75,7 +78,7 @@ namespace UnityStandIn
             // What scripts make while being destroyed (a singleton looked up in OnDisable, say) goes too.
             for (int pass = 0; pass < 10 && roots.Count > 0; pass++) foreach (GameObject root in roots.ToList()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); sceneBuilders.Clear();
-            Exceptions.Clear(); keysDown.Clear(); keysNext.Clear();
+            Exceptions.Clear(); keysDown.Clear(); keysNext.Clear(); Input.axes.Clear();
             pendingScene = null; ActiveScene = ""; FrameCount = 0;
             Time.time = 0;
             PlayerPrefs.Clear();

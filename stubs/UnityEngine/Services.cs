@@ -99,7 +99,8 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetButton(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return UnityStandIn.Engine.keysDown.Contains(key); }
-        public static float GetAxis(string name) { return 0; }
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
     }
 
     /// <summary>In memory; Save writes them as JSON under persistentDataPath.</summary>

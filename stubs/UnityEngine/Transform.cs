@@ -78,7 +78,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { rotation = rotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
+        public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle / Mathf.Deg2Rad, axis) * rotation; } // angle in radians, as Unity's
     }
 
     public class RectTransform : Transform
