@@ -72,6 +72,7 @@ namespace FitnessRun.Tests
             Engine.RunFrames(3);
             Assert.Equal(("Purchase successfull!", "4500"), (Text("AlertText"), Text("CoinValue")));
             Assert.Equal("4500", Sent("user.update").Last()["coin_count"]);
+            Assert.Equal("CrateOfCoins", UnityEngine.Analytics.Analytics.Recorded.Last(e => e.Name == "IAPPurchase").Data["Pack"]);
         }
 
         [Fact]
@@ -159,6 +160,7 @@ namespace FitnessRun.Tests
             Dictionary<string, string> buy = Sent("inventory.purchase").Single();
             Assert.Equal(("32", "red"), (buy["inventory_id"], buy["color"]));
             Assert.Equal(("700", true, "#B60502"), (Text("CoinValue"), editor.top[1].activeSelf, PlayerPrefs.GetString("top_2")));
+            Assert.Equal("top - Male", UnityEngine.Analytics.Analytics.Recorded.Last().Data["Item"]);
             Assert.Contains(SingletonManager.Instance.mInventoryUserList.top, i => i.title == "top_male_2");
             Assert.Equal("CharacterCustomization", BackBtnController.Instance.screenHolder.Last().name);
 
