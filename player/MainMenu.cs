@@ -27,6 +27,7 @@ namespace FitnessRunPlayer
             History(menu, canvas);
             Settings(menu, canvas);
             Managers();
+            Social(menu, canvas);
             canvas.SetActive(true);
         }
 
@@ -146,6 +147,46 @@ namespace FitnessRunPlayer
             foreach (var field in typeof(GenericAudioManager).GetFields())
                 if (field.FieldType == typeof(AudioSource)) field.SetValue(manager, audio.AddComponent<AudioSource>());
             audio.SetActive(true);
+        }
+
+        /// <summary>Online play: the lobby on the MatchMaking panel (a PhotonView carries its start), the Facebook friend
+        /// picker (also on the game.create object, whose reply sends the invites), the challenge alert and the push
+        /// messages behind it, the share upload on the interaction panel.</summary>
+        static void Social(MainMenuController menu, GameObject canvas)
+        {
+            GameObject lobby = menu.matchMakingPanel;
+            lobby.AddComponent<PhotonView>();
+            var call = lobby.AddComponent<RandomUserCall>();
+            call.ModeText = Label("LobbyMode", lobby, "");
+            call.titleText = Label("LobbyTitle", lobby, "");
+            call.timeText = Label("LobbyTime", lobby, "");
+            call.playerCountShow = Label("LobbyPlayers", lobby, "");
+            call.roomID = Label("LobbyRoom", lobby, "");
+            call.userName = Label("LobbyUser", lobby, "");
+            call.roomCreationGameObject = Panel("RoomCreation", lobby, false, null);
+            call.waitingPanel = Panel("WaitingPanel", lobby, false, null);
+            call.Characters = new GameObject[3];
+            for (int i = 0; i < 3; i++) (call.Characters[i] = Panel("LobbyRunner" + i, call.waitingPanel, false, null)).AddComponent<Animator>();
+            call.backButton = Panel("LobbyBack", lobby, false, "Back");
+            call.retryButtonGroup = Panel("RetryButtonGroup", lobby, false, "Retry");
+            call.exitLobbyPopUp = menu.exitLobbyPopUp = Panel("ExitLobby-PopUp", lobby, false, "Do you want to leave the lobby?");
+
+            menu.facebookInviteScreen = Panel("FacebookInviteScreen", canvas, true, null);
+            menu.friendInviteSelectionPanel = Panel("FacebookFriendInvitePanel", menu.facebookInviteScreen, false, "Facebook ids of the friends to invite, separated by commas");
+            InputField ids = Input("FriendIds", menu.friendInviteSelectionPanel);
+            foreach (GameObject holder in new[] { menu.facebookInviteScreen, menu.mGameCreateController.gameObject })
+            {
+                var picker = holder.AddComponent<FrientInviteManager>();
+                picker.friendIdsInput = ids;
+                picker.friendInviteAPIController = holder.AddComponent<FriendInviteAPIController>();
+            }
+
+            menu.notificationAlert = Panel("NotificationAlert", canvas, false, null);
+            menu.NotificationAlertTilte = Label("NotificationAlertTitle", menu.notificationAlert, "");
+            menu.mGameGetDetailController = menu.gameObject.AddComponent<GameGetDetailController>();
+            new GameObject("NotificationController").AddComponent<NotificationController>();
+
+            menu.interactionPanel.AddComponent<FbShare_UploadController>().obj = menu.interactionPanel.AddComponent<InteractionScreen>();
         }
 
         private static GameObject Panel(string name, GameObject parent, bool active, string text)

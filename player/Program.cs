@@ -1,10 +1,12 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
-// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | wait <seconds> | show | quit
+// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | firebase token <token> |
+// firebase <key>=<value>... | photon join <name> | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Firebase.Messaging;
 using FitnessRun.GameServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,8 +48,10 @@ namespace FitnessRunPlayer
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
                         case "gps": Gps(words[1] == "off" ? null : line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+                        case "firebase": Push(line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()); Engine.RunFrames(5); break;
+                        case "photon" when words[1] == "join": PhotonNetwork.AddRemotePlayer(words[2]); Engine.RunFrames(5); break;
                         case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, firebase token <token> | firebase <key>=<value>..., photon join <name>, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -70,6 +74,13 @@ namespace FitnessRunPlayer
             if (fix == null) { Input.location.Stop(); return; }
             Input.location.Start(5f, 0f);
             Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>Firebase gives the device its registration token, or delivers a data message of key=value pairs.</summary>
+        private static void Push(string[] args)
+        {
+            if (args[0] == "token") FirebaseMessaging.DeliverToken(args[1]);
+            else FirebaseMessaging.DeliverMessage(args.Select(a => a.Split('=', 2)).ToDictionary(kv => kv[0], kv => kv[1]));
         }
 
         /// <summary>What a button's persistent listener does: calls the method on the object or on a component of it.</summary>

@@ -494,10 +494,12 @@ namespace FitnessRun.UI
 
         /// <summary>
         /// Joins the room named after the game id once connected (ConnectUsingSettings follows
-        /// each showing of roomCreationGameObject).
+        /// each showing of roomCreationGameObject), under the user's name: the race keys each
+        /// player's finish by nickname, and the finish RPC names its sender by the user's name.
         /// </summary>
         public void OnConnectedToMaster()
         {
+            PhotonNetwork.player.NickName = Singleton<ServerAPIManager>.Instance.userName;
             PhotonNetwork.JoinRoom(Singleton<SingletonManager>.Instance.roomName);
         }
 
