@@ -1,6 +1,6 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
-// press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | show | quit
+// press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | gps <lat> <lon> [accuracy] | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +26,7 @@ namespace FitnessRunPlayer
                 Console.WriteLine("[Player] game server stand-in at " + server.BaseUrl);
             }
             Engine.RegisterScene("SignUp", OpeningScreen.Build);
+            Engine.RegisterScene("GamePlay", GamePlay.Build);
             SceneManager.LoadScene("SignUp");
             List<string> screen = Screen();
             Engine.RunFrames(2);
@@ -44,8 +45,9 @@ namespace FitnessRunPlayer
                         case "press": Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
-                        case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit"); continue;
+                        case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                        case "gps": Gps(words[1], words[2].Split(' ')); break;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, gps <lat> <lon> [accuracy], show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -54,6 +56,22 @@ namespace FitnessRunPlayer
                 }
                 screen = PrintChanges(screen);
             }
+        }
+
+        /// <summary>Runs frames for that many seconds at the pace of the clock, as a device does (the scripts' timers read the clock).</summary>
+        private static void Wait(float seconds)
+        {
+            float end = Time.time + seconds;
+            while (Time.time < end - 1e-4f) { Engine.Frame(); System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000)); }
+        }
+
+        /// <summary>The location device: turned on (as the user does in the phone's settings) and given a fix.</summary>
+        private static void Gps(string latitude, string[] rest)
+        {
+            var c = System.Globalization.CultureInfo.InvariantCulture;
+            UnityEngine.Input.location.Start(10, 0);
+            Engine.FeedGps(double.Parse(latitude, c), double.Parse(rest[0], c), rest.Length > 1 ? float.Parse(rest[1], c) : 5f);
+            Engine.RunFrames(1);
         }
 
         private static GameObject Find(string name)

@@ -1,184 +1,240 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Assets.Scripts;
-using Assets.Scripts.Behaviours;
 using Assets.Scripts.Entities;
+using Assets.Scripts.Gps;
 using Assets.Scripts.Services;
+using ChartAndGraph;
 using FitnessRun.Characters;
 using FitnessRun.GamePlay;
-using SportsSimulation.Common;
+using FitnessRun.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
+using State = FitnessRun.GamePlay.GameStateManager.GameState;
 
 namespace FitnessRun.Tests
 {
-    /// <summary>Jobs F1-F7 and the replay: the race scene ("GamePlay") as the scripts join it.</summary>
+    /// <summary>Jobs F1-F12: the race scene "GamePlay" as the player builds it; the GPS filter rules below it.</summary>
     public class RaceTypesTests : IDisposable
     {
-        private static readonly Lazy<GameServer.Server> server = new Lazy<GameServer.Server>(() => { var s = new GameServer.Server(); s.Start(); return s; });
-        private GameUIController ui;
-        private ReplayPopUpController replay;
+        private readonly GameServer.Server server = TestServer.Use();
 
         public RaceTypesTests()
         {
             Engine.Reset();
-            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.Value.BaseUrl);
-            Global.UseGpsSimulation = true;
+            Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
+            // No fix and no speed are left from the previous test's race (a new phone, as it were).
+            GpsFilter.LastData = new GpsData();
+            Global.AvgSpeedQRefreshSec = 0;
+            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
+            Global.AvgSpeedQRefreshSec = 1;
         }
 
         public void Dispose()
         {
             LocationService.Stop();
             Global.UseGpsSimulation = false;
+            Global.MinGpsEngineUpdateTimeSec = 0.5;
+            Global.MaxCoordinateAgeSec = Global.LocationLostTimeSec = 5;
+            Global.AvgSpeedQRefreshSec = 1;
         }
 
-        /// <summary>Fills the unset UnityEngine fields of a component with fresh objects (GameObjects inactive).</summary>
-        private static T Wire<T>(T c) where T : Component
+        /// <summary>The selections the menu makes before GO, then the race scene; with start, up to the shot.</summary>
+        private static GameUIController Race(GameMode mode, float track, bool start = true)
         {
-            foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.GetValue(c) == null))
-                if (f.FieldType == typeof(GameObject)) { var g = new GameObject(f.Name); g.SetActive(false); f.SetValue(c, g); }
-                else if ((f.FieldType.Namespace ?? "").StartsWith("UnityEngine") && typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, new GameObject(f.Name).AddComponent(f.FieldType));
-            return c;
-        }
-
-        private static GameObject Prefab<T>(GameObject holder, string name) where T : Component
-        {
-            var p = new GameObject(name);
-            p.transform.SetParent(holder.transform, false);
-            p.AddComponent<Animator>();
-            p.AddComponent<T>();
-            new GameObject("Pivot").transform.SetParent(p.transform, false);
-            return p;
-        }
-
-        private void Race(GameMode mode, float track)
-        {
-            Global.SelectedGameMode = mode;
-            Global.SelectedTrackDistance = track;
-            SingletonManager.Instance.gameModeSelected = mode;
-            SingletonManager.Instance.trackSelected = track;
+            Global.SelectedGameMode = SingletonManager.Instance.gameModeSelected = mode;
+            Global.SelectedTrackDistance = SingletonManager.Instance.trackSelected = track;
             SingletonManager.Instance.gender = 1;
-            SingletonManager.Instance.Graph_XAxixFrequency = 20;
-            Engine.RegisterScene("GamePlay", () =>
-            {
-                var root = new GameObject("Race");
-                root.SetActive(false);
-                new GameObject("RecordManager").AddComponent<RecordManager>().transform.SetParent(root.transform, false);
-                Wire(new GameObject("Audio").AddComponent<GenericAudioManager>());
-                new GameObject("Analytics").AddComponent<AnalyticsController>();
-                new GameObject("Camera").AddComponent<StaywithPlayer>();
-                new GameObject("BackBtn").AddComponent<BackBtnController>().screenHolder = new List<GameObject>();
-                new GameObject("TimerText").AddComponent<Text>();
-                new GameObject("SpeedText").AddComponent<Text>();
-                ui = Wire(new GameObject("HUD").AddComponent<GameUIController>());
-                ui.transform.SetParent(root.transform, false);
-                ui.runnerTrackerObject = Enumerable.Range(0, 8).Select(i => new GameObject("Marker" + i).AddComponent<Image>().gameObject).ToArray();
-                var popup = new GameObject("ReplayCanvas");
-                popup.SetActive(false);
-                popup.transform.SetParent(root.transform, false);
-                replay = ui.replayPopUpControllerRef = Wire(popup.AddComponent<ReplayPopUpController>());
-                var saves = new GameObject("GameSave").AddComponent<GameSaveController>();
-                saves.loadingPanel = new GameObject("Loading");
-                saves.individualRunGameOverController = Wire(new GameObject("GameOver").AddComponent<IndividualRunGameOverController>());
-                saves.individualRunGameOverController.gameObject.SetActive(false);
-                var prefabs = new GameObject("Prefabs");
-                prefabs.SetActive(false);
-                var runnersObject = new GameObject("Runners");
-                runnersObject.transform.SetParent(root.transform, false);
-                var runners = runnersObject.AddComponent<DisplayRunners>();
-                runners.GpsSpeedTxt = new GameObject("GpsSpeed").AddComponent<Text>();
-                runners.malePlayerPrefab = Prefab<PlayerController>(prefabs, "Runner");
-                runners._maleRunnerAIPrefab = Prefab<AIPlayerController>(prefabs, "CpuRunner");
-                Wire(new GameObject("GPS").AddComponent<CustomGPS>()).transform.SetParent(root.transform, false);
-                root.SetActive(true);
-            });
+            SingletonManager.Instance.Graph_XAxixFrequency = 5;
             SceneManager.LoadScene("GamePlay");
-            LocationService.Stop();
-            Engine.Frame();
-            Assert.True(Engine.RunUntil(() => GameStateManager.gameState == GameStateManager.GameState.Running, 20));
+            if (start)
+            {
+                Engine.Frame();
+                Assert.True(Engine.RunUntil(() => GameStateManager.gameState == State.Running, 20));
+            }
+            return GameUIController.Instance;
         }
 
-        /// <summary>Runs frames at the pace of the wall clock (the GPS and CPU timers are wall-clock ones).</summary>
-        private static bool RunRealTime(Func<bool> done, float seconds)
+        /// <summary>Feeds the location device a fix every 0.6 s of the clock, each the metres east of the last, running frames at the clock's pace.</summary>
+        private static bool Run(double metres, Func<bool> done)
         {
-            return Engine.RunUntil(() => { Thread.Sleep(10); return done(); }, seconds * 5);
+            double longitude = 0;
+            for (int fix = 0; fix < 40; fix++)
+            {
+                Engine.FeedGps(0, longitude += metres / 111195);
+                for (int f = 0; f < 12; f++, Thread.Sleep(50)) { Engine.Frame(); if (done()) return true; }
+            }
+            return false;
         }
+
+        private static bool Over() { return GameStateManager.gameState == State.GameOver; }
 
         [Fact]
-        public void SoloRunOnSimulatedGpsReachesTheFinishAndShowsTheResults()
+        public void SoloRaceOnFedFixesRunsTheStartSequenceMovesTheRunnerAndShowsTheResults()
         {
-            Race(GameMode.IndividualRun, 3);
+            GameUIController ui = Race(GameMode.IndividualRun, 12);
             PlayerController runner = Global.Me.Character;
+            Assert.Equal("Runner6Me", runner.name);
+            Assert.True(ui.runnerTrackerObject[6].activeSelf && !ui.runnerTrackerObject[0].activeSelf);
+            Assert.Same(runner.transform.FindChild("Pivot").gameObject, UnityEngine.Object.FindObjectOfType<StaywithPlayer>().target);
+            GenericAudioManager audio = GenericAudioManager.Instance();
+            Assert.True(audio.stadium.isPlaying && audio.runners_on_the_marks.isPlaying && audio.ready.isPlaying && audio.setAudio.isPlaying && audio.shot.isPlaying);
+            Assert.Equal(1, ui.playerAnim.Integers["animgo"]);
             Assert.Equal(0, runner.transform.position.z);
-            Assert.True(RunRealTime(() => GameStateManager.gameState == GameStateManager.GameState.GameOver && Global.TotalDistance > 0, 8));
 
-            Assert.True(LocationService.LocationReady);
-            Assert.True(Global.TotalDistance > 0 && Global.LastSpeedReadKph > 0);
-            Assert.True(runner.isReached && runner.transform.position.z >= 3);
-            GameObject results = Engine.Find("GameOver");
-            Assert.True(results.activeSelf);
-            Assert.Contains(results, BackBtnController.Instance.screenHolder);
-            Assert.True(Engine.RunUntil(() => server.Value.Requests.Any(r => r.Method == "game.over"), 5));
-            Assert.Contains(server.Value.Requests, r => r.Method == "user.getGameStatus");
+            Assert.True(Run(6, Over));
+            Assert.True(LocationService.LocationReady && Global.TotalDistance > 12 && GpsSpeed.AverageSpeedKph > 1);
+            Assert.Equal("0", Engine.Find("Latitude").GetComponent<Text>().text);
+            Assert.True(double.Parse(Engine.Find("Longitude").GetComponent<Text>().text) > 0);
+            Assert.True(runner.isReached && runner.transform.position.z >= 12);
+            Assert.True(Engine.Find("GameOver").activeSelf && !ui.startText.activeSelf);
+            Assert.Contains(server.Requests, r => r.Method == "user.getGameStatus");
         }
 
         [Fact]
-        public void CpuRunnersTakePacesFromTheAmateurTableAndStandWhilePaused()
+        public void CpuRaceTakesTablePacesAndFlagsStandsWhilePausedFinishesInOrderAndChartsPositions()
         {
             string table = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "amateurSpeedList.json"));
             AISpeedData pace = JsonUtility.FromJson<AISpeedDataList>(table).speedData.Single(d => d.track == 400 && d.gender == "male");
             Global.MinCpuSpeed = pace.minSpeed;
             Global.MaxCpuSpeed = pace.maxSpeed;
-            Race(GameMode.SingleRunVsCpu, 400);
+            GameUIController ui = Race(GameMode.SingleRunVsCpu, 12);
             AIPlayerController[] cpus = Global.Players.Where(p => !p.IsMe).Select(p => p.aiCharacter).ToArray();
             Assert.Equal(7, cpus.Length);
             Assert.All(cpus, c => Assert.Contains(c.gameObject, RaceParticipants.GetInstance().participants));
-            Assert.True(RunRealTime(() => cpus.All(c => c.transform.position.z > 0), 6));
+            Assert.All(cpus, c => Assert.Contains(ui.playerFlags[c.gameObject], new[] { "IN", "KE", "US" }));
+            Assert.True(Run(0, () => cpus.All(c => c.transform.position.z > 0)));
+            Assert.Equal(ui.playerFlags[cpus[0].gameObject], ui.runnerTrackerObject[0].GetComponentInChildren<Text>().text);
 
             ui.OnPauseButtonClicked();
-            Assert.True(ui.pausePanel.activeSelf);
             float[] held = cpus.Select(c => c.transform.position.z).ToArray();
             Engine.RunSeconds(1);
             Assert.Equal(held, cpus.Select(c => c.transform.position.z));
             Assert.All(cpus, c => Assert.InRange(c.speed, pace.minSpeed, pace.maxSpeed));
             ui.OnResumeButtonClicked();
-            Engine.RunSeconds(1);
-            Assert.All(cpus, c => Assert.True(c.transform.position.z > held[Array.IndexOf(cpus, c)]));
-            Assert.All(cpus, c => Assert.True(Global.Players[c.PlayerIndex].DistanceInGameWorld > 0));
+            Assert.True(Run(6, Over));
+            Assert.True(Engine.Find("SingleRunVsCPUGameOver").activeSelf);
+            var ranked = Global.SortedPlayers.Where(p => p.IsParticipating).ToList();
+            Assert.Equal(ranked.OrderBy(p => p.IsFinished ? p.TotalRunMs : double.MaxValue).ThenByDescending(p => p.Distance), ranked);
+
+            ui.graphScreen.SetActive(true);
+            GraphData chart = Engine.Find("RaceChart").GetComponent<GraphChart>().DataSource;
+            Assert.Equal(8, SingletonManager.Instance.GraphManager.Count);
+            Assert.Contains(chart.Points["Player 1"], p => p.x == 10 && p.y >= 1 && p.y <= 8);
         }
 
         [Fact]
-        public void LastHundredMetresReplayMovesTheRunnerBackAndEnds()
+        public void RecordedRunPlaysTheFinalCueMovesCameraTrackAndStadiumAndReplaysTheLastHundredMetres()
         {
             SingletonManager.Instance.isUseManualTest = true;
-            SingletonManager.Instance.runningInfo = new List<SingletonManager.PlayerRun>
+            SingletonManager.Instance.runningInfo = new System.Collections.Generic.List<SingletonManager.PlayerRun>
             {
-                new SingletonManager.PlayerRun { name = "Me", speed = new List<double> { 72 }, time = new List<double> { 1e6 } }
+                new SingletonManager.PlayerRun { name = "Me", speed = new System.Collections.Generic.List<double> { 72 }, time = new System.Collections.Generic.List<double> { 1e6 } }
             };
-            Race(GameMode.IndividualRun, 150);
+            GameUIController ui = Race(GameMode.IndividualRun, 150);
             PlayerController runner = Global.Me.Character;
-            Assert.True(Engine.RunUntil(() => GameStateManager.gameState == GameStateManager.GameState.GameOver, 15));
-            Assert.True(Engine.RunUntil(() => runner.canStop, 10));
-            Assert.True(runner.transform.position.z >= 170);
+            Assert.Equal(150, Engine.Find("FinishLine").transform.position.z);
+            Assert.True(Engine.RunUntil(() => runner.canStop, 20));
+            Assert.True(GenericAudioManager.Instance().final_100_metres.isPlaying);
+            Engine.Frame();
+            Assert.Equal(runner.transform.position.z, Engine.Find("Main Camera").transform.position.z);
+            Assert.True(Engine.Find("Track").transform.position.z > 0);
+            Assert.True(Engine.Find("Stadium").GetComponent<Renderer>().material.mainTextureOffset.x > 0);
 
             bool ended = false;
-            RecordManager.Instance.OnReplayEnded += () => ended = true;
+            SportsSimulation.Common.RecordManager.Instance.OnReplayEnded += () => ended = true;
+            ReplayPopUpController replay = ui.replayPopUpControllerRef;
             replay.gameObject.SetActive(true);
             replay.ShowLast100MetresReplay();
-            Engine.Frame();
-            Engine.Frame();
+            Engine.RunFrames(2);
             Assert.False(replay.loadingScreen.activeSelf);
             Assert.InRange(runner.transform.position.z, 45, 60);
             Assert.True(Engine.RunUntil(() => ended, 10));
             Assert.True(replay.popUpPanel.activeSelf);
-            Assert.Equal(150, runner.transform.position.z, 0);
+        }
+
+        [Fact]
+        public void GpsSimulationToggleFeedsFixesEastAndSwitchesColour()
+        {
+            Race(GameMode.IndividualRun, 400, false);
+            GameObject toggle = Engine.Find("GPSSimulation");
+            toggle.SetActive(true);
+            Assert.True(Global.UseGpsSimulation);
+            Text longitude = Engine.Find("Longitude").GetComponent<Text>();
+            Assert.True(Run(0, () => longitude.text != "" && LocationService.LocationReady));
+            string first = longitude.text;
+            Assert.True(Run(0, () => double.Parse(longitude.text) > double.Parse(first)));
+            toggle.GetComponent<GPSSimulationUI>().UseManualGps();
+            Assert.False(Global.UseGpsSimulation);
+            Assert.Equal(Color.red.r, toggle.GetComponent<Image>().color.r);
+        }
+
+        [Fact]
+        public void GraphScreenSampleChartsGetValues()
+        {
+            GameUIController ui = Race(GameMode.IndividualRun, 400, false);
+            ui.graphScreen.SetActive(true);
+            Engine.Frame();
+            Assert.Equal(30, Engine.Find("GraphSample").GetComponent<GraphChart>().DataSource.Points["Player 2"].Count);
+            Assert.Equal(10, Engine.Find("BubbleSample").GetComponent<GraphChart>().DataSource.Points["Player 1"].Count);
+            Assert.Equal(10, Engine.Find("DaysSample").GetComponent<GraphChart>().DataSource.Points["Achivments Per Day"].Count);
+            Assert.Equal(2, Engine.Find("BarSample").GetComponent<BarChart>().DataSource.TotalCategories);
+            Assert.Equal(50, Engine.Find("PieSample").GetComponent<PieChart>().DataSource.Values["Player 1"]);
+            Assert.Equal(10, Engine.Find("RadarSample").GetComponent<RadarChart>().DataSource.Values[("Player 1", "A")]);
+        }
+
+        [Fact]
+        public void DisqualifiedAlertLeavesTheRaceForTheMainMenu()
+        {
+            Race(GameMode.SingleRunVsUsers, 400, false);
+            Engine.Frame();
+            PhotonNetwork.ConnectUsingSettings("1");
+            Engine.Find("AlertDisqualified").GetComponent<AlertController>().OnDisqualifiedCalled();
+            Assert.False(GenericAudioManager.Instance().stadium.isPlaying);
+            Assert.False(PhotonNetwork.connected);
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+        }
+
+        [Fact]
+        public void GpsFilterRejectsInaccurateStaleAndWarmUpFixesStartsOverWhenLostAndAveragesSpeed()
+        {
+            Global.MinGpsEngineUpdateTimeSec = 0;
+            Global.MaxCoordinateAgeSec = Global.LocationLostTimeSec = 0.9;
+            Global.AvgSpeedQRefreshSec = 0.05;
+            double longitude = 0;
+            bool Fix(int wait, float accuracy = 5)
+            {
+                Thread.Sleep(wait);
+                double before = GpsFilter.LastData.Timestamp;
+                Engine.FeedGps(1, longitude += 1e-4, accuracy);
+                GpsSource.Update();
+                GpsFilter.Update();
+                LocationService.Update();
+                return GpsFilter.LastData.Timestamp != before;
+            }
+            LocationService.Update();
+            Assert.False(Fix(1000));
+            Assert.False(Fix(20, 50));
+            Assert.False(Fix(20));
+            Assert.True(Fix(20));
+            Assert.Equal(LocationServiceStatus.Running, GpsFilter.Status);
+
+            LocationService.Reset();
+            for (int i = 0; i < 5; i++, LocationService.Update()) Thread.Sleep(60);
+            Assert.Equal(0, Global.TotalDistance);
+            Assert.True(Fix(300));
+            Assert.Equal(11.118, Global.TotalDistance, 2);
+            Assert.Equal(Global.LastSpeedReadKph / 5, GpsSpeed.AverageSpeedKph, 6);
+            for (int i = 0; i < 5; i++, LocationService.Update()) Thread.Sleep(60);
+            Assert.Equal(0, GpsSpeed.AverageSpeedKph);
+
+            Assert.False(Fix(1000));
+            Assert.Equal(LocationServiceStatus.Initializing, GpsFilter.Status);
         }
     }
 }

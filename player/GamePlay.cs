@@ -1,0 +1,229 @@
+// The start (not Unity): builds the race scene "GamePlay" as the scene would hold it, blank art.
+// Each group of objects is made by its own method called from Build.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Behaviours;
+using ChartAndGraph;
+using FitnessRun;
+using FitnessRun.Characters;
+using FitnessRun.Environment;
+using FitnessRun.UI;
+using SportsSimulation.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace FitnessRunPlayer
+{
+    public static class GamePlay
+    {
+        /// <summary>Registered as the builder of scene "GamePlay": made inactive, wired, then shown, as a scene loads.</summary>
+        public static void Build()
+        {
+            Keepers();
+            var scene = new GameObject("GamePlay");
+            scene.SetActive(false);
+            Track(scene);
+            Text gpsSpeed = Gps(scene);
+            GameUIController ui = Hud(scene);
+            Results(scene);
+            Charts(ui);
+            Runners(scene, gpsSpeed);
+            scene.SetActive(true);
+        }
+
+        /// <summary>The objects that survive scene loads: the first copy stays, later ones destroy themselves.</summary>
+        private static void Keepers()
+        {
+            var audio = new GameObject("GenericAudioManager");
+            audio.SetActive(false);
+            var sounds = audio.AddComponent<GenericAudioManager>();
+            foreach (FieldInfo f in typeof(GenericAudioManager).GetFields().Where(f => f.FieldType == typeof(AudioSource)))
+                f.SetValue(sounds, Obj(f.Name, audio).AddComponent<AudioSource>());
+            audio.SetActive(true);
+            new GameObject("AnalyticsController").AddComponent<AnalyticsController>();
+        }
+
+        /// <summary>Camera following the runner, the looping track, the finish line and the scrolling stadium.</summary>
+        private static void Track(GameObject scene)
+        {
+            GameObject camera = Obj("Main Camera", scene);
+            camera.AddComponent<Camera>();
+            camera.AddComponent<StaywithPlayer>();
+            Obj("TrackLoopCheckObject", camera);
+            GameObject track = Obj("Track", scene);
+            var looper = track.AddComponent<TrackGenarater>();
+            looper.parentTrack = track;
+            looper.spwnPoint = Obj("TrackSpawnPoint", camera).transform;
+            GameObject finish = Obj("FinishLine", scene);
+            finish.AddComponent<TrackController>().endTrackTransfrom = finish.transform;
+            Obj("Stadium", scene).AddComponent<Renderer>().gameObject.AddComponent<StadionScroll>();
+        }
+
+        /// <summary>The GPS pipeline's per-frame driver with its labels, and the (hidden) simulation toggle. Returns the speed label.</summary>
+        private static Text Gps(GameObject scene)
+        {
+            GameObject holder = Obj("CustomGPS", scene);
+            var gps = holder.AddComponent<CustomGPS>();
+            gps.latitude = Label("Latitude", holder, "");
+            gps.longitude = Label("Longitude", holder, "");
+            gps.Speedkph = Label("SpeedKph", holder, "0");
+            gps.Speedms = Label("SpeedMs", holder, "0");
+            GameObject simulation = Obj("GPSSimulation", scene, false);
+            simulation.AddComponent<Image>();
+            simulation.AddComponent<GPSSimulationUI>();
+            return gps.Speedkph;
+        }
+
+        /// <summary>The race HUD: texts, progress markers, start text, pause, alerts, replay pop-up and loading screen.</summary>
+        private static GameUIController Hud(GameObject scene)
+        {
+            GameObject canvas = Obj("GameUI", scene);
+            canvas.AddComponent<Canvas>();
+            Obj("BackBtnController", scene).AddComponent<BackBtnController>().screenHolder = new List<GameObject>();
+            Obj("RecordManager", scene).AddComponent<RecordManager>();
+            var ui = canvas.AddComponent<GameUIController>();
+            Label("TimerText", canvas, "00:00:00");
+            Label("SpeedText", canvas, "0 Km/h");
+            ui.pendingDis = Label("PendingDistance", canvas, "0");
+            ui.startText = Label("StartText", canvas, "Get ready").gameObject;
+            ui.runnerTrackerObject = new GameObject[8];
+            for (int i = 0; i < 8; i++)
+            {
+                ui.runnerTrackerObject[i] = Obj("RunnerMarker" + i, canvas, false);
+                ui.runnerTrackerObject[i].AddComponent<Image>();
+                Label("Flag" + i, ui.runnerTrackerObject[i], "");
+            }
+            ui.progressBarEndPoint = Obj("ProgressBarEnd", canvas);
+            ui.progressBarEndPoint.AddComponent<Image>().transform.position = new Vector3(400, 0, 0);
+            ui.playerOne = Obj("PlayerSlider", canvas, false).AddComponent<Slider>();
+            ui.pausePanel = Panel("PasuePanel", canvas, "Paused");
+            ui.alertPopup = Panel("Alert", canvas, "Waiting for the other runners.");
+            ui.alertDisqualifiedPopup = Panel("AlertDisqualified", canvas, null);
+            ui.alertDisqualifiedPopup.AddComponent<AlertController>().alertText = Label("AlertDisqualifiedText", ui.alertDisqualifiedPopup, "You are disqualified.");
+            ui.tournamentResetPopUp = Panel("TournamentResetPopUp", canvas, "Reset the tournament?");
+            ui.gameOverScreen_SingleVSCPU = Panel("SingleVsCPUResult", canvas, null);
+            ui.TournamentVsCPUCheatPanel = Panel("TournamentVsCPUCheatPanel", canvas, null);
+            GameObject replay = Panel("ReplayCanvas", scene, null);
+            ui.replayPopUpControllerRef = replay.AddComponent<ReplayPopUpController>();
+            ui.replayPopUpControllerRef.popUpPanel = Panel("ReplayPopUp", replay, "Watch a replay?");
+            ui.replayPopUpControllerRef.stopReplayButton = Panel("StopReplayButton", replay, null);
+            ui.replayPopUpControllerRef.loadingScreen = Panel("ReplayLoading", replay, null);
+            ui.replayPopUpControllerRef.loadingScreenIcon = Obj("ReplayLoadingIcon", ui.replayPopUpControllerRef.loadingScreen);
+            ui.replayPopUpControllerRef.uiCanvas = canvas;
+            ui.loadingScene = Panel("LoadingScene", canvas, "Loading...");
+            ui.loadingScene.AddComponent<LoadSceneController>().levelName = "MainMenu";
+            return ui;
+        }
+
+        /// <summary>The results screens of the modes, as GameSaveController holds them; GameUIController.OnGameOver shows one.</summary>
+        private static void Results(GameObject scene)
+        {
+            var saves = Obj("GameSave", scene).AddComponent<GameSaveController>();
+            saves.loadingPanel = Panel("ResultsLoading", scene, "Loading...");
+            saves.individualRunGameOverController = Panel("GameOver", scene, null).AddComponent<IndividualRunGameOverController>();
+            saves.singleRunVsCPUGameOverController = Panel("SingleRunVsCPUGameOver", scene, null).AddComponent<GameOverController>();
+            saves.singleRunVsUsersGameOverController = Panel("SingleRunVsUserGameOver ", scene, null).AddComponent<GameOverController>();
+            saves.singleRunVsFriendsGameOverController = Panel("SingleRunVsFriendsGameOver", scene, null).AddComponent<GameOverController>();
+            saves.singleGameOverController = Panel("TournamentVsCPUGameOver", scene, null).AddComponent<SingleGameOverController>();
+            saves.tournamentVsUserGameOverController = Panel("TournamentVsUserGameOver", scene, null).AddComponent<TournamentVsUserGameOverController>();
+        }
+
+        /// <summary>The graph screen: the race-position chart and the chart package's sample feeds, each on its own chart.</summary>
+        private static void Charts(GameUIController ui)
+        {
+            ui.graphScreen = Panel("GraphScreen", ui.gameObject, null);
+            GameObject chart = Obj("RaceChart", ui.graphScreen);
+            chart.AddComponent<VerticalAxis>();
+            chart.AddComponent<HorizontalAxis>();
+            ui.graphScreen.AddComponent<MultipleGraphDemo>().Graph = chart.AddComponent<GraphChart>();
+            Obj("GraphSample", ui.graphScreen).AddComponent<GraphChart>().gameObject.AddComponent<GraphChartFeed>();
+            Obj("BubbleSample", ui.graphScreen).AddComponent<GraphChart>().gameObject.AddComponent(typeof(GraphChartFeed).Assembly.GetType("ChartAndGraph.BubbleGraphFeed"));
+            GameObject days = Obj("DaysSample", ui.graphScreen);
+            days.AddComponent<SimpleGraphDemo>().Graph = days.AddComponent<GraphChart>();
+            GameObject bars = Obj("BarSample", ui.graphScreen);
+            bars.AddComponent<BarChart>();
+            bars.AddComponent<BarChartFeed>();
+            bars.AddComponent<BarAnimation>();
+            Obj("PieSample", ui.graphScreen).AddComponent<PieChart>().gameObject.AddComponent<PieChartFeed>();
+            Obj("RadarSample", ui.graphScreen).AddComponent<RadarChart>().gameObject.AddComponent<RadarChartFeed>();
+        }
+
+        /// <summary>DisplayRunners with the runner and CPU runner prefabs (kept in an inactive holder, as assets).</summary>
+        private static void Runners(GameObject scene, Text gpsSpeed)
+        {
+            GameObject prefabs = Obj("Prefabs", scene, false);
+            var runners = Obj("DisplayRunners", scene).AddComponent<DisplayRunners>();
+            runners.GpsSpeedTxt = gpsSpeed;
+            runners.malePlayerPrefab = Runner<PlayerController>("MaleRunner", prefabs);
+            runners.femalePlayerPrefab = Runner<PlayerController>("FemaleRunner", prefabs);
+            runners._maleRunnerAIPrefab = Cpu("MaleCpuRunner", prefabs);
+            runners._femaleRunnerAIPrefab = Cpu("FemaleCpuRunner", prefabs);
+        }
+
+        private static GameObject Runner<T>(string name, GameObject prefabs) where T : Component
+        {
+            GameObject runner = Obj(name, prefabs);
+            runner.AddComponent<Animator>();
+            runner.AddComponent<T>();
+            Obj("Pivot", runner);
+            return runner;
+        }
+
+        /// <summary>A CPU runner: its look is picked at random on its parts (blend-shape meshes, flags) and its flag recorded.</summary>
+        private static GameObject Cpu(string name, GameObject prefabs)
+        {
+            GameObject cpu = Runner<AIPlayerController>(name, prefabs);
+            cpu.AddComponent<GetUserFlag>();
+            var look = cpu.AddComponent<AICharacterCustomization>();
+            // Unity serializes an array field that holds no parts as an empty array.
+            foreach (FieldInfo f in typeof(AICharacterCustomization).GetFields().Where(f => f.FieldType.IsArray))
+                f.SetValue(look, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
+            look.bodyGeoBlends = Mesh("Body", cpu);
+            look.eyebroBlend = Mesh("Eyebrows", cpu);
+            look.maleFlagMat = Mesh("Flag", cpu);
+            look.femaleBodyBlends = Mesh("FemaleBody", cpu);
+            look.femaleEyebroBlend = Mesh("FemaleEyebrows", cpu);
+            look.eyeLashBlends = Mesh("EyeLashes", cpu);
+            look.femaleFlagMat = Mesh("FemaleFlag", cpu);
+            look.maleEyeMat = new Material { name = "Male_Eye_mat" };
+            look.femaleEyeMat = new Material { name = "Female_Eye_mat" };
+            look.flags = new[] { "Flag-1-IN", "Flag-2-KE", "Flag-3-US" }.Select(f =>
+            {
+                RawImage flag = Obj(f, cpu, false).AddComponent<RawImage>();
+                flag.texture = new Texture2D { name = f };
+                return flag;
+            }).ToArray();
+            return cpu;
+        }
+
+        private static GameObject Mesh(string name, GameObject parent)
+        {
+            var mesh = Obj(name, parent).AddComponent<SkinnedMeshRenderer>();
+            mesh.sharedMaterials = new[] { new Material { name = name + "_mat" } };
+            return mesh.gameObject;
+        }
+
+        private static GameObject Obj(string name, GameObject parent, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        private static GameObject Panel(string name, GameObject parent, string text)
+        {
+            GameObject panel = Obj(name, parent, false);
+            if (text != null) Label(name + "Text", panel, text);
+            return panel;
+        }
+
+        private static Text Label(string name, GameObject parent, string text)
+        {
+            Text label = Obj(name, parent).AddComponent<Text>();
+            label.text = text;
+            return label;
+        }
+    }
+}
