@@ -1,6 +1,6 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
-// press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | gps <lat> <lon> [accuracy] | show | quit
+// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,9 +45,9 @@ namespace FitnessRunPlayer
                         case "press": Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
+                        case "gps": Gps(words[1] == "off" ? null : line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
                         case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        case "gps": Gps(words[1], words[2].Split(' ')); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, gps <lat> <lon> [accuracy], show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -65,13 +65,13 @@ namespace FitnessRunPlayer
             while (Time.time < end - 1e-4f) { Engine.Frame(); System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000)); }
         }
 
-        /// <summary>The location device: turned on (as the user does in the phone's settings) and given a fix.</summary>
-        private static void Gps(string latitude, string[] rest)
+        /// <summary>The phone's location: switched on with a fix, or switched off by the user.</summary>
+        private static void Gps(string[] fix)
         {
-            var c = System.Globalization.CultureInfo.InvariantCulture;
-            UnityEngine.Input.location.Start(10, 0);
-            Engine.FeedGps(double.Parse(latitude, c), double.Parse(rest[0], c), rest.Length > 1 ? float.Parse(rest[1], c) : 5f);
-            Engine.RunFrames(1);
+            Input.location.isEnabledByUser = fix != null;
+            if (fix == null) { Input.location.Stop(); return; }
+            Input.location.Start(5f, 0f);
+            Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
         }
 
         private static GameObject Find(string name)
