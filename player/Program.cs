@@ -30,6 +30,7 @@ namespace FitnessRunPlayer
             }
             Engine.RegisterScene("SignUp", OpeningScreen.Build);
             Engine.RegisterScene("MainMenu", MainMenu.Build);
+            Engine.RegisterScene("GamePlay", GamePlay.Build);
             SceneManager.LoadScene("SignUp");
             List<string> screen = Screen();
             Engine.RunFrames(2);
@@ -52,7 +53,7 @@ namespace FitnessRunPlayer
                         case "mouse": Engine.SetAxis("Mouse X", float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); continue;
                         case "firebase": Push(line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "join": PhotonNetwork.AddRemotePlayer(words[2]); Engine.RunFrames(5); break;
-                        case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                        case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                         default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, wait <seconds>, show, quit"); continue;
                     }
                 }
@@ -64,9 +65,11 @@ namespace FitnessRunPlayer
             }
         }
 
-        private static GameObject Find(string name)
+        /// <summary>Runs frames for that many seconds at the pace of the clock, as a device does (the scripts' timers read the clock).</summary>
+        private static void Wait(float seconds)
         {
-            return Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
+            float end = Time.time + seconds;
+            while (Time.time < end - 1e-4f) { Engine.Frame(); System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000)); }
         }
 
         /// <summary>The phone's location: switched on with a fix, or switched off by the user.</summary>
@@ -76,6 +79,11 @@ namespace FitnessRunPlayer
             if (fix == null) { Input.location.Stop(); return; }
             Input.location.Start(5f, 0f);
             Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        private static GameObject Find(string name)
+        {
+            return Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
         }
 
         /// <summary>Firebase gives the device its registration token, or delivers a data message of key=value pairs.</summary>
