@@ -37,6 +37,7 @@ namespace FitnessRun.Tests
 
         public void Dispose()
         {
+            TestServer.Use();
             LocationService.Stop();
             Global.UseGpsSimulation = false;
             Global.MinGpsEngineUpdateTimeSec = 0.5;
@@ -94,6 +95,27 @@ namespace FitnessRun.Tests
             Assert.True(runner.isReached && runner.transform.position.z >= 12);
             Assert.True(Engine.Find("GameOver").activeSelf && !ui.startText.activeSelf);
             Assert.Contains(server.Requests, r => r.Method == "user.getGameStatus");
+        }
+
+        [Fact]
+        public void RunnerWithoutInternetHoldsItsRecentPaceThenSlowsToAStop()
+        {
+            Race(GameMode.IndividualRun, 1000);
+            PlayerController runner = Global.Me.Character;
+            Assert.True(Run(6, () => runner.characterPresentSpeed > 20));
+            bool online = true;
+            EventManager.GetInstance().OnInternetStatusChange += on => online = on;
+            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=http://127.0.0.1:1");
+            Assert.True(Engine.RunUntil(() => !online, 6));
+            Engine.Frame();
+            float held = runner.characterPresentSpeed;
+            Engine.RunSeconds(4);
+            Assert.True(held > 0 && held == runner.characterPresentSpeed);
+            Engine.RunSeconds(20);
+            float stopped = runner.transform.position.z;
+            Engine.RunSeconds(1);
+            Assert.Equal(0, runner.characterPresentSpeed);
+            Assert.Equal(stopped, runner.transform.position.z);
         }
 
         [Fact]
