@@ -79,7 +79,6 @@ namespace FitnessRunPlayer
         private static GameUIController Hud(GameObject scene)
         {
             GameObject canvas = Obj("GameUI", scene);
-            canvas.AddComponent<Canvas>();
             Obj("BackBtnController", scene).AddComponent<BackBtnController>().screenHolder = new List<GameObject>();
             Obj("RecordManager", scene).AddComponent<RecordManager>();
             var ui = canvas.AddComponent<GameUIController>();
