@@ -65,6 +65,11 @@ namespace FitnessRunPlayer
             while (Time.time < end - 1e-4f) { Engine.Frame(); System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000)); }
         }
 
+        private static GameObject Find(string name)
+        {
+            return Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
+        }
+
         /// <summary>The phone's location: switched on with a fix, or switched off by the user.</summary>
         private static void Gps(string[] fix)
         {
@@ -72,11 +77,6 @@ namespace FitnessRunPlayer
             if (fix == null) { Input.location.Stop(); return; }
             Input.location.Start(5f, 0f);
             Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
-        }
-
-        private static GameObject Find(string name)
-        {
-            return Engine.Find(name) ?? throw new ArgumentException("no object named " + name);
         }
 
         /// <summary>What a button's persistent listener does: calls the method on a component of the object.</summary>
