@@ -1,6 +1,7 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
 // press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | show | quit
+// | load <scene> [message mode] | touch <finger> <x> <y> | reset (the control server sends RESET)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,15 +18,17 @@ namespace FitnessRunPlayer
     {
         public static void Main(string[] args)
         {
+            Server server = null;
             if (Environment.GetEnvironmentVariable("UNITY_HOST_MAP") == null)
             {
-                var server = new Server();
+                server = new Server();
                 server.Start();
                 Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.BaseUrl);
                 Environment.SetEnvironmentVariable("CONTROL_SERVER", "127.0.0.1:" + server.TcpPort);
                 Console.WriteLine("[Player] game server stand-in at " + server.BaseUrl);
             }
             Engine.RegisterScene("SignUp", OpeningScreen.Build);
+            RegisterOlderScenes();
             SceneManager.LoadScene("SignUp");
             List<string> screen = Screen();
             Engine.RunFrames(2);
@@ -41,11 +44,18 @@ namespace FitnessRunPlayer
                     {
                         case "quit": return;
                         case "show": foreach (string s in Screen()) Console.WriteLine("  " + s); continue;
-                        case "press": Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
+                        case "press": if (words.Length == 2) Find(words[1]).GetComponent<Button>().onClick.Invoke(); else Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
+                        case "load":
+                            if (words.Length > 2) MessageHandler.MessageMode = (Assets.Scripts.Entities.MessageMode)Enum.Parse(typeof(Assets.Scripts.Entities.MessageMode), words[2]);
+                            SceneManager.LoadScene(words[1]); Engine.RunFrames(2); break;
+                        case "touch":
+                            string[] at = words[2].Split(' ');
+                            Engine.Touch(int.Parse(words[1]), float.Parse(at[0]), float.Parse(at[1])); Engine.Frame(); break;
+                        case "reset": (server ?? throw new InvalidOperationException("the control server stand-in was not started here")).SendReset(); Engine.RunFrames(2); break;
                         case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit, load <scene> [mode], touch <finger> <x> <y>, reset"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -54,6 +64,18 @@ namespace FitnessRunPlayer
                 }
                 screen = PrintChanges(screen);
             }
+        }
+
+        /// <summary>The older screens' scenes: the login (build index 7) and LevelService's levels, each under its name.</summary>
+        public static void RegisterOlderScenes()
+        {
+            Engine.RegisterScene("Login", OldLogin.Build, OldLogin.BuildIndex);
+            Engine.RegisterScene("Menu", OldMenu.Build);
+            Engine.RegisterScene("Statistics", OldStatistics.Build);
+            Engine.RegisterScene("TrackSelection", OldTrackSelection.Build);
+            Engine.RegisterScene("Track", OldTrack.Build);
+            Engine.RegisterScene("Results", OldResults.Build);
+            Engine.RegisterScene("Message", OldMessage.Build);
         }
 
         private static GameObject Find(string name)
@@ -89,6 +111,7 @@ namespace FitnessRunPlayer
                 InputField field = go.GetComponent<InputField>();
                 lines.Add(path + (text != null ? ": " + text.text : field != null ? " [" + field.text + "]" : ""));
             }
+            lines.AddRange(Engine.Labels.Select(l => "[GUI] " + l.Replace(Environment.NewLine, " ")));
             return lines;
         }
 

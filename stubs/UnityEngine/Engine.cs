@@ -19,6 +19,10 @@ namespace UnityStandIn
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> destroyQueue = new List<Object>();
         private static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
+        private static readonly Dictionary<string, int> buildIndices = new Dictionary<string, int>();
+        internal static readonly List<Touch> touches = new List<Touch>();
+        /// <summary>What GUI.Label drew in the last frame's OnGUI pass.</summary>
+        public static readonly List<string> Labels = new List<string>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static string pendingScene;
         private static bool inFrame;
@@ -32,7 +36,14 @@ namespace UnityStandIn
 
         // ---- control surface ----
 
-        public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
+        /// <summary>The build index (Build Settings position) is what OnLevelWasLoaded receives.</summary>
+        public static void RegisterScene(string name, Action builder, int buildIndex = 0) { sceneBuilders[name] = builder; buildIndices[name] = buildIndex; }
+
+        /// <summary>A finger on the screen until the next frame: Input.touches holds it, tap count 1.</summary>
+        public static void Touch(int fingerId, float x, float y, TouchPhase phase = TouchPhase.Began)
+        {
+            touches.Add(new Touch { fingerId = fingerId, phase = phase, tapCount = 1, position = new Vector2(x, y) });
+        }
 
         public static void PressKey(KeyCode key) { keysNext.Add(key); }
 
@@ -75,7 +86,7 @@ namespace UnityStandIn
             // What scripts make while being destroyed (a singleton looked up in OnDisable, say) goes too.
             for (int pass = 0; pass < 10 && roots.Count > 0; pass++) foreach (GameObject root in roots.ToList()) DestroyNow(root);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); sceneBuilders.Clear();
-            Exceptions.Clear(); keysDown.Clear(); keysNext.Clear();
+            buildIndices.Clear(); touches.Clear(); Labels.Clear(); Exceptions.Clear(); keysDown.Clear(); keysNext.Clear();
             pendingScene = null; ActiveScene = ""; FrameCount = 0;
             Time.time = 0;
             PlayerPrefs.Clear();
@@ -99,8 +110,10 @@ namespace UnityStandIn
                 }
             foreach (MonoBehaviour mb in behaviours.ToList()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "Update");
             ResumeCoroutines(false);
+            Labels.Clear();
             foreach (MonoBehaviour mb in behaviours.ToList()) if (mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "OnGUI");
             ResumeCoroutines(true);
+            touches.Clear();
             inFrame = false;
             foreach (Object o in destroyQueue.ToList()) DestroyNow(o);
             destroyQueue.Clear();
@@ -121,7 +134,8 @@ namespace UnityStandIn
             Console.WriteLine("[Scene] loaded " + name);
             if (sceneBuilders.TryGetValue(name, out Action builder)) builder();
             else Console.WriteLine("[Scene] no builder for scene '" + name + "'");
-            foreach (MonoBehaviour mb in behaviours.ToList()) if (mb.isActiveAndEnabled) Send(mb, "OnLevelWasLoaded", 0);
+            buildIndices.TryGetValue(name, out int index);
+            foreach (MonoBehaviour mb in behaviours.ToList()) if (mb.isActiveAndEnabled) Send(mb, "OnLevelWasLoaded", index);
         }
 
         // ---- messages ----
@@ -289,6 +303,8 @@ namespace UnityStandIn
                 {
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) && t.Namespace != "UnityEngine.UI" && t.Namespace != "UnityEngine") continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    // A clone keeps its own fresh event: Unity does not copy listeners added at run time.
+                    if (f.FieldType.Namespace == "UnityEngine.Events" || f.FieldType.BaseType?.Namespace == "UnityEngine.Events") continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
         }

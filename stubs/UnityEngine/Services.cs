@@ -95,7 +95,7 @@ namespace UnityEngine
     public static class Input
     {
         public static LocationDevice location { get; internal set; } = new LocationDevice();
-        public static Touch[] touches { get { return new Touch[0]; } }
+        public static Touch[] touches { get { return UnityStandIn.Engine.touches.ToArray(); } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool GetButton(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return UnityStandIn.Engine.keysDown.Contains(key); }
@@ -169,7 +169,7 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text) { UnityStandIn.Engine.Labels.Add(text); }
     }
 
     public struct Ray { public Vector3 origin, direction; }

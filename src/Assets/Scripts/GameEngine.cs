@@ -127,6 +127,9 @@ namespace Assets.Scripts
                             if (Global.Me.Character.transform.position.z >= Global.SelectedTrackDistance || Singleton<SingletonManager>.Instance.playerLeftFromRun)
                             {
                                 _state = GameState.GameFinished;
+                                // The race stops here before Player.Update times the user, so the user's time is taken now.
+                                Global.Me.TotalRun = Global.StartTime.Delta;
+                                Global.Me.TotalRunMs = Global.StartTime.DeltaMs;
                                 Debug.Log("Game Finishaed =====");
                                 GameUIController.Instance.OnGameOver();
 
