@@ -33,6 +33,7 @@ namespace FitnessRun.Tests
             LoginService.Login.Username = "ann";
             Global.SelectedGameMode = GameMode.SingleRunVsCpu;
             Global.SelectedTrackDistance = 400;
+            Global.UseGpsSimulation = true;
         }
 
         public void Dispose()
@@ -129,7 +130,6 @@ namespace FitnessRun.Tests
         [Fact]
         public void J6_MessagesShowTheirModeAndReturnToTheLastLevel()
         {
-            Global.UseGpsSimulation = true;
             Load("Menu");
             Get<MainMenu>("MainMenu").SelectIndividualRun();
             Engine.RunFrames(1);
@@ -142,7 +142,6 @@ namespace FitnessRun.Tests
             Assert.Equal("TrackSelection", Engine.ActiveScene);
 
             LevelService.LoadMessageLevel(MessageMode.EnableGps);
-            Engine.RunFrames(2);
             Assert.True(Shown("MessageText") && Shown("Exclamation") && !Shown("IAgreeButton"));
             Assert.True(RealTime(() => Engine.ActiveScene == "TrackSelection"));
             Assert.True(LocationService.LocationReady);
@@ -216,7 +215,6 @@ namespace FitnessRun.Tests
         [Fact]
         public void D5_AFinishedRaceOnTheTrackLevelKeepsTheTimeAndShowsTheResults()
         {
-            Global.UseGpsSimulation = true;
             Global.SelectedGameMode = SingletonManager.Instance.gameModeSelected = GameMode.IndividualRun;
             Global.SelectedTrackDistance = SingletonManager.Instance.trackSelected = 3;
             SingletonManager.Instance.gender = 1;
