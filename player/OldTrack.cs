@@ -19,8 +19,9 @@ namespace FitnessRunPlayer
         {
             GameObject canvas = OldScene.Canvas();
             OldScene.Add<RecordManager>("RecordManager", canvas);
-            Wire(OldScene.Add<GenericAudioManager>("Audio", canvas));
-            OldScene.Add<AnalyticsController>("Analytics", canvas);
+            // Root objects, as they keep themselves across scenes.
+            Wire(new GameObject("Audio").AddComponent<GenericAudioManager>());
+            new GameObject("Analytics").AddComponent<AnalyticsController>();
             OldScene.Add<StaywithPlayer>("Camera", canvas);
             OldScene.Add<BackBtnController>("BackBtn", canvas).screenHolder = new List<GameObject>();
             OldScene.Text("TimerText", canvas, "");

@@ -1,7 +1,7 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
 // press <object> <method> [arg] | type <object> <text> | key Escape | wait <seconds> | show | quit
-// | load <scene> [message mode] | touch <finger> <x> <y> | reset (the control server sends RESET)
+// | load <scene> [message mode] | touch <finger> <x> <y> | gps <latitude> <longitude> | reset (the control server sends RESET)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,9 +53,10 @@ namespace FitnessRunPlayer
                         case "touch":
                             string[] at = words[2].Split(' ');
                             Engine.Touch(int.Parse(words[1]), float.Parse(at[0]), float.Parse(at[1])); Engine.Frame(); break;
+                        case "gps": Engine.FeedGps(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)); Engine.RunFrames(1); break;
                         case "reset": (server ?? throw new InvalidOperationException("the control server stand-in was not started here")).SendReset(); Engine.RunFrames(2); break;
                         case "wait": Engine.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit, load <scene> [mode], touch <finger> <x> <y>, reset"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, wait <seconds>, show, quit, load <scene> [mode], touch <finger> <x> <y>, gps <latitude> <longitude>, reset"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
