@@ -48,8 +48,10 @@ namespace FitnessRunPlayer
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
                         case "load":
-                            if (words.Length > 2) MessageHandler.MessageMode = (Assets.Scripts.Entities.MessageMode)Enum.Parse(typeof(Assets.Scripts.Entities.MessageMode), words[2]);
-                            SceneManager.LoadScene(words[1]); Engine.RunFrames(2); break;
+                            // A message mode is what LevelService.LoadMessageLevel's callers hand it (none passes EnableGps or Disclaimer).
+                            if (words.Length > 2) Assets.Scripts.Services.LevelService.LoadMessageLevel((Assets.Scripts.Entities.MessageMode)Enum.Parse(typeof(Assets.Scripts.Entities.MessageMode), words[2]));
+                            else SceneManager.LoadScene(words[1]);
+                            Engine.RunFrames(2); break;
                         case "touch":
                             string[] at = words[2].Split(' ');
                             Engine.Touch(int.Parse(words[1]), float.Parse(at[0]), float.Parse(at[1])); Engine.Frame(); break;
