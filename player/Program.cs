@@ -1,7 +1,8 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
-// press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | mouse <dx> | firebase token <token> |
-// firebase <key>=<value>... | photon join <name> | wait <seconds> | show | quit
+// press <object> <method> [arg] | press <object> | type <object> <text> | key Escape | gps <lat> <lon> | gps off | mouse <dx> |
+// firebase token <token> | firebase <key>=<value>... | photon join <name> | load <scene> [message mode] | touch <finger> <x> <y> |
+// reset (the control server sends RESET) | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,9 +21,10 @@ namespace FitnessRunPlayer
     {
         public static void Main(string[] args)
         {
+            Server server = null;
             if (Environment.GetEnvironmentVariable("UNITY_HOST_MAP") == null)
             {
-                var server = new Server();
+                server = new Server();
                 server.Start();
                 Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.BaseUrl);
                 Environment.SetEnvironmentVariable("CONTROL_SERVER", "127.0.0.1:" + server.TcpPort);
@@ -31,6 +33,7 @@ namespace FitnessRunPlayer
             Engine.RegisterScene("SignUp", OpeningScreen.Build);
             Engine.RegisterScene("MainMenu", MainMenu.Build);
             Engine.RegisterScene("GamePlay", GamePlay.Build);
+            RegisterOlderScenes();
             SceneManager.LoadScene("SignUp");
             List<string> screen = Screen();
             Engine.RunFrames(2);
@@ -46,15 +49,24 @@ namespace FitnessRunPlayer
                     {
                         case "quit": return;
                         case "show": foreach (string s in Screen()) Console.WriteLine("  " + s); continue;
-                        case "press": Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
+                        case "press": if (words.Length == 2) Find(words[1]).GetComponent<Button>().onClick.Invoke(); else Press(words[1], words[2].Split(' ', 2)); Engine.RunFrames(5); break;
                         case "type": Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : ""; break;
                         case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Engine.RunFrames(5); break;
                         case "gps": Gps(words[1] == "off" ? null : line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
                         case "mouse": Engine.SetAxis("Mouse X", float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); continue;
                         case "firebase": Push(line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "join": PhotonNetwork.AddRemotePlayer(words[2]); Engine.RunFrames(5); break;
+                        case "load":
+                            // A message mode is what LevelService.LoadMessageLevel's callers hand it (none passes EnableGps or Disclaimer).
+                            if (words.Length > 2) Assets.Scripts.Services.LevelService.LoadMessageLevel((Assets.Scripts.Entities.MessageMode)Enum.Parse(typeof(Assets.Scripts.Entities.MessageMode), words[2]));
+                            else SceneManager.LoadScene(words[1]);
+                            Engine.RunFrames(2); break;
+                        case "touch":
+                            string[] at = words[2].Split(' ');
+                            Engine.Touch(int.Parse(words[1]), float.Parse(at[0]), float.Parse(at[1])); Engine.Frame(); break;
+                        case "reset": (server ?? throw new InvalidOperationException("the control server stand-in was not started here")).SendReset(); Engine.RunFrames(2); break;
                         case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], press <object>, type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, load <scene> [mode], touch <finger> <x> <y>, reset, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -70,6 +82,18 @@ namespace FitnessRunPlayer
         {
             float end = Time.time + seconds;
             while (Time.time < end - 1e-4f) { Engine.Frame(); System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000)); }
+        }
+
+        /// <summary>The older screens' scenes: the login (build index 7) and LevelService's levels, each under its name.</summary>
+        public static void RegisterOlderScenes()
+        {
+            Engine.RegisterScene("Login", OldLogin.Build, OldLogin.BuildIndex);
+            Engine.RegisterScene("Menu", OldMenu.Build);
+            Engine.RegisterScene("Statistics", OldStatistics.Build);
+            Engine.RegisterScene("TrackSelection", OldTrackSelection.Build);
+            Engine.RegisterScene("Track", OldTrack.Build);
+            Engine.RegisterScene("Results", OldResults.Build);
+            Engine.RegisterScene("Message", OldMessage.Build);
         }
 
         private static GameObject Find(string name)
@@ -122,6 +146,7 @@ namespace FitnessRunPlayer
                 InputField field = go.GetComponent<InputField>();
                 lines.Add(path + (text != null ? ": " + text.text : field != null ? " [" + field.text + "]" : ""));
             }
+            lines.AddRange(Engine.Labels.Select(l => "[GUI] " + l.Replace(Environment.NewLine, " ")));
             return lines;
         }
 
