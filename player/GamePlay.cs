@@ -24,6 +24,7 @@ namespace FitnessRunPlayer
             var scene = new GameObject("GamePlay");
             scene.SetActive(false);
             Track(scene);
+            Views(scene);
             Text gpsSpeed = Gps(scene);
             GameUIController ui = Hud(scene);
             Results(scene);
@@ -201,6 +202,17 @@ namespace FitnessRunPlayer
             var mesh = Obj(name, parent).AddComponent<SkinnedMeshRenderer>();
             mesh.sharedMaterials = new[] { new Material { name = name + "_mat" } };
             return mesh.gameObject;
+        }
+
+        /// <summary>The camera switch (the race camera and a second, fixed one; the shown one's name on its label) and the tap that reloads the race.</summary>
+        private static void Views(GameObject scene)
+        {
+            GameObject second = Obj("FixedCamera", scene, false);
+            second.AddComponent<Camera>();
+            var cameras = Obj("CameraSwitch", scene).AddComponent<CameraSwitch>();
+            cameras.objects = new[] { scene.transform.FindChild("Main Camera").gameObject, second };
+            cameras.text = Label("CameraName", cameras.gameObject, "");
+            Obj("LevelReset", scene).AddComponent<LevelReset>();
         }
 
         private static GameObject Obj(string name, GameObject parent, bool active = true)

@@ -1,0 +1,103 @@
+using System.Linq;
+using System.Net.Http;
+using FitnessRun.GameServer;
+using FitnessRun.UI;
+using FitnessRunPlayer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+
+namespace FitnessRun.Tests
+{
+    /// <summary>Jobs K1, K2, K4-K6: analytics sent by the menu and the race, and the small screens, in the scenes the player builds.</summary>
+    public class AnalyticsTests
+    {
+        private readonly Server server;
+        // Only what this test's jobs send counts (the recorders keep the whole run's events).
+        private readonly int events = Analytics.Recorded.Count, flyers = AppsFlyer.Recorded.Count;
+
+        public AnalyticsTests()
+        {
+            Engine.Reset();
+            server = TestServer.Use();
+            Engine.RegisterScene("MainMenu", MainMenu.Build);
+            Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
+        }
+
+        /// <summary>Registers a user and opens the main menu signed in as that user.</summary>
+        private MainMenuController Open()
+        {
+            JToken msg = JObject.Parse(new HttpClient().GetStringAsync(server.BaseUrl + "/rest.php?methodName=user.register&password=pw&name=Stats&gender=1&email_id="
+                + System.Guid.NewGuid().ToString("N") + "@run.example").Result)["responseMsg"];
+            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
+            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
+            ServerAPIManager.Instance.userName = "Stats";
+            SceneManager.LoadScene("MainMenu");
+            Engine.RunFrames(3);
+            return UIManager.Instance.mainMenuController;
+        }
+
+        private object Event(string name, string key) { return Analytics.Recorded.Skip(events).Single(e => e.Name == name).Data[key]; }
+        private string Flyer(string name, string key) { return AppsFlyer.Recorded.Skip(flyers).Single(e => e.Arg == name).Values[key]; }
+
+        [Fact]
+        public void K1_RaceStartFromGoReportsModeDistanceAndDifficulty()
+        {
+            MainMenuController menu = Open();
+            Engine.Find("GameModeSelection").GetComponent<GameModeController>().OnModeSelectionButtonClicked("SingleRunVsCPU");
+            menu.OnSelectTrackButtonClicked(800);
+            menu.OnUserLevelSelection(2);
+            Input.location.Start(5f, 0f);
+            menu.OnGoButtonClicked();
+            Assert.True(Engine.RunUntil(() => Engine.Find("DisplayRunners") != null, 5));
+            Engine.RunFrames(2);
+            Assert.Equal(("SingleRunVsCpu", "800m", "Semi-Pro"), (Event("GameMode", "Type"), Event("Distance", "Meters"), Event("DifficultyLevel", "Difficulty")));
+            Assert.Equal(("Single_Run_Vs_CPU", "800", "800"), (Flyer("Single Run Vs CPU", "Type"), Flyer("Single Run Vs CPU", "Distance"), Flyer("800 Mts", "Distance")));
+        }
+
+        [Fact]
+        public void K2_LeaderboardTapIsReported()
+        {
+            Open().OnLeaderBoardClick();
+            Assert.Equal("Leaderboard", Flyer("Leader_Board", "type"));
+        }
+
+        [Fact]
+        public void K4_K5_TheRaceCyclesItsCamerasShowingTheNameAndLevelResetLoadsItAgain()
+        {
+            SceneManager.LoadScene("GamePlay");
+            Engine.Frame();
+            Text name = Engine.Find("CameraName").GetComponent<Text>();
+            Assert.Equal("Main Camera", name.text);
+            var cameras = Engine.Find("CameraSwitch").GetComponent<CameraSwitch>();
+            cameras.NextCamera();
+            Assert.Equal(("FixedCamera", true, false), (name.text, Engine.Find("FixedCamera").activeSelf, Engine.Find("Main Camera").activeSelf));
+            cameras.NextCamera();
+            Assert.Equal(("Main Camera", false, true), (name.text, Engine.Find("FixedCamera").activeSelf, Engine.Find("Main Camera").activeSelf));
+
+            GameObject runners = Engine.Find("DisplayRunners");
+            Engine.Find("LevelReset").GetComponent<LevelReset>().OnPointerClick(new PointerEventData());
+            Engine.Frame();
+            Assert.True(runners == null && Engine.Find("DisplayRunners") != null);
+            Assert.Equal("GamePlay", Engine.ActiveScene);
+        }
+
+        [Fact]
+        public void K6_TheCategoryListHidesTheArrowOfTheEndItReached()
+        {
+            Open().OnCharacterCustomizationClick();
+            Engine.RunSeconds(0.2f);
+            GameObject up = Engine.Find("PartsUp"), down = Engine.Find("PartsDown");
+            Assert.Equal((false, true), (up.activeSelf, down.activeSelf));
+            down.GetComponent<CCScrolling>().OnPointerDown(new PointerEventData());
+            Assert.True(Engine.RunUntil(() => !down.activeSelf, 5));
+            Assert.True(up.activeSelf);
+            Assert.True(Engine.Find("MaleCategories").GetComponent<ScrollRect>().verticalNormalizedPosition < .01);
+        }
+    }
+}
