@@ -21,6 +21,11 @@ public class GameOverController : IndividualRunGameOverController
         {
             playerRankDisplayTest.text = "YOU CAME " + Places[place];
         }
+        // Against CPU the place is also the win (first) or loss that analytics reports.
+        if (place >= 0 && Singleton<SingletonManager>.Instance.gameModeSelected == GameMode.SingleRunVsCpu)
+        {
+            AnalyticsController.Instance().CPUGameEvents(place == 0);
+        }
     }
 
     /// <summary>
