@@ -29,6 +29,7 @@ namespace FitnessRunPlayer
             Results(scene);
             Charts(ui);
             Runners(scene, gpsSpeed);
+            Online(scene);
             scene.SetActive(true);
         }
 
@@ -202,6 +203,28 @@ namespace FitnessRunPlayer
             var mesh = Obj(name, parent).AddComponent<SkinnedMeshRenderer>();
             mesh.sharedMaterials = new[] { new Material { name = name + "_mat" } };
             return mesh.gameObject;
+        }
+
+        /// <summary>The online race's worker (on a scene PhotonView) with the networked runner prefabs, registered for PhotonNetwork.Instantiate.</summary>
+        private static void Online(GameObject scene)
+        {
+            GameObject worker = Obj("WorkerInGame", scene);
+            worker.AddComponent<PhotonView>();
+            var online = worker.AddComponent<WorkerInGame>();
+            GameObject prefabs = Obj("PhotonPrefabs", scene, false);
+            online.malePhotonPrefab = NetRunner("MalePhotonRunner", prefabs);
+            online.femalePhotonPrefab = NetRunner("FemalePhotonRunner", prefabs);
+        }
+
+        private static Transform NetRunner(string name, GameObject prefabs)
+        {
+            GameObject runner = Runner<PlayerController>(name, prefabs);
+            // The prefab's track (a serialized 1-8) is the user's lane in the race's list of players.
+            runner.GetComponent<PlayerController>().PlayerIndex = Assets.Scripts.Global.Players.IndexOf(Assets.Scripts.Global.Me);
+            foreach (System.Type t in new[] { typeof(Rigidbody), typeof(PhotonView), typeof(UpdatePlayerDetailsMultiplayer), typeof(GetUserFlag), typeof(PhotonAnimatorView), typeof(PhotonTransformView) })
+                runner.AddComponent(t);
+            PhotonNetwork.PrefabRegistry[name] = runner;
+            return runner.transform;
         }
 
         private static GameObject Obj(string name, GameObject parent, bool active = true)

@@ -1,7 +1,7 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
 // press <object> <method> [arg] | type <object> <text> | key Escape | gps <lat> <lon> | gps off | mouse <dx> | firebase token <token> |
-// firebase <key>=<value>... | photon join <name> | wait <seconds> | show | quit
+// firebase <key>=<value>... | photon join <name> | photon leave <name> | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,8 +53,9 @@ namespace FitnessRunPlayer
                         case "mouse": Engine.SetAxis("Mouse X", float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); continue;
                         case "firebase": Push(line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "join": PhotonNetwork.AddRemotePlayer(words[2]); Engine.RunFrames(5); break;
+                        case "photon" when words[1] == "leave": PhotonNetwork.RemoveRemotePlayer(PhotonNetwork.playerList.First(p => p.NickName == words[2])); Engine.RunFrames(5); break;
                         case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, photon leave <name>, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))

@@ -31,8 +31,12 @@ public class GameData
         }
     }
 
+    /// <summary>
+    /// Players of an earlier race, no longer in the room, are dropped first.
+    /// </summary>
     public void AddPhotonPlayer(PhotonPlayer player)
     {
+        photonPlayers.RemoveAll(p => System.Array.IndexOf(PhotonNetwork.playerList, p) < 0);
         if (!photonPlayers.Contains(player))
         {
             photonPlayers.Add(player);

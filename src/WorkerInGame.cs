@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using static Assets.Scripts.Global;
 using FitnessRun;
 using FitnessRun.GamePlay;
@@ -96,6 +97,15 @@ public class WorkerInGame : Photon.PunBehaviour
 				SingletonManager.Instance.isRejoining = true;
 				PhotonNetwork.ConnectUsingSettings(_gameVersion); // Connect to the Photon Cloud 
 			}
+			if (Me.Character != null && Me.Character.isReached && !SingletonManager.Instance.IsStartGameOver)
+			{
+				// Over the line: the game over starts (the race ends when all have finished) and the finish time goes to the room.
+				SingletonManager.Instance.IsStartGameOver = SingletonManager.Instance.isGameOver = true;
+				Me.TotalRunMs = StartTime.DeltaMs;
+				if (SingletonManager.Instance.gameModeSelected == Assets.Scripts.Entities.GameMode.TournamentVsUsers)
+					SingletonManager.Instance.tournamentStatus[SingletonManager.Instance.gameID] = GameStateManager.GameState.GameOver;
+				StartCoroutine("UpdateGameOver");
+			}
 		}
 	}
 
@@ -188,6 +198,11 @@ public class WorkerInGame : Photon.PunBehaviour
 			otherPlayerInOneGround.tag = "PlayerPivot";
 			otherPlayerInOneGround.SetActive(true);
 			localPlayer = otherPlayerInOneGround;
+		}
+		if (localPlayer != null)
+		{
+			SingletonManager.Instance.myPlayer = localPlayer.GetComponent<UpdatePlayerDetailsMultiplayer>();
+			SingletonManager.Instance.BroadcastDataToEveryone();
 		}
 	}
 
@@ -366,7 +381,7 @@ public class WorkerInGame : Photon.PunBehaviour
 		yield return new WaitForSeconds(10);
 		String[] values = new String[3];
 		values[0] = ServerAPIManager.Instance.userName;
-		values[1] = StartTime.DeltaMs.ToString();
+		values[1] = Me.TotalRunMs.ToString();
 		values[2] = PhotonNetwork.player.ID.ToString();
 
 		Debug.LogError("Photon RPc Pass Game Over Details --------------:" + ServerAPIManager.Instance.userName + "Id---:" + PhotonNetwork.player.ID);
@@ -416,6 +431,9 @@ public class WorkerInGame : Photon.PunBehaviour
 				comletedCount++;
 		}
 		print("Reached ##################################   :" + comletedCount);
+		if (GameStateManager.gameState == GameStateManager.GameState.Running && SingletonManager.Instance.IsStartGameOver && comletedCount >= GameData.GetInstance().photonPlayers.Count
+			&& !SingletonManager.Instance.playerUsrVSUsrReachedStatus.Values.Any(p => p.isConnectionfailed))
+			GameUIController.Instance.OnGameOver();
 	}
 
 	/// <summary>

@@ -308,7 +308,7 @@ namespace FitnessRun.GameServer
                     g.Entries.RemoveAll(x => x.UserId == u.Id);
                     return (Ok, I(p, "type") == 2 ? "Tournament quit" : "Unregistered from tournament", null);
                 case "tournament.getDetail":
-                    t = seed.tournaments.Find(x => x.Users.Contains(u.Id) && games.Exists(y => y.Id == x.GameId && y.Status != 3 && y.Entries.Exists(z => z.UserId == u.Id && !z.Over)));
+                    t = seed.tournaments.Find(x => x.Users.Contains(u.Id) && games.Exists(y => y.Id == x.GameId && y.Entries.Exists(z => z.UserId == u.Id)));
                     if (t == null)
                         return seed.tournaments.Exists(x => Left(RegEnd(x)) > 0)
                             ? (NoCurrentTournament, "No current tournament for this user", null) : (NoTournament, "Currently no tournament is available", null);

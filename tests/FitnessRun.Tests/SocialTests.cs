@@ -1,10 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
-using Assets.Scripts.Entities;
 using Facebook.Unity;
 using Firebase.Messaging;
 using FitnessRun.GameServer;
@@ -19,7 +16,7 @@ using Xunit;
 
 namespace FitnessRun.Tests
 {
-    /// <summary>Jobs I1-I8: lobby, online race rules, friend challenges and sharing, from the main menu as the player builds it.</summary>
+    /// <summary>Jobs I1, I2, I4-I7: lobby, friend challenges and sharing, from the main menu as the player builds it.</summary>
     public class SocialTests
     {
         private readonly Server server;
@@ -83,19 +80,6 @@ namespace FitnessRun.Tests
             Assert.Equal("Player(2 / 8)", Text("LobbyPlayers"));
             Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "GamePlay", 25));
 
-            // I3's finish RPC, at rule level until the race scene is built: the worker keys the room's players by nickname
-            // (its Start, run by hand outside a user mode so that it spawns nothing), then sends this user's finish.
-            var worker = new GameObject("Worker");
-            worker.SetActive(false);
-            worker.AddComponent<PhotonView>();
-            var inGame = worker.AddComponent<WorkerInGame>();
-            SingletonManager.Instance.gameModeSelected = GameMode.SingleRunVsCpu;
-            inGame.Start();
-            inGame.myPhotonView = worker.GetComponent<PhotonView>();
-            var send = (IEnumerator)typeof(WorkerInGame).GetMethod("UpdateGameOver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inGame, null);
-            while (send.MoveNext()) { }
-            Assert.True(SingletonManager.Instance.playerUsrVSUsrReachedStatus["ann"].isGameOver);
-            Assert.False(SingletonManager.Instance.playerUsrVSUsrReachedStatus["bob"].isGameOver);
         }
 
         [Fact]
@@ -234,26 +218,6 @@ namespace FitnessRun.Tests
             Engine.Find("InteractionPanel").GetComponent<FbShare_UploadController>().CallFbShareApi();
             Assert.True(Engine.RunUntil(() => Application.OpenedUrls.Count > 0, 5));
             Assert.StartsWith("https://www.facebook.com/sharer/sharer.php?u=" + Uri.EscapeDataString(server.BaseUrl + "/share/"), Application.OpenedUrls[0]);
-        }
-
-        [Fact]
-        public void CharacterInfoReachesRunnerWithThatViewId()
-        {
-            var prefab = new GameObject("Runner");
-            prefab.SetActive(false);
-            prefab.AddComponent<UpdatePlayerDetailsMultiplayer>();
-            PhotonNetwork.PrefabRegistry["Runner"] = prefab;
-            PhotonNetwork.ConnectUsingSettings("1");
-            PhotonNetwork.JoinRoom("7");
-            var runner = PhotonNetwork.Instantiate("Runner", Vector3.zero, Quaternion.identity, 0).GetComponent<UpdatePlayerDetailsMultiplayer>();
-            SingletonManager.Instance.myPlayer = runner;
-            SingletonManager.Instance.mUserInfo = new SeralizedClassServer.UserInfoMsg
-            {
-                user_info = new SeralizedClassServer.UserInfo { character_customization = "{\"male\":{\"flag\":{\"selectedPart\":\"flag_2\",\"color\":\"\"}}}" }
-            };
-
-            SingletonManager.Instance.BroadcastDataToEveryone();
-            Assert.Equal("flag_2", runner.characterInfo.male.flag.selectedPart);
         }
     }
 }

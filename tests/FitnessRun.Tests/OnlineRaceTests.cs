@@ -1,0 +1,186 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using Assets.Scripts;
+using Assets.Scripts.Gps;
+using FitnessRun.Characters;
+using FitnessRun.GamePlay;
+using FitnessRun.GameServer;
+using FitnessRun.UI;
+using FitnessRunPlayer;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using State = FitnessRun.GamePlay.GameStateManager.GameState;
+
+namespace FitnessRun.Tests
+{
+    /// <summary>Jobs I3, I8 and H7: ann's online race against bob (a second player in the Photon stand-in's room), from the lobby of the
+    /// main menu through the race scene, as the player builds them.</summary>
+    public class OnlineRaceTests
+    {
+        private readonly Server server;
+        private MainMenuController menu;
+
+        public OnlineRaceTests()
+        {
+            Engine.Reset();
+            PhotonNetwork.Reset();
+            server = TestServer.Use();
+            Engine.RegisterScene("MainMenu", MainMenu.Build);
+            Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
+            GpsFilter.LastData = new GpsData();
+        }
+
+        private JToken Call(string query) { return JObject.Parse(new HttpClient().GetStringAsync(server.BaseUrl + "/rest.php?methodName=" + query).Result)["responseMsg"]; }
+        private static bool Shown(string name) { return Engine.Find(name).activeInHierarchy; }
+        private static string Text(string name) { return Engine.Find(name).GetComponent<Text>().text; }
+        private static PlayerStatus Status(string name) { return SingletonManager.Instance.playerUsrVSUsrReachedStatus[name]; }
+        private static PhotonPlayer Bob() { return PhotonNetwork.playerList.Single(p => p.NickName == "bob"); }
+        private static void Mode(string mode) { Engine.Find("GameModeSelection").GetComponent<GameModeController>().OnModeSelectionButtonClicked(mode); Engine.RunFrames(2); }
+
+        /// <summary>ann signs in to the main menu.</summary>
+        private void Open()
+        {
+            JToken msg = Call("user.register&password=pw&gender=1&name=ann&email_id=" + Guid.NewGuid().ToString("N") + "@run.example");
+            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
+            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
+            ServerAPIManager.Instance.userName = "ann";
+            SceneManager.LoadScene("MainMenu");
+            Engine.RunFrames(3);
+            menu = UIManager.Instance.mainMenuController;
+            Input.location.Start(5f, 0f);
+        }
+
+        /// <summary>Once ann is in the lobby's room bob joins it; the race scene loads and runs its start sequence up to the shot.</summary>
+        private static void Race()
+        {
+            Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5));
+            PhotonNetwork.AddRemotePlayer("bob");
+            Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "GamePlay", 35));
+            Engine.RunFrames(2);
+            Assert.True(Engine.RunUntil(() => GameStateManager.gameState == State.Running, 20));
+        }
+
+        /// <summary>A user-vs-user race of 400 m from the lobby.</summary>
+        private void UserRace()
+        {
+            Open();
+            Mode("SingleRunVsOther");
+            menu.OnSelectTrackButtonClicked(400);
+            menu.OnUserLevelSelection(1);
+            menu.OnGoButtonClicked();
+            Race();
+        }
+
+        /// <summary>ann's runner is put on the line (as the catch-up after a lost connection does); returns her clock then.</summary>
+        private static double Cross()
+        {
+            EventManager.GetInstance().DispatchOnDistanceUpdate(400);
+            Assert.True(Engine.RunUntil(() => SingletonManager.Instance.IsStartGameOver, 2));
+            return Global.StartTime.DeltaMs;
+        }
+
+        /// <summary>bob's client sends his finish to the room.</summary>
+        private static void BobFinishes(string ms)
+        {
+            Engine.Find("WorkerInGame").GetComponent<PhotonView>().RPC("AddReachedUser", PhotonTargets.All, (object)new[] { "bob", ms, Bob().ID.ToString() });
+        }
+
+        [Fact]
+        public void TheOwnNetworkedRunnerSendsItsLookAndItsFinishTimeAndTheRaceEndsWhenBothHaveFinished()
+        {
+            UserRace();
+            PlayerController me = Global.Me.Character;
+            Assert.Equal(("ann", "PlayerPivot", true), (me.name, me.gameObject.tag, me.GetComponent<PhotonView>().isMine));
+            Assert.Same(me.GetComponent<UpdatePlayerDetailsMultiplayer>(), SingletonManager.Instance.myPlayer);
+            Assert.Equal("flag_1", SingletonManager.Instance.myPlayer.characterInfo.male.flag.selectedPart);
+            Assert.Equal(new[] { "ann", "bob" }, SingletonManager.Instance.playerUsrVSUsrReachedStatus.Keys);
+
+            double crossed = Cross();
+            Thread.Sleep(200);
+            Engine.RunSeconds(11);
+            Assert.True(Status("ann").isGameOver && Status("ann").rank == 1);
+            Assert.InRange(double.Parse(Status("ann").time), 0, crossed);
+            Assert.Equal(State.Running, GameStateManager.gameState);
+            Assert.False(Shown("SingleRunVsUserGameOver "));
+
+            BobFinishes("99000");
+            Assert.Equal((State.GameOver, 2), (GameStateManager.gameState, Status("bob").rank));
+            Assert.True(Shown("SingleRunVsUserGameOver "));
+        }
+
+        [Fact]
+        public void ADroppedRunnerBackWithinTheGraceRacesOnAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
+        {
+            UserRace();
+            PhotonNetwork.RemoveRemotePlayer(Bob());
+            Assert.True(Status("bob").isConnectionfailed && !Status("bob").isLive);
+            Engine.RunSeconds(5);
+            PhotonNetwork.AddRemotePlayer("bob");
+            Engine.RunSeconds(45);
+            Assert.True(Status("bob").isLive && !Status("bob").isDisQualified);
+
+            PhotonNetwork.RemoveRemotePlayer(Bob());
+            Cross();
+            Engine.RunSeconds(11);
+            Assert.True(Status("ann").isGameOver);
+            Assert.Equal(State.Running, GameStateManager.gameState);
+            Engine.RunSeconds(35);
+            Assert.True(Status("bob").isDisQualified);
+            Assert.Equal(State.GameOver, GameStateManager.gameState);
+            Assert.True(Shown("SingleRunVsUserGameOver "));
+        }
+
+        [Fact]
+        public void AfterItsOwnConnectionDropsTheGameRejoinsTheRoomAndPutsTheRunnerBackWhereItWas()
+        {
+            UserRace();
+            EventManager.GetInstance().DispatchOnDistanceUpdate(150);
+            Engine.RunFrames(2);
+            PlayerController before = Global.Me.Character;
+            PhotonNetwork.Disconnect();
+            Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null && Global.Me.Character != before, 2));
+            Engine.RunFrames(2);
+            Assert.Equal(150, Global.Me.Character.transform.position.z);
+            Assert.Single(GameObject.FindGameObjectsWithTag("PlayerPivot"));
+            Assert.Equal(2, PhotonNetwork.playerList.Length);
+        }
+
+        [Fact]
+        public void AFinishedUserTournamentRaceShowsItsFinishersInTheMenusTournamentResults()
+        {
+            Open();
+            Mode("TournamentVsUser");
+            menu.OnSelectTrackButtonClicked(400);
+            Engine.RunFrames(2);
+            Engine.Find("SelectionPanel").GetComponent<UIGameModeController>().OnClickRegister();
+            Engine.RunFrames(2);
+            menu.OnMainMenuButtonClicked();
+            Mode("TournamentVsUser");
+            Assert.True(Shown("TournamentBeginPanel"));
+            // What the begin panel's join button does; the tournament lobby then starts after 15 s of the phone's clock.
+            menu.matchMakingPanel.SetActive(true);
+            Thread.Sleep(15000);
+            Race();
+
+            Cross();
+            BobFinishes("61000");
+            Engine.RunSeconds(11);
+            Assert.True(Shown("TournamentVsUserGameOver"));
+            GameUIController.Instance.OnMainMenuButtonClicked();
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            Engine.RunFrames(3);
+            menu = UIManager.Instance.mainMenuController;
+            Mode("TournamentVsUser");
+            Assert.True(Shown("TournamentGameOver"));
+            Transform rows = Engine.Find("TournamentResultRows").transform;
+            Assert.Equal(new[] { "bob", "ann" }, Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).GetChild(1).GetComponent<Text>().text));
+            Assert.Equal(("Tournament VS User : 1", "YOU CAME SECOND"), (Text("tournamentRoundTxt"), Text("playerRankDisplayTest")));
+        }
+    }
+}
