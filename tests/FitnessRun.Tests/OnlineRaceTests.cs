@@ -160,6 +160,7 @@ namespace FitnessRun.Tests
             Engine.RunFrames(2);
             Engine.Find("SelectionPanel").GetComponent<UIGameModeController>().OnClickRegister();
             Engine.RunFrames(2);
+            menu.OnGoButtonClicked();
             menu.OnMainMenuButtonClicked();
             Mode("TournamentVsUser");
             Assert.True(Shown("TournamentBeginPanel"));
@@ -172,6 +173,7 @@ namespace FitnessRun.Tests
             BobFinishes("61000");
             Engine.RunSeconds(11);
             Assert.True(Shown("TournamentVsUserGameOver"));
+            Call("game.over&game_id=" + SingletonManager.Instance.gameID + "&userId=" + ServerAPIManager.Instance.userID + "&accessToken=" + ServerAPIManager.Instance.accessToken);
             GameUIController.Instance.OnMainMenuButtonClicked();
             Assert.Equal("MainMenu", Engine.ActiveScene);
             Engine.RunFrames(3);
