@@ -287,6 +287,8 @@ public class WorkerInGame : Photon.PunBehaviour
 		print("OnDisconnectedFromPhoton------###############");
 		isDisconnected = true;
 		SingletonManager.Instance.isRejoining = true;
+		// The own runner goes with the connection: on rejoining, GeneratePlayer makes it again (alone, the user is disqualified).
+		isMinePlayerCreated = false;
 	}
 
 	public void OnPhotonInstantiate(PhotonMessageInfo info)

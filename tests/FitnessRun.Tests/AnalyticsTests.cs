@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Net.Http;
+using FitnessRun.GamePlay;
 using FitnessRun.GameServer;
 using FitnessRun.UI;
 using FitnessRunPlayer;
@@ -65,6 +66,27 @@ namespace FitnessRun.Tests
         {
             Open().OnLeaderBoardClick();
             Assert.Equal("Leaderboard", Flyer("Leader_Board", "type"));
+        }
+
+        [Fact]
+        public void K2_RejoiningAnOnlineRaceAloneDisqualifiesAndIsReported()
+        {
+            PhotonNetwork.Reset();
+            MainMenuController menu = Open();
+            Engine.Find("GameModeSelection").GetComponent<GameModeController>().OnModeSelectionButtonClicked("SingleRunVsOther");
+            menu.OnSelectTrackButtonClicked(400);
+            Input.location.Start(5f, 0f);
+            menu.OnGoButtonClicked();
+            Assert.True(Engine.RunUntil(() => PhotonNetwork.room != null, 5));
+            PhotonNetwork.AddRemotePlayer("bob");
+            Assert.True(Engine.RunUntil(() => Engine.ActiveScene == "GamePlay", 35));
+            Assert.True(Engine.RunUntil(() => GameStateManager.gameState == GameStateManager.GameState.Running, 20));
+            Assert.Equal(("SingleRunVsUsers", "Single_Run_VS_otherUser"), (Event("GameMode", "Type"), Flyer("Single Run Vs Users", "Type")));
+            // bob leaves, then the user's own connection drops: the game rejoins a room with nobody else in it.
+            PhotonNetwork.RemoveRemotePlayer(PhotonNetwork.playerList.Single(p => p.NickName == "bob"));
+            PhotonNetwork.Disconnect();
+            Assert.True(Engine.RunUntil(() => Engine.Find("AlertDisqualified").activeSelf, 5));
+            Assert.Equal("Failed to show in tournament", Event("Disqualification", "Scenario"));
         }
 
         [Fact]
