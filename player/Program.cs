@@ -1,7 +1,7 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
 // press <object> <method> [arg] | press <object> | type <object> <text> | key Escape | gps <lat> <lon> | gps off | mouse <dx> |
-// firebase token <token> | firebase <key>=<value>... | photon join <name> | photon leave <name> | load <scene> [message mode] |
+// firebase token <token> | firebase <key>=<value>... | photon join <name> | photon leave <name> | photon drop (own connection) | load <scene> [message mode] |
 // touch <finger> <x> <y> | reset (the control server sends RESET) | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
@@ -56,6 +56,7 @@ namespace FitnessRunPlayer
                         case "mouse": Engine.SetAxis("Mouse X", float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); continue;
                         case "firebase": Push(line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray()); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "join": PhotonNetwork.AddRemotePlayer(words[2]); Engine.RunFrames(5); break;
+                        case "photon" when words[1] == "drop": PhotonNetwork.Disconnect(); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "leave": PhotonNetwork.RemoveRemotePlayer(PhotonNetwork.playerList.First(p => p.NickName == words[2])); Engine.RunFrames(5); break;
                         case "load":
                             // A message mode is what LevelService.LoadMessageLevel's callers hand it (none passes EnableGps or Disclaimer).
@@ -67,7 +68,7 @@ namespace FitnessRunPlayer
                             Engine.Touch(int.Parse(words[1]), float.Parse(at[0]), float.Parse(at[1])); Engine.Frame(); break;
                         case "reset": (server ?? throw new InvalidOperationException("the control server stand-in was not started here")).SendReset(); Engine.RunFrames(2); break;
                         case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], press <object>, type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, photon leave <name>, load <scene> [mode], touch <finger> <x> <y>, reset, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], press <object>, type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, photon leave <name>, photon drop, load <scene> [mode], touch <finger> <x> <y>, reset, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
