@@ -103,7 +103,7 @@ namespace FitnessRunPlayer
             ui.alertDisqualifiedPopup.AddComponent<AlertController>().alertText = Label("AlertDisqualifiedText", ui.alertDisqualifiedPopup, "You are disqualified.");
             ui.tournamentResetPopUp = Panel("TournamentResetPopUp", canvas, "Reset the tournament?");
             ui.gameOverScreen_SingleVSCPU = Panel("SingleVsCPUResult", canvas, null);
-            ui.TournamentVsCPUCheatPanel = Panel("TournamentVsCPUCheatPanel", canvas, null);
+            ui.TournamentVsCPUCheatPanel = CheatPanel(canvas);
             GameObject replay = Panel("ReplayCanvas", scene, null);
             ui.replayPopUpControllerRef = replay.AddComponent<ReplayPopUpController>();
             ui.replayPopUpControllerRef.popUpPanel = Panel("ReplayPopUp", replay, "Watch a replay?");
@@ -116,17 +116,30 @@ namespace FitnessRunPlayer
             return ui;
         }
 
-        /// <summary>The results screens of the modes, as GameSaveController holds them; GameUIController.OnGameOver shows one.</summary>
+        /// <summary>The results screens of the modes, as GameSaveController holds them; GameUIController.OnGameOver shows one.
+        /// The CPU tournament's screen is the HUD's SingleVsCPU panel (its Next hides that panel); each screen shares the loading panel.</summary>
         private static void Results(GameObject scene)
         {
             var saves = Obj("GameSave", scene).AddComponent<GameSaveController>();
             saves.loadingPanel = Panel("ResultsLoading", scene, "Loading...");
-            saves.individualRunGameOverController = Panel("GameOver", scene, null).AddComponent<IndividualRunGameOverController>();
-            saves.singleRunVsCPUGameOverController = Panel("SingleRunVsCPUGameOver", scene, null).AddComponent<GameOverController>();
-            saves.singleRunVsUsersGameOverController = Panel("SingleRunVsUserGameOver ", scene, null).AddComponent<GameOverController>();
-            saves.singleRunVsFriendsGameOverController = Panel("SingleRunVsFriendsGameOver", scene, null).AddComponent<GameOverController>();
-            saves.singleGameOverController = Panel("TournamentVsCPUGameOver", scene, null).AddComponent<SingleGameOverController>();
-            saves.tournamentVsUserGameOverController = Panel("TournamentVsUserGameOver", scene, null).AddComponent<TournamentVsUserGameOverController>();
+            saves.individualRunGameOverController = Screen<IndividualRunGameOverController>(Panel("GameOver", scene, null), saves);
+            saves.singleRunVsCPUGameOverController = Screen<GameOverController>(Panel("SingleRunVsCPUGameOver", scene, null), saves);
+            saves.singleRunVsUsersGameOverController = Screen<GameOverController>(Panel("SingleRunVsUserGameOver", scene, null), saves);
+            saves.singleRunVsFriendsGameOverController = Screen<GameOverController>(Panel("SingleRunVsFriendsGameOver", scene, null), saves);
+            var cpu = saves.singleGameOverController = Screen<SingleGameOverController>(scene.transform.FindChild("GameUI").GetComponent<GameUIController>().gameOverScreen_SingleVSCPU, saves);
+            cpu.ResultPanel = cpu.gameObject;
+            cpu.NextButton = Panel("NextButton", cpu.gameObject, "Next");
+            cpu.NextButton.SetActive(true);
+            cpu.ScrollParentTransform = Obj("ResultRows", cpu.gameObject).transform;
+            cpu.memberStatusPrefab = Obj("ResultRow", Obj("Prefabs", cpu.gameObject, false));
+            cpu.memberStatusPrefab.AddComponent<Image>();
+            foreach (string cell in new[] { "Place", "Name", "Country", "Time" }) Label(cell, cpu.memberStatusPrefab, "");
+            saves.tournamentVsUserGameOverController = Screen<TournamentVsUserGameOverController>(Panel("TournamentVsUserGameOver", scene, null), saves);
+            var back = scene.transform.FindChild("BackBtnController").GetComponent<BackBtnController>();
+            back.feedbackPanel = Panel("FeedbackPanel", scene, null);
+            back.feedbackPanel.AddComponent<FeedBackFormController>();
+            back.feedbackLikePanel = Panel("FeedBackSystem", back.feedbackPanel, "Do you enjoy FitnessRun?");
+            back.feedbackReplyPanel = Panel("FeedbackReplyPanel", back.feedbackPanel, "Tell us what to make better.");
         }
 
         /// <summary>The graph screen: the race-position chart and the chart package's sample feeds, each on its own chart.</summary>
@@ -202,6 +215,49 @@ namespace FitnessRunPlayer
             var mesh = Obj(name, parent).AddComponent<SkinnedMeshRenderer>();
             mesh.sharedMaterials = new[] { new Material { name = name + "_mat" } };
             return mesh.gameObject;
+        }
+
+        /// <summary>A results screen: the script on its panel, a label for each of its texts, the shared loading panel.</summary>
+        private static T Screen<T>(GameObject panel, GameSaveController saves) where T : MonoBehaviour
+        {
+            var screen = panel.AddComponent<T>();
+            foreach (FieldInfo f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text)))
+                f.SetValue(screen, Label(f.Name, panel, ""));
+            typeof(T).GetField("loadingPanel").SetValue(screen, saves.loadingPanel);
+            return screen;
+        }
+
+        /// <summary>The CPU tournament's next round from the results: its own bracket, wired as the menu's, with the kept game-create controller.</summary>
+        private static GameObject CheatPanel(GameObject canvas)
+        {
+            GameObject chart = Panel("TournamentVsCPUCheatPanel", canvas, null);
+            var cpu = chart.AddComponent<TournamentVsCpu.TournamentVsCpuController>();
+            cpu.mGameCreateController = Object.FindObjectOfType<GameCreateController>();
+            if (cpu.mGameCreateController == null)
+            {
+                var kept = new GameObject("GameCreateController");
+                kept.AddComponent<DontDestroyOnLoad>();
+                cpu.mGameCreateController = kept.AddComponent<GameCreateController>();
+            }
+            cpu.SelectedDistace = Label("SelectedDistance", chart, "");
+            cpu.SelectedDifficulty = Label("SelectedDifficulty", chart, "");
+            (cpu.redRef = Obj("RedRef", chart, false).AddComponent<Image>()).color = Color.red;
+            (cpu.greyref = Obj("GreyRef", chart, false).AddComponent<Image>()).color = new Color(0.5f, 0.5f, 0.5f);
+            cpu.RoundOnePlayersName = Bracket(cpu.RoundOnePanel = Panel("RoundOne", chart, "Round 1"), "Group1 Group2 Group3 Group4");
+            cpu.RoundTwoPlayersName = Bracket(cpu.RoundTwoPanel = Panel("RoundTwo", chart, "Round 2"), "Group1 Group2");
+            cpu.RoundThreePlayersName = Bracket(cpu.RoundThreePanel = Panel("RoundThree", chart, "Final"), "Final");
+            cpu.resetButton = Panel("ResetButton", chart, "Reset");
+            return chart;
+        }
+
+        /// <summary>A bracket round: per group 8 slots (an Image each, the colour marking the user) with a name label.</summary>
+        private static List<Text> Bracket(GameObject round, string groups)
+        {
+            var names = new List<Text>();
+            foreach (string group in groups.Split(' '))
+                for (int i = 0; i < 8; i++)
+                    names.Add(Label("Name", Obj("Slot" + i, Obj(group, round)).AddComponent<Image>().gameObject, ""));
+            return names;
         }
 
         private static GameObject Obj(string name, GameObject parent, bool active = true)

@@ -67,7 +67,7 @@ namespace FitnessRunPlayer
             menu.interactionPanel = Panel("InteractionPanel", canvas, false, null);
             menu.StorePanelPanel = Panel("StorePanel", canvas, false, null);
             menu.CharacterCustomizationPanel = Panel("CharacterCustomization", canvas, false, null);
-            menu.RecordPanelPanel = Panel("RecordPanel", canvas, false, null);
+            menu.RecordPanelPanel = Records(Panel("RecordPanel", canvas, false, null));
             menu.matchMakingPanel = Panel("MatchMaking", canvas, false, null);
             menu.TournamentVsCPUChartPanel = Panel("MainMenuChartPanel", canvas, false, null);
         }
@@ -458,6 +458,19 @@ namespace FitnessRunPlayer
             new GameObject("NotificationController").AddComponent<NotificationController>();
 
             menu.interactionPanel.AddComponent<FbShare_UploadController>().obj = menu.interactionPanel.AddComponent<InteractionScreen>();
+        }
+
+        /// <summary>The saved runs: a name to record the next run under, the list of saved files (a row prefab with its name), the pick.</summary>
+        static GameObject Records(GameObject panel)
+        {
+            var record = panel.AddComponent<PlayerRecord>();
+            record.recordName = Input("RecordName", panel);
+            record.SelectedRecord = Label("SelectedRecord", panel, "");
+            record.CreatedRecord = Label("CreatedRecord", panel, "");
+            record.ScrollOpenRecord = Panel("RecordRows", panel, true, null).transform;
+            record.recordPrefab = Panel("RecordRow", Panel("RecordPrefabs", panel, false, null), true, null);
+            record.recordPrefab.AddComponent<RecordDetails>().Name = Label("RecordRowName", record.recordPrefab, "");
+            return panel;
         }
 
         private static GameObject Panel(string name, GameObject parent, bool active, string text)

@@ -34,6 +34,7 @@ public class GameSaveController : MonoBehaviour
 	{
 		// The handler picks the game-over screen from the selected game mode once the reply
 		// arrives.
+		GameSave ();
 		handler = new Game_OverHandler ();
 
 		handler.controller = this;

@@ -53,6 +53,7 @@ namespace FitnessRun
         public void OnGameOver()
         {
             GameStateManager.gameState = GameStateManager.GameState.GameOver;
+            SingletonManager.Instance.laps_time = Global.Me.TotalRunMs > 0 ? Global.Me.TotalRunMs : Global.StartTime.DeltaMs;
             GameSaveController screens = GameData.GetInstance().gameSaveController;
             MonoBehaviour screen;
             switch (SingletonManager.Instance.gameModeSelected)

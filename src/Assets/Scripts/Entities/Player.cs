@@ -154,6 +154,7 @@ namespace Assets.Scripts.Entities
             TotalRunMs = 0;
             TotalRunS = 0;
             avrageSpeed = 0;
+            stageCount = 0;
             // Only the local player takes part by default; DefaultCPU switches CPU runners on.
             IsParticipating = IsMe;
             if (!IsMe && Global.IsCpuGameMode)
