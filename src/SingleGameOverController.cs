@@ -238,6 +238,7 @@ public class SingleGameOverController : MonoBehaviour
     {
         olympicRecordText.text = Singleton<SingletonManager>.Instance.OlympicRecords(Singleton<SingletonManager>.Instance.trackSelected);
         worldRecordText.text = Singleton<SingletonManager>.Instance.WorldRecords(Singleton<SingletonManager>.Instance.trackSelected);
+        labsTimeText.text = TimeSpan.FromMilliseconds(Singleton<SingletonManager>.Instance.mGameOverInfo.current_game_laps_time).ToLocalizedString();
         personalBestText.text = TimeSpan.FromMilliseconds(Singleton<SingletonManager>.Instance.mGameOverInfo.personal_best.laps_time).ToLocalizedString();
         gameRecordText.text = TimeSpan.FromMilliseconds(Singleton<SingletonManager>.Instance.mGameOverInfo.game_record.laps_time).ToLocalizedString();
         averageSpeedText.text = Singleton<SingletonManager>.Instance.mGameOverInfo.average_speed.ToString() + " km/hr";

@@ -146,7 +146,7 @@ namespace FitnessRun.Tests
             Assert.Equal(8, rows.childCount);
             Assert.Equal(new[] { "1", "Ana", "-" }, Enumerable.Range(0, 3).Select(i => rows.GetChild(0).GetChild(i).GetComponent<Text>().text));
             Assert.Equal(new[] { "1", "3", Sm.gameID.ToString() }, new[] { "medal", "point", "game_id" }.Select(k => Last("game.save")[k]));
-            Assert.Equal(Time(Sm.laps_time), Text("personalBestText"));
+            Assert.Equal((Time(Sm.laps_time), Time(Sm.laps_time)), (Text("labsTimeText"), Text("personalBestText")));
             Assert.True(Shown("FeedBackSystem"));
             Assert.Equal(0, PlayerPrefs.GetInt("firstwin"));
             var saved = JsonUtility.FromJson<global::TournamentVsCpuDetails>(PlayerPrefs.GetString("GameSave12_SemiPro"));
