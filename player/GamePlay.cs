@@ -127,9 +127,7 @@ namespace FitnessRunPlayer
             saves.singleRunVsUsersGameOverController = Screen<GameOverController>(Panel("SingleRunVsUserGameOver", scene, null), saves);
             saves.singleRunVsFriendsGameOverController = Screen<GameOverController>(Panel("SingleRunVsFriendsGameOver", scene, null), saves);
             var cpu = saves.singleGameOverController = Screen<SingleGameOverController>(scene.transform.FindChild("GameUI").GetComponent<GameUIController>().gameOverScreen_SingleVSCPU, saves);
-            cpu.ResultPanel = cpu.gameObject;
             cpu.NextButton = Panel("NextButton", cpu.gameObject, "Next");
-            cpu.NextButton.SetActive(true);
             cpu.ScrollParentTransform = Obj("ResultRows", cpu.gameObject).transform;
             cpu.memberStatusPrefab = Obj("ResultRow", Obj("Prefabs", cpu.gameObject, false));
             cpu.memberStatusPrefab.AddComponent<Image>();

@@ -32,9 +32,9 @@ public class GameSaveController : MonoBehaviour
 	//Call game over api controller
 	public void CallGameOverApi ()
 	{
+		GameSave ();
 		// The handler picks the game-over screen from the selected game mode once the reply
 		// arrives.
-		GameSave ();
 		handler = new Game_OverHandler ();
 
 		handler.controller = this;

@@ -23,7 +23,8 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        // One connection a host: requests reach it in the order they were sent (a save before the game over it feeds), so a run repeats.
+        private static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { MaxConnectionsPerServer = 1 }) { Timeout = TimeSpan.FromSeconds(20) };
         private readonly HttpRequestMessage request;
 
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();

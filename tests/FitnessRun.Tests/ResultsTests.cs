@@ -239,6 +239,7 @@ namespace FitnessRun.Tests
             Assert.Equal(saved.Single().speed, Sm.runningInfo.Single().speed);
             UIManager.Instance.mainMenuController.OnUseNormal();
             Assert.False(Sm.isUseManualTest || Sm.isRecordSave);
+            File.Delete(file);
         }
 
         [Fact]
