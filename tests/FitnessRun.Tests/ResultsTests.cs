@@ -71,8 +71,8 @@ namespace FitnessRun.Tests
             Sm.difficultyLevel = 2;
         }
 
-        /// <summary>The race scene through the builder, run on fixes 6 m apart until the game is over.</summary>
-        private static void Race(GameMode mode, Action atStart = null)
+        /// <summary>The race scene through the builder, run on fixes that many metres apart (0.6 s) until the game is over.</summary>
+        private static void Race(GameMode mode, Action atStart = null, double metres = 6)
         {
             Global.SelectedGameMode = Sm.gameModeSelected = mode;
             Global.SelectedTrackDistance = Sm.trackSelected = 12;
@@ -85,7 +85,7 @@ namespace FitnessRun.Tests
             double longitude = 0;
             for (int fix = 0; fix < 40 && GameStateManager.gameState != State.GameOver; fix++)
             {
-                Engine.FeedGps(0, longitude += 6.0 / 111195);
+                Engine.FeedGps(0, longitude += metres / 111195);
                 for (int f = 0; f < 12 && GameStateManager.gameState != State.GameOver; f++, Thread.Sleep(50)) Engine.Frame();
             }
             Assert.Equal(State.GameOver, GameStateManager.gameState);
@@ -123,15 +123,15 @@ namespace FitnessRun.Tests
             Assert.True(server.Requests.Count > asked);
         }
 
-        /// <summary>CPU runners held still or made fast, so the user comes first or last in the group of 8.</summary>
-        private void CpuTournamentRace(float cpuSpeed)
+        /// <summary>CPU runners held still, or made fast while the user runs slowly (a CPU waits 1-4 s before its first pace), so the user comes first or last of 8.</summary>
+        private void CpuTournamentRace(float cpuSpeed, double metres)
         {
             SignInAndCreate(4);
             Sm.numberOfRound = SingletonManager.Round.one;
             Sm.RoundOneGropusList = Enumerable.Range(1, 4).Select(g => new TournamentGroup("Group" + g,
                 Enumerable.Range(1, 8).Select(i => g == 1 && i == 1 ? "Ana" : "AI" + (g * 8 + i)).ToList(), (SingletonManager.Groups)g, g == 1, SingletonManager.Round.one)).ToList();
             Global.MinCpuSpeed = Global.MaxCpuSpeed = cpuSpeed;
-            Race(GameMode.TournamentVsCpu);
+            Race(GameMode.TournamentVsCpu, null, metres);
             Assert.True(Answered());
         }
 
@@ -139,7 +139,7 @@ namespace FitnessRun.Tests
         public void CpuTournamentWinRanksTheRowsSavesMedalAndBracketPromptsFeedbackAndNextDrawsRoundTwoWithItsGo()
         {
             PlayerPrefs.DeleteKey("firstwin");
-            CpuTournamentRace(0.1f);
+            CpuTournamentRace(0.1f, 6);
             Assert.Equal(new[] { "YOU CAME FIRST", "Tournament Vs Cpu : Round 1", "Congrats! You are qualified for the next round", "12m", "Semi-Pro" },
                 new[] { "playerRankDisplayTest", "numberOfRound", "qualifiedText", "distanTxt", "difficultyTxt" }.Select(Text));
             Transform rows = Engine.Find("ResultRows").transform;
@@ -173,8 +173,8 @@ namespace FitnessRun.Tests
         public void CpuTournamentLossHidesNextClearsTheBracketAndEachPlaceHasItsMedalAndPoints()
         {
             PlayerPrefs.SetString("GameSave12_SemiPro", "{}");
-            CpuTournamentRace(30);
-            Assert.Contains(Text("playerRankDisplayTest"), new[] { "YOU CAME FIFTH", "YOU CAME SIXTH", "YOU CAME SEVENTH", "YOU CAME EIGHTH" });
+            CpuTournamentRace(200, 1);
+            Assert.Equal("YOU CAME EIGHTH", Text("playerRankDisplayTest"));
             Assert.Equal("You are disqualified since you didn't make to top 4.", Text("qualifiedText"));
             Assert.False(Shown("NextButton"));
             Assert.False(PlayerPrefs.HasKey("GameSave12_SemiPro"));
@@ -190,6 +190,18 @@ namespace FitnessRun.Tests
                 Assert.Equal(("YOU CAME " + names[i], medals[i], points[i]), (Text("playerRankDisplayTest"), Sm.medal, Sm.point));
             }
             Engine.RunFrames(5);
+        }
+
+        [Fact]
+        public void CpuRaceResultsShowThePlaceAmongTheRunnersAndTheSavedLap()
+        {
+            SignInAndCreate(2);
+            Global.MinCpuSpeed = Global.MaxCpuSpeed = 0.1f;
+            Race(GameMode.SingleRunVsCpu);
+            Assert.True(Answered());
+            Assert.True(Shown("SingleRunVsCPUGameOver"));
+            Assert.Equal(new[] { "YOU CAME FIRST", Time(Sm.laps_time), "Semi-Pro" }, new[] { "playerRankDisplayTest", "labsTimeText", "difficultyTxt" }.Select(Text));
+            Assert.Equal(Sm.laps_time.ToString(), Last("game.save")["laps_time"]);
         }
 
         [Fact]
