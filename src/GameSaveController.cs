@@ -32,6 +32,7 @@ public class GameSaveController : MonoBehaviour
 	//Call game over api controller
 	public void CallGameOverApi ()
 	{
+		GameSave ();
 		// The handler picks the game-over screen from the selected game mode once the reply
 		// arrives.
 		handler = new Game_OverHandler ();

@@ -34,6 +34,10 @@ namespace FitnessRun.Tests
             Engine.RegisterScene("MainMenu", MainMenu.Build);
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
             GpsFilter.LastData = new GpsData();
+            // No speed is left from the previous test's race.
+            Global.AvgSpeedQRefreshSec = 0;
+            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
+            Global.AvgSpeedQRefreshSec = 1;
         }
 
         private JToken Call(string query) { return JObject.Parse(new HttpClient().GetStringAsync(server.BaseUrl + "/rest.php?methodName=" + query).Result)["responseMsg"]; }
@@ -107,11 +111,11 @@ namespace FitnessRun.Tests
             Assert.True(Status("ann").isGameOver && Status("ann").rank == 1);
             Assert.InRange(double.Parse(Status("ann").time), 0, crossed);
             Assert.Equal(State.Running, GameStateManager.gameState);
-            Assert.False(Shown("SingleRunVsUserGameOver "));
+            Assert.False(Shown("SingleRunVsUserGameOver"));
 
             BobFinishes("99000");
             Assert.Equal((State.GameOver, 2), (GameStateManager.gameState, Status("bob").rank));
-            Assert.True(Shown("SingleRunVsUserGameOver "));
+            Assert.True(Shown("SingleRunVsUserGameOver"));
         }
 
         [Fact]
@@ -133,7 +137,7 @@ namespace FitnessRun.Tests
             Engine.RunSeconds(35);
             Assert.True(Status("bob").isDisQualified);
             Assert.Equal(State.GameOver, GameStateManager.gameState);
-            Assert.True(Shown("SingleRunVsUserGameOver "));
+            Assert.True(Shown("SingleRunVsUserGameOver"));
         }
 
         [Fact]
