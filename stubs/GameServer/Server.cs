@@ -115,8 +115,8 @@ namespace FitnessRun.GameServer
                 else c.Response.StatusCode = 404;
                 var bytes = Encoding.UTF8.GetBytes(body);
                 c.Response.ContentType = "application/json; charset=utf-8";
-                c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                c.Response.Close();
+                // A client that has gone (a test's server stopped, a scene's request dropped) gets no reply.
+                try { c.Response.OutputStream.Write(bytes, 0, bytes.Length); c.Response.Close(); } catch (Exception) { }
             }
         }
 
