@@ -1,5 +1,8 @@
 using System.Linq;
 using System.Net.Http;
+using Assets.Scripts;
+using Assets.Scripts.Gps;
+using Assets.Scripts.Services;
 using FitnessRun.GamePlay;
 using FitnessRun.GameServer;
 using FitnessRun.UI;
@@ -16,11 +19,13 @@ using Xunit;
 namespace FitnessRun.Tests
 {
     /// <summary>Jobs K1, K2, K4-K6: analytics sent by the menu and the race, and the small screens, in the scenes the player builds.</summary>
-    public class AnalyticsTests
+    public class AnalyticsTests : System.IDisposable
     {
         private readonly Server server;
         // Only what this test's jobs send counts (the recorders keep the whole run's events).
         private readonly int events = Analytics.Recorded.Count, flyers = AppsFlyer.Recorded.Count;
+        private static readonly string[] Names = Global.Players.Select(p => p.Name).ToArray();
+        private static readonly (float, float) CpuSpeeds = (Global.MinCpuSpeed, Global.MaxCpuSpeed);
 
         public AnalyticsTests()
         {
@@ -28,6 +33,14 @@ namespace FitnessRun.Tests
             server = TestServer.Use();
             Engine.RegisterScene("MainMenu", MainMenu.Build);
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
+        }
+
+        /// <summary>The next test's race starts from the defaults: the runners' names and CPU paces, no location.</summary>
+        public void Dispose()
+        {
+            LocationService.Stop();
+            for (int i = 0; i < Names.Length; i++) Global.Players[i].Name = Names[i];
+            (Global.MinCpuSpeed, Global.MaxCpuSpeed) = CpuSpeeds;
         }
 
         /// <summary>Registers a user and opens the main menu signed in as that user.</summary>
@@ -66,6 +79,48 @@ namespace FitnessRun.Tests
         {
             Open().OnLeaderBoardClick();
             Assert.Equal("Leaderboard", Flyer("Leader_Board", "type"));
+        }
+
+        /// <summary>From the menu's GO (a CPU tournament's through its bracket's GO) a race on a 12 m track (it ends soon), with CPUs at that
+        /// pace and the user's fixes that many metres apart (0.6 s), until the results screen reports the win or loss; returns its type.</summary>
+        private string CpuRace(string mode, float cpuSpeed, double metres)
+        {
+            // No fix, distance or speed is left from an earlier race (a new phone, as it were).
+            LocationService.Stop();
+            GpsFilter.LastData = new GpsData();
+            Global.AvgSpeedQRefreshSec = 0;
+            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
+            Global.AvgSpeedQRefreshSec = 1;
+            MainMenuController menu = Open();
+            int from = Analytics.Recorded.Count;
+            Engine.Find("GameModeSelection").GetComponent<GameModeController>().OnModeSelectionButtonClicked(mode);
+            menu.OnSelectTrackButtonClicked(12);
+            menu.OnUserLevelSelection(1);
+            // No pace table has this track: the CPUs keep the pace set here.
+            Global.MinCpuSpeed = Global.MaxCpuSpeed = cpuSpeed;
+            Input.location.Start(5f, 0f);
+            menu.OnGoButtonClicked();
+            Engine.RunFrames(2);
+            if (mode == "TournamentVsCPU") TournamentVsCpu.TournamentVsCpuController.mInstance.OnclickGoFromMainMenu();
+            Assert.True(Engine.RunUntil(() => GameStateManager.gameState == GameStateManager.GameState.Running, 20));
+            double longitude = 0;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (Engine.FrameCount % 12 == 0) Engine.FeedGps(0, longitude += metres / 111195);
+                System.Threading.Thread.Sleep(50);
+                return Analytics.Recorded.Skip(from).Any(e => e.Name == "Win/Loose_Statistics");
+            }, 60));
+            return (string)Analytics.Recorded.Skip(from).Single(e => e.Name == "Win/Loose_Statistics").Data["Type"];
+        }
+
+        [Fact]
+        public void K2_CpuRacesReportTheWinOrLossTheirResultsShow()
+        {
+            Assert.Equal("SingleRunVsCpu_UserWin", CpuRace("SingleRunVsCPU", 0.1f, 6));
+            Assert.Equal("YOU CAME FIRST", Engine.Find("SingleRunVsCPUGameOver").transform.FindChild("playerRankDisplayTest").GetComponent<Text>().text);
+            // Last of the eight in round one of the tournament: out, which is the loss reported.
+            Assert.Equal("TournamentVsCpu_CPUWin", CpuRace("TournamentVsCPU", 200, 1));
+            Assert.Equal("YOU CAME EIGHTH", Engine.Find("SingleVsCPUResult").transform.FindChild("playerRankDisplayTest").GetComponent<Text>().text);
         }
 
         [Fact]
