@@ -209,12 +209,12 @@ namespace FitnessRun.Tests
         {
             SignInAndCreate(3);
             Sm.roundId = "Final";
-            Sm.playerUsrVSUsrReachedStatus = new Dictionary<string, PlayerStatus> { ["Ana"] = new PlayerStatus("Ana", true, 1) { rank = 2, isGameOver = true } };
             Global.SelectedGameMode = Sm.gameModeSelected = GameMode.TournamentVsUsers;
             Global.SelectedTrackDistance = Sm.trackSelected = 400;
             Sm.gender = 1;
             SceneManager.LoadScene("GamePlay");
             Engine.RunFrames(3);
+            Sm.playerUsrVSUsrReachedStatus = new Dictionary<string, PlayerStatus> { ["Ana"] = new PlayerStatus("Ana", true, 1) { rank = 2, isGameOver = true } };
             GameUIController.Instance.OnGameOver();
             Assert.True(Answered());
             GameObject screen = Engine.Find("TournamentVsUserGameOver");
