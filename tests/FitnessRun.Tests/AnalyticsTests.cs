@@ -26,6 +26,8 @@ namespace FitnessRun.Tests
         private readonly int events = Analytics.Recorded.Count, flyers = AppsFlyer.Recorded.Count;
         private static readonly string[] Names = Global.Players.Select(p => p.Name).ToArray();
         private static readonly (float, float) CpuSpeeds = (Global.MinCpuSpeed, Global.MaxCpuSpeed);
+        // The phone's place: a later race starts where the last one ended.
+        private double longitude;
 
         public AnalyticsTests()
         {
@@ -103,7 +105,6 @@ namespace FitnessRun.Tests
             Engine.RunFrames(2);
             if (mode == "TournamentVsCPU") TournamentVsCpu.TournamentVsCpuController.mInstance.OnclickGoFromMainMenu();
             Assert.True(Engine.RunUntil(() => GameStateManager.gameState == GameStateManager.GameState.Running, 20));
-            double longitude = 0;
             Assert.True(Engine.RunUntil(() =>
             {
                 if (Engine.FrameCount % 12 == 0) Engine.FeedGps(0, longitude += metres / 111195);
