@@ -32,15 +32,17 @@ namespace FitnessRun.Tests
         public AnalyticsTests()
         {
             Engine.Reset();
+            PhotonNetwork.Reset();
             server = TestServer.Use();
             Engine.RegisterScene("MainMenu", MainMenu.Build);
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
         }
 
-        /// <summary>The next test's race starts from the defaults: the runners' names and CPU paces, no location.</summary>
+        /// <summary>The next test's race starts from the defaults: the runners' names and CPU paces, no location, no Photon room.</summary>
         public void Dispose()
         {
             LocationService.Stop();
+            PhotonNetwork.Reset();
             for (int i = 0; i < Names.Length; i++) Global.Players[i].Name = Names[i];
             (Global.MinCpuSpeed, Global.MaxCpuSpeed) = CpuSpeeds;
         }
@@ -127,7 +129,6 @@ namespace FitnessRun.Tests
         [Fact]
         public void K2_RejoiningAnOnlineRaceAloneDisqualifiesAndIsReported()
         {
-            PhotonNetwork.Reset();
             MainMenuController menu = Open();
             Engine.Find("GameModeSelection").GetComponent<GameModeController>().OnModeSelectionButtonClicked("SingleRunVsOther");
             menu.OnSelectTrackButtonClicked(400);
