@@ -6,6 +6,7 @@ using System.IO;
 using FitnessRun.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using static FitnessRunPlayer.OpeningScreen;
 
 namespace FitnessRunPlayer
 {
@@ -471,30 +472,6 @@ namespace FitnessRunPlayer
             record.recordPrefab = Panel("RecordRow", Panel("RecordPrefabs", panel, false, null), true, null);
             record.recordPrefab.AddComponent<RecordDetails>().Name = Label("RecordRowName", record.recordPrefab, "");
             return panel;
-        }
-
-        private static GameObject Panel(string name, GameObject parent, bool active, string text)
-        {
-            var panel = new GameObject(name);
-            panel.transform.SetParent(parent.transform, false);
-            panel.SetActive(active);
-            if (text != null) Label(name + "Text", panel, text);
-            return panel;
-        }
-
-        private static Text Label(string name, GameObject parent, string text)
-        {
-            var label = new GameObject(name).AddComponent<Text>();
-            label.transform.SetParent(parent.transform, false);
-            label.text = text;
-            return label;
-        }
-
-        private static InputField Input(string name, GameObject parent)
-        {
-            var field = new GameObject(name).AddComponent<InputField>();
-            field.transform.SetParent(parent.transform, false);
-            return field;
         }
     }
 }

@@ -50,7 +50,7 @@ namespace FitnessRunPlayer
             canvas.SetActive(true);
         }
 
-        private static GameObject Panel(string name, GameObject parent, bool active, string text)
+        internal static GameObject Panel(string name, GameObject parent, bool active, string text)
         {
             var panel = new GameObject(name);
             panel.transform.SetParent(parent.transform, false);
@@ -59,7 +59,7 @@ namespace FitnessRunPlayer
             return panel;
         }
 
-        private static Text Label(string name, GameObject parent, string text)
+        internal static Text Label(string name, GameObject parent, string text)
         {
             var label = new GameObject(name).AddComponent<Text>();
             label.transform.SetParent(parent.transform, false);
@@ -67,7 +67,7 @@ namespace FitnessRunPlayer
             return label;
         }
 
-        private static InputField Input(string name, GameObject parent)
+        internal static InputField Input(string name, GameObject parent)
         {
             var field = new GameObject(name).AddComponent<InputField>();
             field.transform.SetParent(parent.transform, false);
