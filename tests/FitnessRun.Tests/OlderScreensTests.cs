@@ -33,6 +33,7 @@ namespace FitnessRun.Tests
             LoginService.Login.Username = "ann";
             Global.SelectedGameMode = GameMode.SingleRunVsCpu;
             Global.SelectedTrackDistance = 400;
+            LocationService.Stop();
             Global.UseGpsSimulation = true;
         }
 

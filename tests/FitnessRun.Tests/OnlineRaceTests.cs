@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Threading;
 using Assets.Scripts;
 using Assets.Scripts.Gps;
+using Assets.Scripts.Services;
 using FitnessRun.Characters;
 using FitnessRun.GamePlay;
 using FitnessRun.GameServer;
@@ -35,6 +36,7 @@ namespace FitnessRun.Tests
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
             GpsFilter.LastData = new GpsData();
             // No speed is left from the previous test's race.
+            LocationService.Reset();
             Global.AvgSpeedQRefreshSec = 0;
             for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
             Global.AvgSpeedQRefreshSec = 1;
