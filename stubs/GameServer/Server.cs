@@ -99,25 +99,32 @@ namespace FitnessRun.GameServer
             {
                 HttpListenerContext c;
                 try { c = http.GetContext(); } catch (Exception) { return; }
-                var p = new Dictionary<string, string>();
-                Add(p, c.Request.QueryString);
-                if (c.Request.HasEntityBody)
-                    using (var r = new StreamReader(c.Request.InputStream)) Add(p, HttpUtility.ParseQueryString(r.ReadToEnd()));
-                string body = "";
-                if (c.Request.Url.AbsolutePath.EndsWith("rest.php"))
-                    lock (gate)
-                    {
-                        string method = S(p, "methodName");
-                        Requests.Add((method, p));
-                        var (code, info, msg) = Handle(method, p);
-                        body = JsonConvert.SerializeObject(new { responseCode = code, responseInfo = info, responseMsg = msg });
-                    }
-                else c.Response.StatusCode = 404;
-                var bytes = Encoding.UTF8.GetBytes(body);
-                c.Response.ContentType = "application/json; charset=utf-8";
-                // A client that has gone (a test's server stopped, a scene's request dropped) gets no reply.
-                try { c.Response.OutputStream.Write(bytes, 0, bytes.Length); c.Response.Close(); } catch (Exception) { }
+                // A client that has gone (a test's server stopped, a scene's request dropped) gets no reply; a request that fails here
+                // has its connection dropped, and nothing on this thread may end the process.
+                try { Reply(c); } catch (Exception) { try { c.Response.Abort(); } catch (Exception) { } }
             }
+        }
+
+        void Reply(HttpListenerContext c)
+        {
+            var p = new Dictionary<string, string>();
+            Add(p, c.Request.QueryString);
+            if (c.Request.HasEntityBody)
+                using (var r = new StreamReader(c.Request.InputStream)) Add(p, HttpUtility.ParseQueryString(r.ReadToEnd()));
+            string body = "";
+            if (c.Request.Url.AbsolutePath.EndsWith("rest.php"))
+                lock (gate)
+                {
+                    string method = S(p, "methodName");
+                    Requests.Add((method, p));
+                    var (code, info, msg) = Handle(method, p);
+                    body = JsonConvert.SerializeObject(new { responseCode = code, responseInfo = info, responseMsg = msg });
+                }
+            else c.Response.StatusCode = 404;
+            var bytes = Encoding.UTF8.GetBytes(body);
+            c.Response.ContentType = "application/json; charset=utf-8";
+            c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            c.Response.Close();
         }
 
         static void Add(Dictionary<string, string> p, NameValueCollection q)
