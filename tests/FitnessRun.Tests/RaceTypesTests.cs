@@ -158,7 +158,7 @@ namespace FitnessRun.Tests
             SingletonManager.Instance.isUseManualTest = true;
             SingletonManager.Instance.runningInfo = new System.Collections.Generic.List<SingletonManager.PlayerRun>
             {
-                new SingletonManager.PlayerRun { name = "Me", speed = new System.Collections.Generic.List<double> { 72 }, time = new System.Collections.Generic.List<double> { 1e6 } }
+                new SingletonManager.PlayerRun { name = Global.Me.Name, speed = new System.Collections.Generic.List<double> { 72 }, time = new System.Collections.Generic.List<double> { 1e6 } }
             };
             GameUIController ui = Race(GameMode.IndividualRun, 150);
             PlayerController runner = Global.Me.Character;

@@ -263,7 +263,7 @@ namespace FitnessRun.Tests
             for (int race = 0; race < 2; race++)
             {
                 Sm.isUseManualTest = true;
-                Sm.runningInfo = new List<SingletonManager.PlayerRun> { new SingletonManager.PlayerRun { name = "Me", speed = new List<double> { 10, 72 }, time = new List<double> { 0, 1e6 } } };
+                Sm.runningInfo = new List<SingletonManager.PlayerRun> { new SingletonManager.PlayerRun { name = Global.Me.Name, speed = new List<double> { 10, 72 }, time = new List<double> { 0, 1e6 } } };
                 var speeds = new List<float>();
                 Race(GameMode.IndividualRun, () => { Engine.Frame(); speeds.Add(Global.Me.Character.characterPresentSpeed); Engine.RunFrames(3); speeds.Add(Global.Me.Character.characterPresentSpeed); });
                 Assert.Equal(new[] { 10f, 72f }, speeds);
