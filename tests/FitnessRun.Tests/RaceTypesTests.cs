@@ -227,6 +227,10 @@ namespace FitnessRun.Tests
         [Fact]
         public void GpsFilterRejectsInaccurateStaleAndWarmUpFixesStartsOverWhenLostAndAveragesSpeed()
         {
+            // The control link's CONFIG (sent on each new link) would put back the settings set here: a new link first, and its CONFIG read.
+            Global.ServerConnection.Close();
+            Global.ConGw = null;
+            Assert.True(SpinWait.SpinUntil(() => { Global.ServerConnection.LinkUpdate(); Thread.Sleep(10); return Global.ConGw != null; }, 10000));
             Global.MinGpsEngineUpdateTimeSec = 0;
             Global.MaxCoordinateAgeSec = Global.LocationLostTimeSec = 0.9;
             Global.AvgSpeedQRefreshSec = 0.05;
