@@ -28,8 +28,10 @@ namespace FitnessRun.Tests
         {
             Engine.Reset();
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
-            // No fix and no speed are left from the previous test's race (a new phone, as it were).
+            // No fix and no speed are left from the previous test's race, and the GPS starts anew in the mode then set (a new phone, as it were).
             GpsFilter.LastData = new GpsData();
+            LocationService.Stop();
+            LocationService.Reset();
             Global.AvgSpeedQRefreshSec = 0;
             for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
             Global.AvgSpeedQRefreshSec = 1;
@@ -156,7 +158,7 @@ namespace FitnessRun.Tests
             SingletonManager.Instance.isUseManualTest = true;
             SingletonManager.Instance.runningInfo = new System.Collections.Generic.List<SingletonManager.PlayerRun>
             {
-                new SingletonManager.PlayerRun { name = "Me", speed = new System.Collections.Generic.List<double> { 72 }, time = new System.Collections.Generic.List<double> { 1e6 } }
+                new SingletonManager.PlayerRun { name = Global.Me.Name, speed = new System.Collections.Generic.List<double> { 72 }, time = new System.Collections.Generic.List<double> { 1e6 } }
             };
             GameUIController ui = Race(GameMode.IndividualRun, 150);
             PlayerController runner = Global.Me.Character;
@@ -225,6 +227,10 @@ namespace FitnessRun.Tests
         [Fact]
         public void GpsFilterRejectsInaccurateStaleAndWarmUpFixesStartsOverWhenLostAndAveragesSpeed()
         {
+            // The control link's CONFIG (sent on each new link) would put back the settings set here: a new link first, and its CONFIG read.
+            Global.ServerConnection.Close();
+            Global.ConGw = null;
+            Assert.True(SpinWait.SpinUntil(() => { Global.ServerConnection.LinkUpdate(); Thread.Sleep(10); return Global.ConGw != null; }, 10000));
             Global.MinGpsEngineUpdateTimeSec = 0;
             Global.MaxCoordinateAgeSec = Global.LocationLostTimeSec = 0.9;
             Global.AvgSpeedQRefreshSec = 0.05;
