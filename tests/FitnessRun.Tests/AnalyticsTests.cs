@@ -50,14 +50,7 @@ namespace FitnessRun.Tests
         /// <summary>Registers a user and opens the main menu signed in as that user.</summary>
         private MainMenuController Open()
         {
-            JToken msg = JObject.Parse(new HttpClient().GetStringAsync(server.BaseUrl + "/rest.php?methodName=user.register&password=pw&name=Stats&gender=1&email_id="
-                + System.Guid.NewGuid().ToString("N") + "@run.example").Result)["responseMsg"];
-            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
-            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
-            ServerAPIManager.Instance.userName = "Stats";
-            SceneManager.LoadScene("MainMenu");
-            Engine.RunFrames(3);
-            return UIManager.Instance.mainMenuController;
+            return TestServer.OpenMenu("Stats");
         }
 
         private object Event(string name, string key) { return Analytics.Recorded.Skip(events).Single(e => e.Name == name).Data[key]; }
@@ -89,12 +82,7 @@ namespace FitnessRun.Tests
         /// pace and the user's fixes that many metres apart (0.6 s), until the results screen reports the win or loss; returns its type.</summary>
         private string CpuRace(string mode, float cpuSpeed, double metres)
         {
-            // No fix, distance or speed is left from an earlier race (a new phone, as it were).
-            LocationService.Stop();
-            GpsFilter.LastData = new GpsData();
-            Global.AvgSpeedQRefreshSec = 0;
-            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
-            Global.AvgSpeedQRefreshSec = 1;
+            TestPhone.New();
             MainMenuController menu = Open();
             int from = Analytics.Recorded.Count;
             Engine.Find("GameModeSelection").GetComponent<GameModeController>().OnModeSelectionButtonClicked(mode);

@@ -36,10 +36,8 @@ namespace FitnessRun.Tests
         /// <summary>Registers a user (as sign-up does) and opens the menu signed in as that user (or with the token given).</summary>
         private MainMenuController Open(int gender = 1, bool firstLogin = false, string token = null, Action<string, bool> onEvent = null)
         {
-            JToken msg = Call("user.register&password=pw&name=Runner123&gender=" + gender + "&email_id=" + Guid.NewGuid().ToString("N") + "@run.example")["responseMsg"];
-            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
-            ServerAPIManager.Instance.accessToken = token ?? (string)msg["access_token"];
-            ServerAPIManager.Instance.userName = "Runner123";
+            TestServer.SignIn("Runner123", gender);
+            if (token != null) ServerAPIManager.Instance.accessToken = token;
             if (firstLogin) PlayerPrefs.SetInt("firstLogin", 1);
             SceneManager.LoadScene("MainMenu");
             EventManager.GetInstance().OnAPICallEvent += onEvent;

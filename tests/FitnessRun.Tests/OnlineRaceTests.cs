@@ -34,12 +34,7 @@ namespace FitnessRun.Tests
             server = TestServer.Use();
             Engine.RegisterScene("MainMenu", MainMenu.Build);
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
-            GpsFilter.LastData = new GpsData();
-            // No speed is left from the previous test's race.
-            LocationService.Reset();
-            Global.AvgSpeedQRefreshSec = 0;
-            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
-            Global.AvgSpeedQRefreshSec = 1;
+            TestPhone.New();
         }
 
         private JToken Call(string query) { return JObject.Parse(new HttpClient().GetStringAsync(server.BaseUrl + "/rest.php?methodName=" + query).Result)["responseMsg"]; }
@@ -52,13 +47,7 @@ namespace FitnessRun.Tests
         /// <summary>ann signs in to the main menu.</summary>
         private void Open()
         {
-            JToken msg = Call("user.register&password=pw&gender=1&name=ann&email_id=" + Guid.NewGuid().ToString("N") + "@run.example");
-            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
-            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
-            ServerAPIManager.Instance.userName = "ann";
-            SceneManager.LoadScene("MainMenu");
-            Engine.RunFrames(3);
-            menu = UIManager.Instance.mainMenuController;
+            menu = TestServer.OpenMenu("ann");
             Input.location.Start(5f, 0f);
         }
 

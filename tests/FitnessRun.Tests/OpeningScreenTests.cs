@@ -27,6 +27,40 @@ namespace FitnessRun.Tests
             System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.Value.BaseUrl);
             return server.Value;
         }
+
+        /// <summary>Registers a new user (a fresh e-mail) and signs in as that user, as the login leaves ServerAPIManager; returns the reply.</summary>
+        public static Newtonsoft.Json.Linq.JToken SignIn(string name, int gender = 1)
+        {
+            var msg = Newtonsoft.Json.Linq.JObject.Parse(new System.Net.Http.HttpClient().GetStringAsync(Use().BaseUrl + "/rest.php?methodName=user.register&password=pw&name="
+                + name + "&gender=" + gender + "&email_id=" + Guid.NewGuid().ToString("N") + "@run.example").Result)["responseMsg"];
+            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
+            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
+            ServerAPIManager.Instance.userName = name;
+            return msg;
+        }
+
+        /// <summary>Signs in as a new user and opens the main menu as the player builds it.</summary>
+        public static FitnessRun.UI.MainMenuController OpenMenu(string name, int gender = 1)
+        {
+            SignIn(name, gender);
+            SceneManager.LoadScene("MainMenu");
+            Engine.RunFrames(3);
+            return FitnessRun.UI.UIManager.Instance.mainMenuController;
+        }
+    }
+
+    /// <summary>A new phone, as it were: no fix, distance or speed is left from an earlier test's race, and the GPS starts anew in the mode then set.</summary>
+    public static class TestPhone
+    {
+        public static void New()
+        {
+            Assets.Scripts.Gps.GpsFilter.LastData = new Assets.Scripts.Gps.GpsData();
+            Assets.Scripts.Services.LocationService.Stop();
+            Assets.Scripts.Services.LocationService.Reset();
+            Assets.Scripts.Global.AvgSpeedQRefreshSec = 0;
+            for (int i = 0; i < Assets.Scripts.Global.AvgSpeedQlen; i++) Assets.Scripts.Gps.GpsSpeed.SpeedUpdate();
+            Assets.Scripts.Global.AvgSpeedQRefreshSec = 1;
+        }
     }
 
     /// <summary>Jobs B1-B7: the login scene as the player builds it, against the game-server stand-in.</summary>

@@ -28,13 +28,7 @@ namespace FitnessRun.Tests
         {
             Engine.Reset();
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
-            // No fix and no speed are left from the previous test's race, and the GPS starts anew in the mode then set (a new phone, as it were).
-            GpsFilter.LastData = new GpsData();
-            LocationService.Stop();
-            LocationService.Reset();
-            Global.AvgSpeedQRefreshSec = 0;
-            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
-            Global.AvgSpeedQRefreshSec = 1;
+            TestPhone.New();
         }
 
         public void Dispose()

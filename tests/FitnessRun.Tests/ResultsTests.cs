@@ -39,12 +39,7 @@ namespace FitnessRun.Tests
             Engine.Reset();
             Engine.RegisterScene("GamePlay", FitnessRunPlayer.GamePlay.Build);
             Engine.RegisterScene("MainMenu", MainMenu.Build);
-            GpsFilter.LastData = new GpsData();
-            LocationService.Stop();
-            LocationService.Reset();
-            Global.AvgSpeedQRefreshSec = 0;
-            for (int i = 0; i < Global.AvgSpeedQlen; i++) GpsSpeed.SpeedUpdate();
-            Global.AvgSpeedQRefreshSec = 1;
+            TestPhone.New();
         }
 
         public void Dispose()

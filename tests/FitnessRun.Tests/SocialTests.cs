@@ -41,11 +41,7 @@ namespace FitnessRun.Tests
         /// <summary>Opens the main menu signed in as a new user named ann.</summary>
         private MainMenuController Open()
         {
-            (ServerAPIManager.Instance.userID, ServerAPIManager.Instance.accessToken) = Register("ann");
-            ServerAPIManager.Instance.userName = "ann";
-            SceneManager.LoadScene("MainMenu");
-            Engine.RunFrames(3);
-            return UIManager.Instance.mainMenuController;
+            return TestServer.OpenMenu("ann");
         }
 
         /// <summary>Picks the mode, 800 m and Semi-Pro, and taps GO with the GPS on.</summary>

@@ -41,13 +41,7 @@ namespace FitnessRun.Tests
         /// <summary>Registers a user and opens the main menu signed in as that user.</summary>
         private MainMenuController Open(int gender = 1)
         {
-            JToken msg = Call("user.register&password=pw&name=Buyer&gender=" + gender + "&email_id=" + System.Guid.NewGuid().ToString("N") + "@run.example");
-            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
-            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
-            ServerAPIManager.Instance.userName = "Buyer";
-            SceneManager.LoadScene("MainMenu");
-            Engine.RunFrames(3);
-            return UIManager.Instance.mainMenuController;
+            return TestServer.OpenMenu("Buyer", gender);
         }
 
         private CharacterCustomizationController OpenEditor(int gender = 1)

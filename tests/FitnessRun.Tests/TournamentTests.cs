@@ -33,13 +33,7 @@ namespace FitnessRun.Tests
         /// <summary>Registers a user of that gender and opens the menu signed in as "Runner123".</summary>
         private void Open(int gender = 1)
         {
-            JToken msg = Call("user.register&password=pw&name=Runner123&gender=" + gender + "&email_id=" + Guid.NewGuid().ToString("N") + "@run.example")["responseMsg"];
-            ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
-            ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
-            ServerAPIManager.Instance.userName = "Runner123";
-            SceneManager.LoadScene("MainMenu");
-            Engine.RunFrames(3);
-            menu = UIManager.Instance.mainMenuController;
+            menu = TestServer.OpenMenu("Runner123", gender);
         }
 
         private static bool Shown(string name) { return Engine.Find(name).activeInHierarchy; }
