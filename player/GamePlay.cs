@@ -35,7 +35,7 @@ namespace FitnessRunPlayer
         }
 
         /// <summary>The objects that survive scene loads: the first copy stays, later ones destroy themselves.</summary>
-        private static void Keepers()
+        internal static void Keepers()
         {
             var audio = new GameObject("GenericAudioManager");
             audio.SetActive(false);

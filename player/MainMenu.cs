@@ -29,7 +29,7 @@ namespace FitnessRunPlayer
             Settings(menu, canvas);
             Tournaments(menu, canvas);
             StoreAndCustomization(menu, canvas);
-            Managers();
+            GamePlay.Keepers();
             Social(menu, canvas);
             canvas.SetActive(true);
         }
@@ -138,18 +138,6 @@ namespace FitnessRunPlayer
             var credits = menu.CreditsScreenPanel.AddComponent<CreditsController>();
             credits.settingsPanel = menu.settingsPanel;
             credits.settingsText = Panel("SettingsText", menu.settingsPanel, true, "Settings");
-        }
-
-        /// <summary>The managers kept across scenes (a later copy destroys itself): analytics, and sounds with one source per clip.</summary>
-        static void Managers()
-        {
-            new GameObject("AnalyticsController").AddComponent<AnalyticsController>();
-            var audio = new GameObject("GenericAudioManager");
-            audio.SetActive(false);
-            GenericAudioManager manager = audio.AddComponent<GenericAudioManager>();
-            foreach (var field in typeof(GenericAudioManager).GetFields())
-                if (field.FieldType == typeof(AudioSource)) field.SetValue(manager, audio.AddComponent<AudioSource>());
-            audio.SetActive(true);
         }
 
         /// <summary>The leaderboards: medal and time tabs, a view each with its distance tabs (child 0; a tab's child 1 marks it) and one
