@@ -155,6 +155,9 @@ namespace FitnessRun.Tests
             Load("Login");
             Get<Login>("Login").CloseApp();
             Assert.Equal("Message", Engine.ActiveScene);
+            Get<MessageHandler>("MessageHandler").ExitNoClick();
+            Assert.Equal("Login", Engine.ActiveScene);
+            Get<Login>("Login").CloseApp();
             Get<MessageHandler>("MessageHandler").ExitYesClick();
             Assert.True(Application.QuitCalled);
         }

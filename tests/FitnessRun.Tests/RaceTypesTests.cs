@@ -99,6 +99,7 @@ namespace FitnessRun.Tests
             Race(GameMode.IndividualRun, 1000);
             PlayerController runner = Global.Me.Character;
             Assert.True(Run(6, () => runner.characterPresentSpeed > 20));
+            Assert.Equal(GpsSpeed.AverageSpeedKph.ToString().Substring(0, 5) + " Km/h", Engine.Find("SpeedText").GetComponent<Text>().text);
             bool online = true;
             EventManager.GetInstance().OnInternetStatusChange += on => online = on;
             System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=http://127.0.0.1:1");
@@ -177,19 +178,22 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void GpsSimulationToggleFeedsFixesEastAndSwitchesColour()
+        public void GpsSimulationSwitchedOnMidRaceFeedsItsFixesEastAndOffHandsBackToTheDevice()
         {
-            Race(GameMode.IndividualRun, 400, false);
+            Race(GameMode.IndividualRun, 1000);
+            Assert.True(Run(6, () => Global.TotalDistance > 12));
             GameObject toggle = Engine.Find("GPSSimulation");
-            toggle.SetActive(true);
-            Assert.True(Global.UseGpsSimulation);
             Text longitude = Engine.Find("Longitude").GetComponent<Text>();
-            Assert.True(Run(0, () => longitude.text != "" && LocationService.LocationReady));
-            string first = longitude.text;
-            Assert.True(Run(0, () => double.Parse(longitude.text) > double.Parse(first)));
+            double before = Global.TotalDistance, east = double.Parse(longitude.text);
+            toggle.SetActive(true);
+            Assert.True(Run(0, () => Global.TotalDistance > before + 5));
+            Assert.True(double.Parse(longitude.text) > east && Global.TotalDistance < before + 10);
             toggle.GetComponent<GPSSimulationUI>().UseManualGps();
-            Assert.False(Global.UseGpsSimulation);
             Assert.Equal(Color.red.r, toggle.GetComponent<Image>().color.r);
+            before = Global.TotalDistance;
+            Assert.True(Run(6, () => Global.TotalDistance > before + 11));
+            Assert.Equal(Input.location.lastData.longitude, double.Parse(longitude.text));
+            Assert.True(Global.TotalDistance < before + 20);
         }
 
         [Fact]

@@ -21,7 +21,8 @@ namespace Assets.Scripts.Services
             TrackSelection,
             Track,
             Results,
-            Message
+            Message,
+            Login
         }
 
         private static Level lastLevel = Level.Menu;

@@ -15,6 +15,7 @@ namespace Assets.Scripts.Services
         public static Timer CoordinateAge = new Timer();
 
         private static bool _started;
+        private static bool _simulated;
         private static GpsData _lastFix;
 
         /// <summary>
@@ -27,15 +28,18 @@ namespace Assets.Scripts.Services
 
         /// <summary>
         /// Once per frame, after the source and the filter: a new accepted fix adds its distance
-        /// from the previous one and gives the last speed; the average speed and the control link
-        /// are polled every frame.
+        /// from the previous one and gives the last speed; the average speed, which is the user's
+        /// speed, and the control link are polled every frame. Switching the GPS simulation starts
+        /// the source of the new mode, whose first fix is only a starting point.
         /// </summary>
         public static void Update()
         {
             Global.ServerConnection.LinkUpdate();
-            if (!_started)
+            if (!_started || _simulated != Global.UseGpsSimulation)
             {
+                if (_started) GpsFilter.LastData = _lastFix = new GpsData();
                 _started = true;
+                _simulated = Global.UseGpsSimulation;
                 GpsFilter.Start((float)Global.MaxGpsHorizontalAccurracyMeters, 0);
             }
             GpsData fix = GpsFilter.LastData;
@@ -55,6 +59,7 @@ namespace Assets.Scripts.Services
                 CoordinateAge.Reset();
             }
             GpsSpeed.SpeedUpdate();
+            Global.Me.Speed = GpsSpeed.AverageSpeed;
         }
 
         public static void Reset()
