@@ -169,8 +169,8 @@ namespace FitnessRunPlayer
             runners.GpsSpeedTxt = gpsSpeed;
             runners.malePlayerPrefab = Runner<PlayerController>("MaleRunner", prefabs);
             runners.femalePlayerPrefab = Runner<PlayerController>("FemaleRunner", prefabs);
-            runners._maleRunnerAIPrefab = Cpu("MaleCpuRunner", prefabs);
-            runners._femaleRunnerAIPrefab = Cpu("FemaleCpuRunner", prefabs);
+            runners._maleRunnerAIPrefab = Cpu("MaleCpuRunner", prefabs, true);
+            runners._femaleRunnerAIPrefab = Cpu("FemaleCpuRunner", prefabs, false);
         }
 
         private static GameObject Runner<T>(string name, GameObject prefabs) where T : Component
@@ -182,8 +182,8 @@ namespace FitnessRunPlayer
             return runner;
         }
 
-        /// <summary>A CPU runner: its look is picked at random on its parts (blend-shape meshes, flags) and its flag recorded.</summary>
-        private static GameObject Cpu(string name, GameObject prefabs)
+        /// <summary>A CPU runner of one gender: its look is picked at random on that gender's parts (blend-shape meshes, flag mesh, flags) and its flag recorded.</summary>
+        private static GameObject Cpu(string name, GameObject prefabs, bool male)
         {
             GameObject cpu = Runner<AIPlayerController>(name, prefabs);
             cpu.AddComponent<GetUserFlag>();
@@ -191,13 +191,19 @@ namespace FitnessRunPlayer
             // Unity serializes an array field that holds no parts as an empty array.
             foreach (FieldInfo f in typeof(AICharacterCustomization).GetFields().Where(f => f.FieldType.IsArray))
                 f.SetValue(look, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
-            look.bodyGeoBlends = Mesh("Body", cpu);
-            look.eyebroBlend = Mesh("Eyebrows", cpu);
-            look.maleFlagMat = Mesh("Flag", cpu);
-            look.femaleBodyBlends = Mesh("FemaleBody", cpu);
-            look.femaleEyebroBlend = Mesh("FemaleEyebrows", cpu);
-            look.eyeLashBlends = Mesh("EyeLashes", cpu);
-            look.femaleFlagMat = Mesh("FemaleFlag", cpu);
+            if (male)
+            {
+                look.bodyGeoBlends = Mesh("Body", cpu);
+                look.eyebroBlend = Mesh("Eyebrows", cpu);
+                look.maleFlagMat = Mesh("Flag", cpu);
+            }
+            else
+            {
+                look.femaleBodyBlends = Mesh("FemaleBody", cpu);
+                look.femaleEyebroBlend = Mesh("FemaleEyebrows", cpu);
+                look.eyeLashBlends = Mesh("EyeLashes", cpu);
+                look.femaleFlagMat = Mesh("FemaleFlag", cpu);
+            }
             look.maleEyeMat = new Material { name = "Male_Eye_mat" };
             look.femaleEyeMat = new Material { name = "Female_Eye_mat" };
             look.flags = new[] { "Flag-1-IN", "Flag-2-KE", "Flag-3-US" }.Select(f =>

@@ -24,6 +24,7 @@ public class PlayerRecord : MonoBehaviour {
         // Old items are removed first so the list shows only the files that exist now.
         clearGrid();
         var info = new DirectoryInfo(Application.persistentDataPath + Path.DirectorySeparatorChar + Storage.SavePlayerRunningStatus); //讀取路徑檔名.
+        info.Create(); // With none saved yet the folder is made, so the list opens empty.
         // Lists every file whatever its extension. The full file name becomes the record name.
         FileInfo[] fileInfo = info.GetFiles("*.*"); //取得資料夾中的所有檔案.
         GameObject[] recordcopy = new GameObject[fileInfo.Length]; //實例化(複製)列表中的每項物件.

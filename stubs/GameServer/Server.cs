@@ -253,7 +253,7 @@ namespace FitnessRun.GameServer
                     {
                         current_game_laps_time = e.Laps,
                         personal_best = new { game_id = best.x?.Id ?? 0, laps_time = best.y?.Laps ?? 0, speed = best.y?.Speed ?? 0 },
-                        average_speed = e.Speed, best_speed = e.BestSpeed,
+                        average_speed = e.Laps > 0 ? g.Distance * 3600 / e.Laps : 0, best_speed = e.BestSpeed,
                         game_record = new { game_id = record.x?.Id ?? 0, laps_time = record.y?.Laps ?? 0, speed = record.y?.Speed ?? 0, user_id = record.y?.UserId ?? 0 }
                     });
                 case "user.getPreviousResult":

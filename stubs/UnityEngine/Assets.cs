@@ -11,10 +11,11 @@ namespace UnityEngine
 
         public Material material
         {
-            get { if (_materials.Length == 0) _materials = new[] { new Material { name = name } }; return _materials[0]; }
+            get { if (_materials.Length == 0) _materials = new[] { new Material { name = name } }; return materials[0]; }
         }
 
-        public Material[] materials { get { return _materials; } }
+        /// <summary>As in Unity, the first read gives this renderer its own copies of its shared materials, so the clones of a prefab differ.</summary>
+        public Material[] materials { get { for (int i = 0; i < _materials.Length; i++) if (_materials[i].Owner != this) _materials[i] = _materials[i].CopyFor(this); return _materials; } }
         public Material sharedMaterial { set { if (_materials.Length == 0) _materials = new[] { value }; else _materials[0] = value; } }
         public Material[] sharedMaterials { set { _materials = value ?? new Material[0]; } }
     }
@@ -33,6 +34,16 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get; set; }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+
+        /// <summary>The renderer that holds this material as its own copy; null while shared.</summary>
+        internal Renderer Owner;
+
+        internal Material CopyFor(Renderer owner)
+        {
+            var copy = new Material { name = name, color = color, mainTextureOffset = mainTextureOffset, Owner = owner };
+            foreach (var texture in textures) copy.textures[texture.Key] = texture.Value;
+            return copy;
+        }
     }
 
     public class Texture : Object { }

@@ -94,18 +94,20 @@ namespace FitnessRun.Tests
         private static string Time(double ms) { return TimeSpan.FromMilliseconds((int)ms).ToLocalizedString(); }
 
         [Fact]
-        public void SoloRaceSavesTheRunAndGameOverShowsItsTimesRequestingAgainWhileNoReplyComes()
+        public void SoloRaceAfterATournamentWinSavesTheRunWithNoMedalAndGameOverShowsItsTimesAndSpeedsRequestingAgainWhileNoReplyComes()
         {
             SignInAndCreate(1);
+            (Sm.medal, Sm.point, Sm.bestSpeed) = (1, 3, 73); // as a CPU tournament win at 73 km/h leaves them
             Race(GameMode.IndividualRun);
             Assert.True(Shown("GameOver"));
             Assert.True(Answered());
             Dictionary<string, string> save = Last("game.save");
             Assert.True(Sm.laps_time > 0);
-            Assert.Equal(new[] { Sm.gameID.ToString(), Sm.laps_time.ToString(), "0" }, new[] { save["game_id"], save["laps_time"], save["medal"] });
+            Assert.Equal(new[] { Sm.gameID.ToString(), Sm.laps_time.ToString(), "0", "0" }, new[] { save["game_id"], save["laps_time"], save["medal"], save["point"] });
+            Assert.InRange(int.Parse(save["best_speed"]), 1, 72);
             Assert.Equal(Sm.gameID.ToString(), Last("game.over")["game_id"]);
             Assert.Equal("12m", Text("distanTxt"));
-            Assert.Equal(new[] { Time(Sm.laps_time), Time(Sm.laps_time), save["speed"] + " km/hr", save["best_speed"] + " km/hr" },
+            Assert.Equal(new[] { Time(Sm.laps_time), Time(Sm.laps_time), 12 * 3600 / (int)Sm.laps_time + " km/hr", save["best_speed"] + " km/hr" },
                 new[] { Text("labsTimeText"), Text("personalBestText"), Text("averageSpeedText"), Text("topSpeedText") });
             Assert.DoesNotContain("- -", Text("gameRecordText"));
 
@@ -133,7 +135,7 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void CpuTournamentWinRanksTheRowsSavesMedalAndBracketPromptsFeedbackAndNextDrawsRoundTwoWithItsGo()
+        public void CpuTournamentWinRanksTheRowsWithTheHudsCountriesSavesMedalAndBracketPromptsFeedbackAndNextDrawsRoundTwoWithItsGo()
         {
             PlayerPrefs.DeleteKey("firstwin");
             CpuTournamentRace(0.1f, 6);
@@ -142,6 +144,11 @@ namespace FitnessRun.Tests
             Transform rows = Engine.Find("ResultRows").transform;
             Assert.Equal(8, rows.childCount);
             Assert.Equal(new[] { "1", "Ana", "-" }, Enumerable.Range(0, 3).Select(i => rows.GetChild(0).GetChild(i).GetComponent<Text>().text));
+            // A male race: each CPU row shows the country of its runner's flag on the HUD.
+            var cpus = Global.Players.Where(p => !p.IsMe).ToList();
+            Assert.Equal(cpus.Select(p => p.Ball.GetComponentInChildren<Text>().text), cpus.Select(p => rows.Cast<Transform>()
+                .Single(r => r.GetChild(1).GetComponent<Text>().text == p.Name).GetChild(2).GetComponent<Text>().text));
+            Assert.DoesNotContain("-", cpus.Select(p => p.Ball.GetComponentInChildren<Text>().text));
             Assert.Equal(new[] { "1", "3", Sm.gameID.ToString() }, new[] { "medal", "point", "game_id" }.Select(k => Last("game.save")[k]));
             Assert.Equal((Time(Sm.laps_time), Time(Sm.laps_time)), (Text("labsTimeText"), Text("personalBestText")));
             Assert.True(Shown("FeedBackSystem"));
@@ -167,11 +174,14 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void CpuTournamentLossHidesNextClearsTheBracketAndEachPlaceHasItsMedalAndPoints()
+        public void CpuTournamentLossBehindTheCpusTimesTheUserAtTheLineHidesNextClearsTheBracketAndEachPlaceHasItsMedalAndPoints()
         {
             PlayerPrefs.SetString("GameSave12_SemiPro", "{}");
             CpuTournamentRace(200, 1);
             Assert.Equal("YOU CAME EIGHTH", Text("playerRankDisplayTest"));
+            Assert.True(Sm.laps_time > 0);
+            Assert.Equal(Sm.laps_time.ToString(), Last("game.save")["laps_time"]);
+            Assert.Equal((Time(Sm.laps_time), Time(Sm.laps_time)), (Text("labsTimeText"), Engine.Find("ResultRows").transform.GetChild(7).GetChild(3).GetComponent<Text>().text));
             Assert.Equal("You are disqualified since you didn't make to top 4.", Text("qualifiedText"));
             Assert.False(Shown("NextButton"));
             Assert.False(PlayerPrefs.HasKey("GameSave12_SemiPro"));
@@ -223,11 +233,15 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void RecordPanelSavesTheNextRunAtItsResultsListsTheSavedFilesAndAPickLoadsItForReplay()
+        public void RecordPanelOpensEmptyWithNoneSavedSavesTheNextRunAtItsResultsListsTheSavedFilesAndAPickLoadsItForReplay()
         {
+            string data = Application.persistentDataPath;
+            System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(data, Guid.NewGuid().ToString("N")));
             SignInAndCreate(1);
             SceneManager.LoadScene("MainMenu");
             Engine.RunFrames(3);
+            Engine.Find("RecordPanel").GetComponent<PlayerRecord>().OnClickOpenRecord();
+            Assert.Equal(0, Engine.Find("RecordRows").transform.childCount);
             string name = Guid.NewGuid().ToString("N");
             Engine.Find("RecordName").GetComponent<InputField>().text = name;
             Engine.Find("RecordPanel").GetComponent<PlayerRecord>().OnClickSaveRecord();
@@ -248,17 +262,19 @@ namespace FitnessRun.Tests
             Assert.Equal(saved.Single().speed, Sm.runningInfo.Single().speed);
             UIManager.Instance.mainMenuController.OnUseNormal();
             Assert.False(Sm.isUseManualTest || Sm.isRecordSave);
-            File.Delete(file);
+            Directory.Delete(Application.persistentDataPath, true);
+            System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
         }
 
         [Fact]
-        public void ReplayedRunTakesTheRecordedSpeedsByStageFromTheFirstStageInEveryRace()
+        public void ReplayedRunTakesTheRecordedSpeedsByStageFromTheFirstStageInEveryRaceAlsoOnceATournamentNamedTheUsersRunner()
         {
             SignInAndCreate(1);
             for (int race = 0; race < 2; race++)
             {
+                Global.Me.Name = race == 0 ? "Me" : "Ana"; // a CPU tournament names the user's runner after the user
                 Sm.isUseManualTest = true;
-                Sm.runningInfo = new List<SingletonManager.PlayerRun> { new SingletonManager.PlayerRun { name = Global.Me.Name, speed = new List<double> { 10, 72 }, time = new List<double> { 0, 1e6 } } };
+                Sm.runningInfo = new List<SingletonManager.PlayerRun> { new SingletonManager.PlayerRun { name = "Me", speed = new List<double> { 10, 72 }, time = new List<double> { 0, 1e6 } } };
                 var speeds = new List<float>();
                 Race(GameMode.IndividualRun, () => { Engine.Frame(); speeds.Add(Global.Me.Character.characterPresentSpeed); Engine.RunFrames(3); speeds.Add(Global.Me.Character.characterPresentSpeed); });
                 Assert.Equal(new[] { 10f, 72f }, speeds);

@@ -61,6 +61,9 @@ namespace Assets.Scripts
             // Location tracking is reset at the moment of the start, so distance covered during
             // the countdown is not counted.
             LocationService.Reset();
+            // Top speed, medal and points are this race's own, not an earlier race's.
+            Singleton<SingletonManager>.Instance.bestSpeed = 0;
+            Singleton<SingletonManager>.Instance.medal = Singleton<SingletonManager>.Instance.point = 0;
 
             for (var i = 0; i < Global.Players.Count; i++)
             {
@@ -171,6 +174,12 @@ namespace Assets.Scripts
 
 
                                     _state = GameState.GameFinished;
+                                    // As in the solo branch, a user not yet timed by Player.Update is timed at the line.
+                                    if (!Global.Me.IsFinished)
+                                    {
+                                        Global.Me.TotalRun = Global.StartTime.Delta;
+                                        Global.Me.TotalRunMs = Global.StartTime.DeltaMs;
+                                    }
                                     GameUIController.Instance.OnGameOver();
                                     GenericAudioManager.Instance().playFinalAudio = true;
                                 }

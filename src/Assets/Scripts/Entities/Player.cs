@@ -117,7 +117,9 @@ namespace Assets.Scripts.Entities
         public void PlayerStart()
         {
 			// In manual test mode the recorded run with a matching name replaces the new empty
-			// one. If no name matches, the empty lists stay and replay would index past their end.
+			// one; the user's run is saved under the name the user's runner had then ("Me", or the
+			// user's name once a tournament has named it). If no name matches, the empty lists stay
+			// and replay would index past their end.
 			if (Singleton<SingletonManager>.Instance.isUseManualTest || Singleton<SingletonManager>.Instance.isRecordSave)
             {
 				playerRunstatus = new SingletonManager.PlayerRun();	// Created this for every instance of player 
@@ -128,7 +130,8 @@ namespace Assets.Scripts.Entities
 				{
 					for (int i = 0; i < Singleton<SingletonManager>.Instance.runningInfo.Count; i++)
 					{
-						if (Singleton<SingletonManager>.Instance.runningInfo[i].name == this.Name)
+						string name = Singleton<SingletonManager>.Instance.runningInfo[i].name;
+						if (name == this.Name || IsMe && (name == "Me" || name == Singleton<ServerAPIManager>.Instance.userName))
 						{
 							playerRunstatus = Singleton<SingletonManager>.Instance.runningInfo[i];
 						}
