@@ -1,7 +1,8 @@
 // The start (not Unity): does the Unity player's part and no more. It starts the game-server stand-in
 // (unless UNITY_HOST_MAP points elsewhere), loads the login scene, runs frames and reads commands:
 // press <object> <method> [arg] | press <object> | type <object> <text> | key Escape | gps <lat> <lon> | gps off | mouse <dx> |
-// firebase token <token> | firebase <key>=<value>... | photon join <name> | photon leave <name> | photon drop (own connection) | load <scene> [message mode] |
+// firebase token <token> | firebase <key>=<value>... | photon join <name> | photon leave <name> | photon finish <name> <ms> | photon drop (own connection) |
+// facebook signin | load <scene> [message mode] |
 // touch <finger> <x> <y> | reset (the control server sends RESET) | wait <seconds> | show | quit
 using System;
 using System.Collections.Generic;
@@ -58,6 +59,8 @@ namespace FitnessRunPlayer
                         case "photon" when words[1] == "join": PhotonNetwork.AddRemotePlayer(words[2]); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "drop": PhotonNetwork.Disconnect(); Engine.RunFrames(5); break;
                         case "photon" when words[1] == "leave": PhotonNetwork.RemoveRemotePlayer(PhotonNetwork.playerList.First(p => p.NickName == words[2])); Engine.RunFrames(5); break;
+                        case "photon" when words[1] == "finish": string[] finish = words[2].Split(' '); Finish(finish[0], finish[1]); Engine.RunFrames(5); break;
+                        case "facebook" when words[1] == "signin": Facebook.Unity.FB.LoginSucceeds = true; continue;
                         case "load":
                             // A message mode is what LevelService.LoadMessageLevel's callers hand it (none passes EnableGps or Disclaimer).
                             if (words.Length > 2) Assets.Scripts.Services.LevelService.LoadMessageLevel((Assets.Scripts.Entities.MessageMode)Enum.Parse(typeof(Assets.Scripts.Entities.MessageMode), words[2]));
@@ -68,7 +71,7 @@ namespace FitnessRunPlayer
                             Engine.Touch(int.Parse(words[1]), float.Parse(at[0]), float.Parse(at[1])); Engine.Frame(); break;
                         case "reset": (server ?? throw new InvalidOperationException("the control server stand-in was not started here")).SendReset(); Engine.RunFrames(2); break;
                         case "wait": Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], press <object>, type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, photon leave <name>, photon drop, load <scene> [mode], touch <finger> <x> <y>, reset, wait <seconds>, show, quit"); continue;
+                        default: Console.WriteLine("[Player] commands: press <object> <method> [arg], press <object>, type <object> <text>, key Escape, gps <lat> <lon> | gps off, mouse <dx>, firebase token <token> | firebase <key>=<value>..., photon join <name>, photon leave <name>, photon finish <name> <ms>, photon drop, facebook signin, load <scene> [mode], touch <finger> <x> <y>, reset, wait <seconds>, show, quit"); continue;
                     }
                 }
                 catch (Exception ex) when (!(ex is TargetInvocationException))
@@ -110,6 +113,13 @@ namespace FitnessRunPlayer
             if (fix == null) { Input.location.Stop(); return; }
             Input.location.Start(5f, 0f);
             Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>Another player's client crosses the line: its WorkerInGame sends the room its name, time (ms) and id, as UpdateGameOver sends the own.</summary>
+        public static void Finish(string name, string ms)
+        {
+            PhotonPlayer runner = PhotonNetwork.playerList.First(p => p.NickName == name);
+            Find("WorkerInGame").GetComponent<PhotonView>().RPC("AddReachedUser", PhotonTargets.All, (object)new[] { name, ms, runner.ID.ToString() });
         }
 
         /// <summary>Firebase gives the device its registration token, or delivers a data message of key=value pairs.</summary>

@@ -298,13 +298,15 @@ public class WorkerInGame : Photon.PunBehaviour
 	}
 
 	/// <summary>
-	/// OnPhotonPlayerConnected, marks the player as live again
+	/// OnPhotonPlayerConnected, marks the player as live again; a runner of this race who comes back is waited for again
 	/// </summary>
 	/// <param name="player"></param>
 	public void OnPhotonPlayerConnected(PhotonPlayer player)
 	{
 		print("OnPhotonPlayer CCCCCCCConnected: ################------:" + player);
 		ChangePlayerLiveStatus(player.NickName, false);
+		if (SingletonManager.Instance.playerUsrVSUsrReachedStatus.ContainsKey(player.NickName))
+			GameData.GetInstance().AddPhotonPlayer(player);
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): no sign-in service here; records the calls; see README.
+// Stand-in for the Facebook SDK (Facebook.Unity): no sign-in service here, login succeeds once the user has signed in (the player's
+// `facebook signin`); records the calls; see README.
 using System;
 using System.Collections.Generic;
 
@@ -20,7 +21,7 @@ namespace Facebook.Unity
         /// <summary>What was called, one line each (also printed).</summary>
         public static readonly List<string> Recorded = new List<string>();
 
-        /// <summary>Set by a test to make LogInWithReadPermissions succeed; otherwise login answers an error.</summary>
+        /// <summary>The user has signed in to Facebook (the player's `facebook signin`, or a test): LogInWithReadPermissions succeeds; otherwise login answers an error.</summary>
         public static bool LoginSucceeds;
 
         public static bool IsInitialized { get; private set; }

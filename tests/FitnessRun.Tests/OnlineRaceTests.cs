@@ -80,12 +80,6 @@ namespace FitnessRun.Tests
             return Global.StartTime.DeltaMs;
         }
 
-        /// <summary>bob's client sends his finish to the room.</summary>
-        private static void BobFinishes(string ms)
-        {
-            Engine.Find("WorkerInGame").GetComponent<PhotonView>().RPC("AddReachedUser", PhotonTargets.All, (object)new[] { "bob", ms, Bob().ID.ToString() });
-        }
-
         [Fact]
         public void TheOwnNetworkedRunnerSendsItsLookAndItsFinishTimeAndTheRaceEndsWhenBothHaveFinished()
         {
@@ -104,28 +98,26 @@ namespace FitnessRun.Tests
             Assert.Equal(State.Running, GameStateManager.gameState);
             Assert.False(Shown("SingleRunVsUserGameOver"));
 
-            BobFinishes("99000");
+            FitnessRunPlayer.Program.Finish("bob", "99000");
             Assert.Equal((State.GameOver, 2), (GameStateManager.gameState, Status("bob").rank));
             Assert.True(Shown("SingleRunVsUserGameOver"));
         }
 
         [Fact]
-        public void ADroppedRunnerBackWithinTheGraceRacesOnAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
+        public void ADroppedRunnerBackWithinTheGraceIsWaitedForAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
         {
             UserRace();
             PhotonNetwork.RemoveRemotePlayer(Bob());
             Assert.True(Status("bob").isConnectionfailed && !Status("bob").isLive);
-            Engine.RunSeconds(5);
+            Engine.RunSeconds(3);
             PhotonNetwork.AddRemotePlayer("bob");
+            Cross();
             Engine.RunSeconds(45);
-            Assert.True(Status("bob").isLive && !Status("bob").isDisQualified);
+            Assert.True(Status("ann").isGameOver && Status("bob").isLive && !Status("bob").isDisQualified);
+            Assert.Equal(State.Running, GameStateManager.gameState);
 
             PhotonNetwork.RemoveRemotePlayer(Bob());
-            Cross();
-            Engine.RunSeconds(11);
-            Assert.True(Status("ann").isGameOver);
-            Assert.Equal(State.Running, GameStateManager.gameState);
-            Engine.RunSeconds(35);
+            Engine.RunSeconds(46);
             Assert.True(Status("bob").isDisQualified);
             Assert.Equal(State.GameOver, GameStateManager.gameState);
             Assert.True(Shown("SingleRunVsUserGameOver"));
@@ -165,7 +157,7 @@ namespace FitnessRun.Tests
             Race();
 
             Cross();
-            BobFinishes("61000");
+            FitnessRunPlayer.Program.Finish("bob", "61000");
             Engine.RunSeconds(11);
             Assert.True(Shown("TournamentVsUserGameOver"));
             Call("game.over&game_id=" + SingletonManager.Instance.gameID + "&userId=" + ServerAPIManager.Instance.userID + "&accessToken=" + ServerAPIManager.Instance.accessToken);
