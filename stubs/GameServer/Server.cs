@@ -31,10 +31,10 @@ namespace FitnessRun.GameServer
         class Item { public int master_inventory_id; public string title; public int cost; }
         class Tour
         {
-            public int tournament_id, distance, difficulty_level, gender, registration_in_s, start_in_s;
+            public int tournament_id, distance, difficulty_level, gender, registration_in_s, start_in_s, rounds;
             public string title;
             [JsonIgnore] public List<int> Users = new List<int>();
-            [JsonIgnore] public int GameId;
+            [JsonIgnore] public int GameId, Round = 1;
         }
         class Control { public string gateway; public JObject config; }
         class Seed
@@ -243,7 +243,7 @@ namespace FitnessRun.GameServer
                     return (Ok, "Game saved", new { user_game_id = e.Id });
                 case "game.over":
                     e.Over = true;
-                    if (g.Entries.All(x => x.Over)) g.Status = 3;
+                    if (g.Entries.All(x => x.Over)) { g.Status = 3; NextRound(g); }
                     var times = (from x in games
                                  where x.Distance == g.Distance && x.Difficulty == g.Difficulty && x.Gender == g.Gender
                                  from y in x.Entries where y.Saved && y.Laps > 0 orderby y.Laps select (x, y)).ToList();
@@ -294,7 +294,7 @@ namespace FitnessRun.GameServer
                     return (Ok, "Tournament list", seed.tournaments.Where(x => Left(RegEnd(x)) > 0).Select(x => new
                     {
                         x.tournament_id, x.title, start_date = Date(Begin(x)), registration_end_date = Date(RegEnd(x)),
-                        registration_remaining_time = Left(RegEnd(x)), x.distance, x.difficulty_level, x.gender, round_id = 1
+                        registration_remaining_time = Left(RegEnd(x)), x.distance, x.difficulty_level, x.gender, round_id = x.Round
                     }).ToList());
                 case "tournament.getActive":
                     t = seed.tournaments.Find(x => Left(RegEnd(x)) > 0 && x.gender == u.Gender);
@@ -323,7 +323,7 @@ namespace FitnessRun.GameServer
                     return (Ok, "Tournament detail", new
                     {
                         t.tournament_id, t.title, t.distance, t.difficulty_level, t.gender, start_date = Date(Begin(t)), registration_end_date = Date(RegEnd(t)),
-                        registration_remaining_time = Left(RegEnd(t)), start_date_remaining_time = Left(Begin(t)), round_id = "1", game_id = g.Id,
+                        registration_remaining_time = Left(RegEnd(t)), start_date_remaining_time = Left(Begin(t)), round_id = t.Round == t.rounds ? "Final" : t.Round.ToString(), game_id = g.Id,
                         players = g.Entries.Select(y => new
                         {
                             user_game_id = y.Id, user_id = y.UserId, game_id = g.Id, round_id = y.Round, laps_time = y.Laps, speed = y.Speed, point = y.Point,
@@ -383,6 +383,16 @@ namespace FitnessRun.GameServer
             var g = new Game { Id = games.Count + 1, Type = type, Distance = distance, Difficulty = difficulty, Gender = gender, TournamentId = tournamentId };
             games.Add(g);
             return g;
+        }
+
+        /// <summary>A tournament's round over: unless it was the last, the next round's game is made with its runners.</summary>
+        void NextRound(Game g)
+        {
+            var t = seed.tournaments.Find(x => x.GameId == g.Id);
+            if (t == null || t.Round >= t.rounds) return;
+            t.GameId = NewGame(5, t.distance, t.difficulty_level, t.gender, t.tournament_id).Id;
+            t.Round++;
+            foreach (var e in g.Entries) Join(games.Find(x => x.Id == t.GameId), U(e)).Round = t.Round;
         }
 
         Entry Join(Game g, User u)

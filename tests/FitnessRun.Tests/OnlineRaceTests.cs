@@ -24,7 +24,7 @@ namespace FitnessRun.Tests
     /// main menu through the race scene, as the player builds them.</summary>
     public class OnlineRaceTests
     {
-        private readonly Server server;
+        private Server server;
         private MainMenuController menu;
 
         public OnlineRaceTests()
@@ -139,8 +139,9 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void AFinishedUserTournamentRaceShowsItsFinishersInTheMenusTournamentResults()
+        public void AUserTournamentRunsItsRoundsToTheFinalWhoseFinishersShowInTheMenusResultsWithCongrats()
         {
+            server = TestServer.Use(fresh: true);
             Open();
             Mode("TournamentVsUser");
             menu.OnSelectTrackButtonClicked(400);
@@ -149,27 +150,31 @@ namespace FitnessRun.Tests
             Engine.RunFrames(2);
             menu.OnGoButtonClicked();
             menu.OnMainMenuButtonClicked();
-            Mode("TournamentVsUser");
-            Assert.True(Shown("TournamentBeginPanel"));
-            // What the begin panel's join button does; the tournament lobby then starts after 15 s of the phone's clock.
-            menu.matchMakingPanel.SetActive(true);
-            Thread.Sleep(15000);
-            Race();
+            foreach (string round in new[] { "1", "Final" })
+            {
+                Mode("TournamentVsUser");
+                Assert.True(Shown("TournamentBeginPanel"));
+                Assert.Equal(round, SingletonManager.Instance.roundId);
+                // What the begin panel's join button does; the tournament lobby then starts after 15 s of the phone's clock.
+                menu.matchMakingPanel.SetActive(true);
+                Thread.Sleep(15000);
+                Race();
 
-            Cross();
-            FitnessRunPlayer.Program.Finish("bob", "61000");
-            Engine.RunSeconds(11);
-            Assert.True(Shown("TournamentVsUserGameOver"));
-            Call("game.over&game_id=" + SingletonManager.Instance.gameID + "&userId=" + ServerAPIManager.Instance.userID + "&accessToken=" + ServerAPIManager.Instance.accessToken);
-            GameUIController.Instance.OnMainMenuButtonClicked();
-            Assert.Equal("MainMenu", Engine.ActiveScene);
-            Engine.RunFrames(3);
-            menu = UIManager.Instance.mainMenuController;
+                Cross();
+                FitnessRunPlayer.Program.Finish("bob", "61000");
+                Engine.RunSeconds(11);
+                Assert.True(Shown("TournamentVsUserGameOver"));
+                Call("game.over&game_id=" + SingletonManager.Instance.gameID + "&userId=" + ServerAPIManager.Instance.userID + "&accessToken=" + ServerAPIManager.Instance.accessToken);
+                GameUIController.Instance.OnMainMenuButtonClicked();
+                Assert.Equal("MainMenu", Engine.ActiveScene);
+                Engine.RunFrames(3);
+                menu = UIManager.Instance.mainMenuController;
+            }
             Mode("TournamentVsUser");
-            Assert.True(Shown("TournamentGameOver"));
+            Assert.True(Shown("TournamentGameOver") && Shown("CONGRATS"));
             Transform rows = Engine.Find("TournamentResultRows").transform;
             Assert.Equal(new[] { "bob", "ann" }, Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).GetChild(1).GetComponent<Text>().text));
-            Assert.Equal(("Tournament VS User : 1", "YOU CAME SECOND"), (Text("tournamentRoundTxt"), Text("playerRankDisplayTest")));
+            Assert.Equal(("Tournament VS User : Final", "YOU CAME SECOND"), (Text("tournamentRoundTxt"), Text("playerRankDisplayTest")));
         }
     }
 }

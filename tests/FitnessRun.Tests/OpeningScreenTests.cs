@@ -12,26 +12,29 @@ using Xunit;
 
 namespace FitnessRun.Tests
 {
-    /// <summary>The game-server stand-in, started once on a free loopback port, and the host map pointing at it.</summary>
+    /// <summary>The game-server stand-in, started once on a free loopback port (or one of a test's own, which no other test's users are in), and the host map pointing at it.</summary>
     public static class TestServer
     {
-        private static readonly Lazy<Server> server = new Lazy<Server>(() =>
+        private static readonly Lazy<Server> shared = new Lazy<Server>(() =>
         {
             var s = new Server();
             s.Start();
             return s;
         });
+        private static Server server;
 
-        public static Server Use()
+        public static Server Use(bool fresh = false)
         {
-            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.Value.BaseUrl);
-            return server.Value;
+            server = fresh ? new Server() : shared.Value;
+            if (fresh) server.Start();
+            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=" + server.BaseUrl);
+            return server;
         }
 
         /// <summary>Registers a new user (a fresh e-mail) and signs in as that user, as the login leaves ServerAPIManager; returns the reply.</summary>
         public static Newtonsoft.Json.Linq.JToken SignIn(string name, int gender = 1)
         {
-            var msg = Newtonsoft.Json.Linq.JObject.Parse(new System.Net.Http.HttpClient().GetStringAsync(Use().BaseUrl + "/rest.php?methodName=user.register&password=pw&name="
+            var msg = Newtonsoft.Json.Linq.JObject.Parse(new System.Net.Http.HttpClient().GetStringAsync((server ?? Use()).BaseUrl + "/rest.php?methodName=user.register&password=pw&name="
                 + name + "&gender=" + gender + "&email_id=" + Guid.NewGuid().ToString("N") + "@run.example").Result)["responseMsg"];
             ServerAPIManager.Instance.userID = (int)msg["user_info"]["user_id"];
             ServerAPIManager.Instance.accessToken = (string)msg["access_token"];
