@@ -139,6 +139,7 @@ namespace FitnessRunPlayer
             back.feedbackPanel.AddComponent<FeedBackFormController>();
             back.feedbackLikePanel = Panel("FeedBackSystem", back.feedbackPanel, "Do you enjoy FitnessRun?");
             back.feedbackReplyPanel = Panel("FeedbackReplyPanel", back.feedbackPanel, "Tell us what to make better.");
+            back.feedbackPanel.AddComponent<FeedbackSystem>().replyText = OpeningScreen.Input("ReplyText", back.feedbackReplyPanel);
         }
 
         /// <summary>The graph screen: the race-position chart and the chart package's sample feeds, each on its own chart.</summary>

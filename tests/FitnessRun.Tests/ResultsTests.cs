@@ -145,6 +145,11 @@ namespace FitnessRun.Tests
             Assert.Equal(new[] { "1", "3", Sm.gameID.ToString() }, new[] { "medal", "point", "game_id" }.Select(k => Last("game.save")[k]));
             Assert.Equal((Time(Sm.laps_time), Time(Sm.laps_time)), (Text("labsTimeText"), Text("personalBestText")));
             Assert.True(Shown("FeedBackSystem"));
+            var feedback = Engine.Find("FeedbackPanel").GetComponent<FeedbackSystem>();
+            feedback.OnDislikeButtonClicked();
+            feedback.replyText.text = "Faster CPUs";
+            feedback.OnSendButtonClicked();
+            Assert.True(Engine.RunUntil(() => Last("feedback.send")?["message"] == "Faster CPUs"));
             Assert.Equal(0, PlayerPrefs.GetInt("firstwin"));
             var saved = JsonUtility.FromJson<global::TournamentVsCpuDetails>(PlayerPrefs.GetString("GameSave12_SemiPro"));
             Assert.Equal(SingletonManager.Round.two, saved.qualifiedGroupsList[0].round);
