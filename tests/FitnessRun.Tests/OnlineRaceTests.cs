@@ -24,7 +24,7 @@ namespace FitnessRun.Tests
     /// main menu through the race scene, as the player builds them.</summary>
     public class OnlineRaceTests
     {
-        private readonly Server server;
+        private Server server;
         private MainMenuController menu;
 
         public OnlineRaceTests()
@@ -80,12 +80,6 @@ namespace FitnessRun.Tests
             return Global.StartTime.DeltaMs;
         }
 
-        /// <summary>bob's client sends his finish to the room.</summary>
-        private static void BobFinishes(string ms)
-        {
-            Engine.Find("WorkerInGame").GetComponent<PhotonView>().RPC("AddReachedUser", PhotonTargets.All, (object)new[] { "bob", ms, Bob().ID.ToString() });
-        }
-
         [Fact]
         public void TheOwnNetworkedRunnerSendsItsLookAndItsFinishTimeAndTheRaceEndsWhenBothHaveFinished()
         {
@@ -104,28 +98,26 @@ namespace FitnessRun.Tests
             Assert.Equal(State.Running, GameStateManager.gameState);
             Assert.False(Shown("SingleRunVsUserGameOver"));
 
-            BobFinishes("99000");
+            FitnessRunPlayer.Program.Finish("bob", "99000");
             Assert.Equal((State.GameOver, 2), (GameStateManager.gameState, Status("bob").rank));
             Assert.True(Shown("SingleRunVsUserGameOver"));
         }
 
         [Fact]
-        public void ADroppedRunnerBackWithinTheGraceRacesOnAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
+        public void ADroppedRunnerBackWithinTheGraceIsWaitedForAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
         {
             UserRace();
             PhotonNetwork.RemoveRemotePlayer(Bob());
             Assert.True(Status("bob").isConnectionfailed && !Status("bob").isLive);
-            Engine.RunSeconds(5);
+            Engine.RunSeconds(3);
             PhotonNetwork.AddRemotePlayer("bob");
+            Cross();
             Engine.RunSeconds(45);
-            Assert.True(Status("bob").isLive && !Status("bob").isDisQualified);
+            Assert.True(Status("ann").isGameOver && Status("bob").isLive && !Status("bob").isDisQualified);
+            Assert.Equal(State.Running, GameStateManager.gameState);
 
             PhotonNetwork.RemoveRemotePlayer(Bob());
-            Cross();
-            Engine.RunSeconds(11);
-            Assert.True(Status("ann").isGameOver);
-            Assert.Equal(State.Running, GameStateManager.gameState);
-            Engine.RunSeconds(35);
+            Engine.RunSeconds(46);
             Assert.True(Status("bob").isDisQualified);
             Assert.Equal(State.GameOver, GameStateManager.gameState);
             Assert.True(Shown("SingleRunVsUserGameOver"));
@@ -147,8 +139,9 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void AFinishedUserTournamentRaceShowsItsFinishersInTheMenusTournamentResults()
+        public void AUserTournamentRunsItsRoundsToTheFinalWhoseFinishersShowInTheMenusResultsWithCongrats()
         {
+            server = TestServer.Use(fresh: true);
             Open();
             Mode("TournamentVsUser");
             menu.OnSelectTrackButtonClicked(400);
@@ -157,27 +150,31 @@ namespace FitnessRun.Tests
             Engine.RunFrames(2);
             menu.OnGoButtonClicked();
             menu.OnMainMenuButtonClicked();
-            Mode("TournamentVsUser");
-            Assert.True(Shown("TournamentBeginPanel"));
-            // What the begin panel's join button does; the tournament lobby then starts after 15 s of the phone's clock.
-            menu.matchMakingPanel.SetActive(true);
-            Thread.Sleep(15000);
-            Race();
+            foreach (string round in new[] { "1", "Final" })
+            {
+                Mode("TournamentVsUser");
+                Assert.True(Shown("TournamentBeginPanel"));
+                Assert.Equal(round, SingletonManager.Instance.roundId);
+                // What the begin panel's join button does; the tournament lobby then starts after 15 s of the phone's clock.
+                menu.matchMakingPanel.SetActive(true);
+                Thread.Sleep(15000);
+                Race();
 
-            Cross();
-            BobFinishes("61000");
-            Engine.RunSeconds(11);
-            Assert.True(Shown("TournamentVsUserGameOver"));
-            Call("game.over&game_id=" + SingletonManager.Instance.gameID + "&userId=" + ServerAPIManager.Instance.userID + "&accessToken=" + ServerAPIManager.Instance.accessToken);
-            GameUIController.Instance.OnMainMenuButtonClicked();
-            Assert.Equal("MainMenu", Engine.ActiveScene);
-            Engine.RunFrames(3);
-            menu = UIManager.Instance.mainMenuController;
+                Cross();
+                FitnessRunPlayer.Program.Finish("bob", "61000");
+                Engine.RunSeconds(11);
+                Assert.True(Shown("TournamentVsUserGameOver"));
+                Call("game.over&game_id=" + SingletonManager.Instance.gameID + "&userId=" + ServerAPIManager.Instance.userID + "&accessToken=" + ServerAPIManager.Instance.accessToken);
+                GameUIController.Instance.OnMainMenuButtonClicked();
+                Assert.Equal("MainMenu", Engine.ActiveScene);
+                Engine.RunFrames(3);
+                menu = UIManager.Instance.mainMenuController;
+            }
             Mode("TournamentVsUser");
-            Assert.True(Shown("TournamentGameOver"));
+            Assert.True(Shown("TournamentGameOver") && Shown("CONGRATS"));
             Transform rows = Engine.Find("TournamentResultRows").transform;
             Assert.Equal(new[] { "bob", "ann" }, Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).GetChild(1).GetComponent<Text>().text));
-            Assert.Equal(("Tournament VS User : 1", "YOU CAME SECOND"), (Text("tournamentRoundTxt"), Text("playerRankDisplayTest")));
+            Assert.Equal(("Tournament VS User : Final", "YOU CAME SECOND"), (Text("tournamentRoundTxt"), Text("playerRankDisplayTest")));
         }
     }
 }
