@@ -229,6 +229,7 @@ namespace FitnessRunPlayer
             GameObject worker = Obj("WorkerInGame", scene);
             worker.AddComponent<PhotonView>();
             var online = worker.AddComponent<WorkerInGame>();
+            worker.AddComponent<OtherPhones>();
             GameObject prefabs = Obj("PhotonPrefabs", scene, false);
             online.malePhotonPrefab = NetRunner("MalePhotonRunner", prefabs);
             online.femalePhotonPrefab = NetRunner("FemalePhotonRunner", prefabs);
@@ -319,6 +320,22 @@ namespace FitnessRunPlayer
             Text label = Obj(name, parent).AddComponent<Text>();
             label.text = text;
             return label;
+        }
+    }
+
+    /// <summary>Stand-in for the other phones in the room (not the game's): each one's WorkerInGame puts its runner in its lane,
+    /// at the race scene's start or on rejoining, and Photon brings that runner here.</summary>
+    public class OtherPhones : MonoBehaviour
+    {
+        void Start()
+        {
+            foreach (PhotonPlayer player in PhotonNetwork.playerList) OnPhotonPlayerConnected(player);
+        }
+
+        void OnPhotonPlayerConnected(PhotonPlayer player)
+        {
+            if (!player.IsLocal)
+                PhotonNetwork.InstantiateFor(player, GetComponent<WorkerInGame>().playerPrefab.name, new Vector3((player.ID - 1) * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
         }
     }
 }

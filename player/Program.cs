@@ -115,10 +115,13 @@ namespace FitnessRunPlayer
             Engine.FeedGps(double.Parse(fix[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(fix[2], System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        /// <summary>Another player's client crosses the line: its WorkerInGame sends the room its name, time (ms) and id, as UpdateGameOver sends the own.</summary>
+        /// <summary>Another player's client crosses the line: his runner stands on it, as his transform updates carry it, and his WorkerInGame
+        /// sends the room his name, time (ms) and id, as UpdateGameOver sends the own.</summary>
         public static void Finish(string name, string ms)
         {
             PhotonPlayer runner = PhotonNetwork.playerList.First(p => p.NickName == name);
+            foreach (GameObject runnerOnTrack in Engine.AllObjects().Where(go => go.GetComponent<PhotonView>()?.owner == runner))
+                runnerOnTrack.transform.position = new Vector3(runnerOnTrack.transform.position.x, runnerOnTrack.transform.position.y, (float)Assets.Scripts.Global.SelectedTrackDistance);
             Find("WorkerInGame").GetComponent<PhotonView>().RPC("AddReachedUser", PhotonTargets.All, (object)new[] { name, ms, runner.ID.ToString() });
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using static Assets.Scripts.Global;
 using FitnessRun;
+using FitnessRun.Characters;
 using FitnessRun.GamePlay;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -321,6 +322,7 @@ public class WorkerInGame : Photon.PunBehaviour
 			var followPerson = RaceParticipants.GetInstance().participants.Find(x => x.name == player.NickName);
 			GameObject destroyedClone = Instantiate(followPerson);
 			destroyedClone.GetComponent<GetUserFlag>().enabled = true;
+			destroyedClone.GetComponent<PlayerController>().enabled = false;
 			Destroy(destroyedClone.GetComponent<PhotonAnimatorView>());
 			Destroy(destroyedClone.GetComponent<PhotonTransformView>());
 			Destroy(destroyedClone.GetComponent<PhotonView>());

@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN classic (PhotonNetwork, PhotonPlayer, Room, ExitGames Hashtable): one client, in process,
 // no server; rooms, players and the callbacks (sent by name to the active scripts) live in memory. Its test hooks
-// (PrefabRegistry, AddRemotePlayer, RemoveRemotePlayer, Reset) are not PUN. See README.
+// (PrefabRegistry, InstantiateFor, AddRemotePlayer, RemoveRemotePlayer, Reset) are not PUN. See README.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -66,15 +66,21 @@ public static class PhotonNetwork
     /// <summary>A local Instantiate of the registered prefab (else a new object of that name), owned by this client.</summary>
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
     {
+        return InstantiateFor(player, prefabName, position, rotation);
+    }
+
+    /// <summary>Stand-in (player, tests): the object a client's Instantiate makes, as Photon brings it here: owned by that client's player.</summary>
+    public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
+    {
         GameObject go = PrefabRegistry.TryGetValue(prefabName, out GameObject prefab) ? (GameObject)Engine.Clone(prefab, true) : new GameObject(prefabName);
         go.transform.position = position;
         go.transform.rotation = rotation;
         PhotonView view = go.GetComponent<PhotonView>() ?? go.AddComponent<PhotonView>();
-        view.owner = player;
-        view.viewID = player.ID * 1000 + ++lastViewId;
+        view.owner = owner;
+        view.viewID = owner.ID * 1000 + ++lastViewId;
         Engine.Activate(go);
         foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
-            Engine.Send(mb, "OnPhotonInstantiate", new PhotonMessageInfo { sender = player });
+            Engine.Send(mb, "OnPhotonInstantiate", new PhotonMessageInfo { sender = owner });
         return go;
     }
 
@@ -90,7 +96,7 @@ public static class PhotonNetwork
         return p;
     }
 
-    /// <summary>Stand-in (tests): another client's player leaves its room; the master client passes on if it was that one.</summary>
+    /// <summary>Stand-in (tests): another client's player leaves its room; the master client passes on if it was that one, and the objects he instantiated go.</summary>
     public static void RemoveRemotePlayer(PhotonPlayer p)
     {
         Room r = rooms.Values.FirstOrDefault(x => x.players.Contains(p));
@@ -99,6 +105,8 @@ public static class PhotonNetwork
         if (r != room) return;
         Broadcast("OnPhotonPlayerDisconnected", p);
         if (master != null) Broadcast("OnMasterClientSwitched", master);
+        foreach (PhotonView view in Engine.AllObjects().Select(go => go.GetComponent<PhotonView>()).Where(v => v != null && v.owner == p).ToList())
+            Object.Destroy(view.gameObject);
     }
 
     /// <summary>Stand-in (tests): forgets connection, rooms and prefabs, without callbacks.</summary>

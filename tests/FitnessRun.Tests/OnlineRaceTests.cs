@@ -81,11 +81,15 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void TheOwnNetworkedRunnerSendsItsLookAndItsFinishTimeAndTheRaceEndsWhenBothHaveFinished()
+        public void EachPlayersRunnerIsOnTheTrackTheOwnSendsItsLookAndFinishTimeTheRaceEndsWhenBothHaveFinishedAndAFinisherWhoLeavesStaysOnTheLine()
         {
             UserRace();
             PlayerController me = Global.Me.Character;
             Assert.Equal(("ann", "PlayerPivot", true), (me.name, me.gameObject.tag, me.GetComponent<PhotonView>().isMine));
+            PlayerController bob = Engine.Find("bob").GetComponent<PlayerController>();
+            Assert.Equal((false, 6.3f, true), (bob.GetComponent<PhotonView>().isMine, bob.transform.position.x, bob.GetComponent<Rigidbody>().isKinematic));
+            Assert.Contains(bob.gameObject, RaceParticipants.GetInstance().participants);
+            Assert.True(bob.trackObject.activeInHierarchy);
             Assert.Same(me.GetComponent<UpdatePlayerDetailsMultiplayer>(), SingletonManager.Instance.myPlayer);
             Assert.Equal("flag_1", SingletonManager.Instance.myPlayer.characterInfo.male.flag.selectedPart);
             Assert.Equal(new[] { "ann", "bob" }, SingletonManager.Instance.playerUsrVSUsrReachedStatus.Keys);
@@ -101,16 +105,24 @@ namespace FitnessRun.Tests
             FitnessRunPlayer.Program.Finish("bob", "99000");
             Assert.Equal((State.GameOver, 2), (GameStateManager.gameState, Status("bob").rank));
             Assert.True(Shown("SingleRunVsUserGameOver"));
+
+            PhotonNetwork.RemoveRemotePlayer(Bob());
+            Engine.RunFrames(5);
+            Assert.Null(Engine.Find("bob"));
+            Assert.Equal(400, Engine.Find("bob(Clone)").transform.position.z);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
-        public void ADroppedRunnerBackWithinTheGraceIsWaitedForAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
+        public void ADroppedRunnerBackWithinTheGraceIsWaitedForWithANewRunnerAndOneGoneFor45sIsDisqualifiedSoTheRaceEndsWithTheFinishers()
         {
             UserRace();
             PhotonNetwork.RemoveRemotePlayer(Bob());
-            Assert.True(Status("bob").isConnectionfailed && !Status("bob").isLive);
+            Assert.True(Status("bob").isConnectionfailed && !Status("bob").isLive && Engine.Find("bob") == null);
             Engine.RunSeconds(3);
             PhotonNetwork.AddRemotePlayer("bob");
+            Engine.RunFrames(1);
+            Assert.Equal(Bob(), Engine.Find("bob").GetComponent<PhotonView>().owner);
             Cross();
             Engine.RunSeconds(45);
             Assert.True(Status("ann").isGameOver && Status("bob").isLive && !Status("bob").isDisQualified);
