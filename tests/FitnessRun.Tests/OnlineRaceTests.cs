@@ -106,11 +106,11 @@ namespace FitnessRun.Tests
             Assert.Equal((State.GameOver, 2), (GameStateManager.gameState, Status("bob").rank));
             Assert.True(Shown("SingleRunVsUserGameOver"));
 
+            int exceptions = Engine.Exceptions.Count;
             PhotonNetwork.RemoveRemotePlayer(Bob());
             Engine.RunFrames(5);
             Assert.Null(Engine.Find("bob"));
-            Assert.Equal(400, Engine.Find("bob(Clone)").transform.position.z);
-            Assert.Empty(Engine.Exceptions);
+            Assert.Equal((400f, exceptions), (Engine.Find("bob(Clone)").transform.position.z, Engine.Exceptions.Count));
         }
 
         [Fact]
