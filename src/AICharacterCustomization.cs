@@ -121,9 +121,8 @@ public class AICharacterCustomization : MonoBehaviour
 
 
 
-                // Picks 1 to 5 with the upper bound excluded, so the first shape of each
-                // five-shape group (offset 0) is never chosen.
-                id = UnityEngine.Random.Range(1, 6);
+                // Picks 0 to 4 (the upper bound is excluded): one shape of each five-shape group.
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, common_color.Length);
                 colr = SingletonManager.HexToColor(common_color[color_id]);
 
@@ -139,14 +138,14 @@ public class AICharacterCustomization : MonoBehaviour
                 EnableShoesInArray(this.shoes, id, Design.color_enable, colr, "Male_Shoes_mat");
 
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, eyebrows_color.Length);
                 colr = SingletonManager.HexToColor(eyebrows_color[color_id]);
 
                 EnableObjectInArray((int)PartStartValue.eyebro,id, Design.part_enable, colr,eyebroBlend,"eyebrows");
                 EnableObjectInArray((int)PartStartValue.eyebro,id, Design.color_enable, colr, eyebroBlend, "eyebrows");
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, common_color.Length);
                 colr = SingletonManager.HexToColor(common_color[color_id]);
 
@@ -155,7 +154,7 @@ public class AICharacterCustomization : MonoBehaviour
                 EnableObjectInArray((int)PartStartValue.eyes,id, Design.part_enable, colr,bodyGeoBlends, this.maleEyeMat,"eyes");
                 EnableObjectInArray((int)PartStartValue.eyes,id, Design.color_enable, colr,bodyGeoBlends,this.maleEyeMat, "eyes");
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, common_color.Length);
                 colr = SingletonManager.HexToColor(common_color[color_id]);
 
@@ -231,7 +230,7 @@ public class AICharacterCustomization : MonoBehaviour
 
 
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, common_color.Length);
                 colr = SingletonManager.HexToColor(common_color[color_id]);
 
@@ -245,14 +244,14 @@ public class AICharacterCustomization : MonoBehaviour
                 EnableShoesInArray(this.female_shoes, id, Design.part_enable, colr, "Female__Shoe_Mat");
                 EnableShoesInArray(this.female_shoes, id, Design.color_enable, colr, "Female__Shoe_Mat");
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, eyebrows_color.Length);
                 colr = SingletonManager.HexToColor(eyebrows_color[color_id]);
 
                 EnableObjectInArray((int)PartStartValue.eyebro,id, Design.part_enable, colr,femaleEyebroBlend,"eyebrows");
                 EnableObjectInArray((int)PartStartValue.eyebro,id, Design.color_enable, colr, femaleEyebroBlend, "eyebrows");
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, common_color.Length);
                 colr = SingletonManager.HexToColor(common_color[color_id]);
 
@@ -263,7 +262,7 @@ public class AICharacterCustomization : MonoBehaviour
                 EnableObjectInArray((int)PartStartValue.eyes,id, Design.color_enable, 
                     colr,femaleBodyBlends,eyeLashBlends, femaleEyeMat, "eyes");
 
-                id = UnityEngine.Random.Range(1, 6);
+                id = UnityEngine.Random.Range(0, 5);
                 color_id = UnityEngine.Random.Range(0, common_color.Length);
                 colr = SingletonManager.HexToColor(common_color[color_id]);
 

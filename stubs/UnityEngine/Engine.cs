@@ -308,6 +308,8 @@ namespace UnityStandIn
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     // A clone keeps its own fresh event: Unity does not copy listeners added at run time.
                     if (f.FieldType.Namespace == "UnityEngine.Events" || f.FieldType.BaseType?.Namespace == "UnityEngine.Events") continue;
+                    // Unity serializes no dictionary: a clone keeps its own (a renderer's blend-shape weights, an animator's values).
+                    if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(Dictionary<,>)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
         }

@@ -127,6 +127,9 @@ namespace FitnessRun.Tests
             Assert.Equal(7, cpus.Length);
             Assert.All(cpus, c => Assert.Contains(c.gameObject, RaceParticipants.GetInstance().participants));
             Assert.All(cpus, c => Assert.Contains(ui.playerFlags[c.gameObject], new[] { "IN", "KE", "US" }));
+            // Each look shows one shape of each five-shape group: nose 0-4, lips 5-9 and eyes 10-14 of the body, eyebrows 0-4.
+            Assert.All(cpus.Select(c => c.GetComponent<AICharacterCustomization>()), look => Assert.All(new[] { (look.bodyGeoBlends, 0), (look.bodyGeoBlends, 5), (look.bodyGeoBlends, 10), (look.eyebroBlend, 0) },
+                g => Assert.Single(Enumerable.Range(g.Item2, 5), i => g.Item1.GetComponent<SkinnedMeshRenderer>().BlendShapeWeights[i] == 100)));
             Assert.True(Run(0, () => cpus.All(c => c.transform.position.z > 0)));
             Assert.Equal(ui.playerFlags[cpus[0].gameObject], ui.runnerTrackerObject[0].GetComponentInChildren<Text>().text);
 
