@@ -2544,12 +2544,11 @@ public class CharacterCustomizationController : MonoBehaviour
     }
     /// <summary>
     /// Opens a category in the given gender panel. This is the same flow as Init, plus the scroll
-    /// arrows and skintone preview handling. ToggleArrows runs at the start, so it still sees the
-    /// previous category's content and current part.
+    /// arrows and skintone preview handling. ToggleArrows runs at the end, on the new category's
+    /// content and first part.
     /// </summary>
     void CharacterPartSelection(string name, GameObject partTypesPanel)
     {
-        ToggleArrows();
         int partCount = partTypesPanel.transform.childCount;
         for (int i = 0; i < partCount; i++)
         {
@@ -2592,6 +2591,7 @@ public class CharacterCustomizationController : MonoBehaviour
                 partTypesPanel.transform.GetChild(i).gameObject.SetActive(false);
             }
         }
+        ToggleArrows();
     }
     #endregion
     #region selCetion For Type And set Enable
@@ -2668,8 +2668,8 @@ public class CharacterCustomizationController : MonoBehaviour
     }
     /// <summary>
     /// Applies and records CharacterPartTypeName if it is owned. If not, it shows the purchase
-    /// button with master cost and id. For skintone it reads skintoneObj, so a skintone part
-    /// reached before any variant click would dereference null.
+    /// button with master cost and id. Skintone, reached here only when saved selections are
+    /// replayed, takes its saved colour and has no purchase button.
     /// </summary>
     void PartsTypeSelcetion()
     {
@@ -2691,7 +2691,7 @@ public class CharacterCustomizationController : MonoBehaviour
             Color32 color = new Color(0, 0, 0, 1);
             if (result[0] == "skintone")
             {
-                color = skintoneObj.transform.GetComponent<Image>().color;
+                color = SingletonManager.HexToColor(GetPartSelectedColor(CharacterPartTypeName));
                 UpdateColorSelectedToDataBase(CharacterPartTypeName, color);
             }
             CharacterDesign(result[0], int.Parse(result[1]) - 1, Design.part_enable, color);
@@ -2699,13 +2699,13 @@ public class CharacterCustomizationController : MonoBehaviour
             {
                 purchaseButton.Toggle(false);
             }
-            else
+            else if (purchaseButton != null)
             {
                 purchaseButton.Toggle(true);
             }
             UpdatePartSelectedToDataBase(CharacterPartTypeName, color);
         }
-        else
+        else if (purchaseButton != null)
         {
             purchaseButton.Toggle(true);
             // dat is from the master list. A part missing there would make this throw.
