@@ -11,9 +11,9 @@ public class GPSSimulationUI : MonoBehaviour
 
     private void OnEnable()
     {
-        // Enabling this object turns simulation on, but the button colour is not changed until the
-        // first toggle.
+        // Enabling this object turns simulation on, and the button shows it green.
         Global.UseGpsSimulation = true;
+        gameObject.GetComponent<Image>().color = new Color(Color.green.r, Color.green.g, Color.green.b, gameObject.GetComponent<Image>().color.a);
     }
 
 

@@ -21,6 +21,7 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }
@@ -30,6 +31,7 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
         protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
     }
 
     public class PointerEventData { }

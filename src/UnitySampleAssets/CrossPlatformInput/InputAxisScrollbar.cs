@@ -15,6 +15,12 @@ namespace UnitySampleAssets.CrossPlatformInput {
     }
 
 
+    protected override void OnDisable() {
+      base.OnDisable();
+      onValueChanged.RemoveListener(HandleInput);
+    }
+
+
     // this is the callback for when the scrollbar value is changed.
     private void HandleInput(float arg0) {
       // and we just set that axis on the cross platform input, overriding it whenever this scrollbar is used
