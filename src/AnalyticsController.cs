@@ -187,13 +187,12 @@ public class AnalyticsController : MonoBehaviour
                     { "Type", "SingleRunVsFriends" }
                 });
               
-                // This mode also reports under the shared users event, whose name here starts with
-                // a space, so it is counted apart from the one in SingleRunVsUsers.
+                // This mode also reports under the shared users event, with SingleRunVsUsers.
                 var eventValues3 = new Dictionary<string, string>();
                 eventValues3.Add("Type", "Single_Run_VS_FB_Friends");
                 eventValues3.Add("Distance", Singleton<SingletonManager>.Instance.trackSelected.ToString());
                 AppsFlyer.trackRichEvent("Single Run VS FB Friends", eventValues3);
-                AppsFlyer.trackRichEvent(" Single Run Vs Users", eventValues3);
+                AppsFlyer.trackRichEvent("Single Run Vs Users", eventValues3);
 
                 break;
 

@@ -60,7 +60,7 @@ public class LeaderBoardController : MonoBehaviour
     {
         // Gender codes sent to the server: 1 is male, and any other stored value selects the
         // female toggle, which sends 2.
-        selectedGender = SingletonManager.Instance.gender;
+        selectedGender = SingletonManager.Instance.gender == 1 ? 1 : 2;
 
         if (SingletonManager.Instance.gender == 1)
         {
@@ -79,8 +79,9 @@ public class LeaderBoardController : MonoBehaviour
         UserStatus.SetActive(true);
         timeUserStatus.SetActive(false);
         // Difficulty codes: 1 amateur, 2 semi-pro, 3 pro. Each open starts at amateur on the 400 m
-        // medal view.
+        // medal view, with the amateur toggle on.
         difficultylevel = 1;
+        AmateurToggle.isOn = true;
         CurrentSelectedDistance = Distance.none;
         OnClickDistance(400);
     }
@@ -369,14 +370,15 @@ public class LeaderBoardController : MonoBehaviour
     #region LeaderBoardMedal Calls
     /// <summary>
     /// Requests the medal ranking. The distance is captured by the lambda, so a response is
-    /// rendered only if the player is still on that distance when it arrives. Responses for the
-    /// same distance but an earlier difficulty or gender are not told apart by this check.
+    /// rendered only if the player is still on that distance and on the medal view when it
+    /// arrives. Responses for the same distance but an earlier difficulty or gender are not told
+    /// apart by this check.
     /// </summary>
     void LeaderBoardMedalsServerCalls(int distance, int difficultylevel)
     {
         FitnessApi fitnessAPI = new FitnessApi(ServerConstant.LEADERBOARD_GETMEDALBASED, (output, text, error, responseCode, inCustomData) =>
        {
-           if (distance == selectedDist)
+           if (distance == selectedDist && MedalsPanel.activeInHierarchy)
            {
                ServerResponseForLeaderBoardMedalsServer(output, text, error, responseCode, inCustomData);
            }
@@ -388,11 +390,12 @@ public class LeaderBoardController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only responseCode 1 renders rows and hides the loading icon. Any other code, and a null
-    /// output, leaves the icon showing and the grid as it was.
+    /// Only responseCode 1 renders rows. Any other code, and a null output, leaves the grid as it
+    /// was; every reply hides the loading icon.
     /// </summary>
     private void ServerResponseForLeaderBoardMedalsServer(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
     {
+        loadingIcon.SetActive(false);
         if (output != null)
         {
             string responseInfo = (string)output["responseInfo"];
@@ -536,13 +539,14 @@ public class LeaderBoardController : MonoBehaviour
 
     #region LeaderBoardTimes Calls
     /// <summary>
-    /// Same stale-response filter as the medal request, but against the time endpoint.
+    /// Same stale-response filter as the medal request, on the time view, but against the time
+    /// endpoint.
     /// </summary>
     void LeaderBoardTimesServerCalls(int distance, int difficultylevel)
     {
         FitnessApi fitnessAPI = new FitnessApi(ServerConstant.LEADERBOARD_GETTIMEBASED, (output, text, error, responseCode, inCustomData) =>
        {
-           if (distance == selectedDist)
+           if (distance == selectedDist && TimesPanel.activeInHierarchy)
            {
                ServerResponseForLeaderBoardTimeServer(output, text, error, responseCode, inCustomData);
            }
@@ -555,6 +559,7 @@ public class LeaderBoardController : MonoBehaviour
 
     private void ServerResponseForLeaderBoardTimeServer(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
     {
+        loadingIcon.SetActive(false);
         if (output != null)
         {
             string responseInfo = (string)output["responseInfo"];

@@ -443,9 +443,10 @@ public class SingleGameOverController : MonoBehaviour
             Singleton<SingletonManager>.Instance.GraphManager.Clear();
             Singleton<SingletonManager>.Instance.GraphManager = new Dictionary<string, GraphController>();
             NextButton.SetActive(false);
-            // Position 8 hits the default case, which shows "TOURNAMENT RESULT" and leaves medal
-            // and point at their previous values.
-            PlayerPositionUpdate(8);
+            // The standing is headed as PlayerPositionUpdate's default case heads it; medal and
+            // point keep their values, and the race, reported at its place, is not reported again.
+            playerRankDisplayTest.text = "TOURNAMENT RESULT";
+            SaveGameData();
             // The round has already been advanced, so Round.two selects the round-one groups.
             switch (Singleton<SingletonManager>.Instance.numberOfRound)
             {
@@ -712,13 +713,12 @@ public class SingleGameOverController : MonoBehaviour
         loadingPanel.SetActive(true);
         CallGameOverAPI();
         // numberOfRound is none only after the final has been run, so tournament progress is
-        // cleared instead of saved. This check does not look at the game mode, so the clear also
-        // runs in any mode whose round is none.
+        // cleared instead of saved. As in SaveGameData, only the TournamentVsCpu mode clears it.
         if (Singleton<SingletonManager>.Instance.numberOfRound != SingletonManager.Round.none)
         {
             SaveGameData();
         }
-        else
+        else if (Singleton<SingletonManager>.Instance.gameModeSelected == Assets.Scripts.Entities.GameMode.TournamentVsCpu)
         {
             string difficulty = "Amateur";
             switch (Singleton<SingletonManager>.Instance.difficultyLevel)

@@ -114,9 +114,7 @@ public class StatisticsHandler : MonoBehaviour
 		foreach (var statsMode in new List<StatsMode> { StatsMode.Time, StatsMode.Medals })
 		{
 			var rows = new Dictionary<int, List<Text>>();
-			// With isPlayerStats Count rows are still made whenever Count is at least 1; the
-			// second clause only matters for Count 0.
-			for (var i = 0; i < Count || (i < 1 && isPlayerStats); i++)
+			for (var i = 0; isPlayerStats ? i < 1 : i < Count; i++)
 			{
 				var cols = new List<Text>();
 				for (var k = 0; k < Columns[statsMode]; k++)

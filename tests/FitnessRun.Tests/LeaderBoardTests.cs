@@ -101,6 +101,7 @@ namespace FitnessRun.Tests
         {
             User("Ann", 1, (400, 1, 1, 90000, 1, 10));
             User("Bob", 1, (400, 1, 1, 85000, 2, 6), (400, 1, 1, 83500, 0, 0));
+            User("Dee", 2, (400, 1, 2, 70000, 0, 0));
             JToken me = User("Me", 1, (800, 1, 1, 95000, 3, 3));
             Open(me);
             var (_, sent) = Tap(() => Board().OnClickTimeBasedLeaderBoard());
@@ -112,6 +113,12 @@ namespace FitnessRun.Tests
             Tap(() => Board().OnClickTimeOfDistance(800));
             Assert.Equal(new[] { "1 Me 00:01:35" }, Rows("TimeRows800"));
             Assert.Equal("1 Me 00:01:35", Cells(Engine.Find("TimeUserStatus").transform));
+
+            // Female on the medal view, then Times before its reply: the women's empty medal board does not answer into the time view.
+            Tap(() => Board().OnClickMedalsBasedLeaderBoard());
+            Tap(() => { Toggle("FemaleToggle").isOn = true; Board().OnClickTimeBasedLeaderBoard(); });
+            Assert.Equal(new[] { "1 Dee 00:01:10" }, Rows("TimeRows400"));
+            Assert.False(Shown("NoDataAvailable"));
         }
 
         [Fact]
@@ -138,6 +145,12 @@ namespace FitnessRun.Tests
             Tap(() => Board().OnClickTimeBasedLeaderBoard());
             var time = Tap(() => Toggle("ProToggle").isOn = true).sent.Single();
             Assert.Equal(("leaderboard.getTimeBased", "3", "2"), (time["methodName"], time["difficulty_level"], time["gender"]));
+
+            // Reopened, the board is the amateur one again, and so is its toggle: Pro reloads it.
+            menu.OnHomeClick();
+            Assert.Equal("1", Tap(() => menu.OnLeaderBoardClick()).sent.Last()["difficulty_level"]);
+            Assert.True(Toggle("AmateurToggle").isOn && !Toggle("ProToggle").isOn);
+            Assert.Equal("3", Tap(() => Toggle("ProToggle").isOn = true).sent.Single()["difficulty_level"]);
         }
     }
 }

@@ -206,7 +206,7 @@ namespace FitnessRun.Tests
             Call(Mine("game.over&game_id=" + game));
             menu.OnClickGameHistory();
             Engine.RunFrames(2);
-            Assert.True(Shown("GameResult"));
+            Assert.True(Shown("GameResult") && !Shown("LoadingIcon"));
             Assert.True(Shown("HistoryCompleted"));
             Assert.Equal(("400m", "Amateur", "00:01:23.450"), (Text("ResultDistance"), Text("ResultDifficulty"), Text("ResultTime")));
             Transform row = Engine.Find("ResultRows").transform.GetChild(0);

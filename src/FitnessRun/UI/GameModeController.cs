@@ -172,18 +172,16 @@ namespace FitnessRun.UI
 
                         if (Singleton<SingletonManager>.Instance.tournamentStatus != null)
                         {
-                            // Only the gameID key is tested here, but the two value checks below
-                            // scan every stored state, so any earlier tournament recorded as
-                            // GameOver or Stop decides which panel is shown for this one. The Stop
-                            // branch and the final else put up the same alert text.
+                            // The state stored for this game ID decides which panel is shown.
+                            // The Stop branch and the final else put up the same alert text.
                             if (Singleton<SingletonManager>.Instance.tournamentStatus.ContainsKey(Singleton<SingletonManager>.Instance.gameID))
                             {
-                                if (Singleton<SingletonManager>.Instance.tournamentStatus.ContainsValue(GamePlay.GameStateManager.GameState.GameOver))
+                                if (Singleton<SingletonManager>.Instance.tournamentStatus[Singleton<SingletonManager>.Instance.gameID] == GamePlay.GameStateManager.GameState.GameOver)
                                 {
                                     Singleton<UIManager>.Instance.mainMenuController.TournamentGameOver.SetActive(true);
                                     return;
                                 }
-                                else if (Singleton<SingletonManager>.Instance.tournamentStatus.ContainsValue(GamePlay.GameStateManager.GameState.Stop))
+                                else if (Singleton<SingletonManager>.Instance.tournamentStatus[Singleton<SingletonManager>.Instance.gameID] == GamePlay.GameStateManager.GameState.Stop)
                                 {
                                     Singleton<UIManager>.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().Initialize(null);
                                     Singleton<UIManager>.Instance.mainMenuController.AlertPop.transform.GetComponent<AlertController>().alertText.text = " No Tournament Available Now";

@@ -263,7 +263,7 @@ namespace FitnessRun.UI
                                 resultScreen.GetComponent<GameHistory>().DisplayResult();
                                 resultScreen.SetActive(true);
                                 BackBtnController.Instance.screenHolder.Add(resultScreen);
-                                loadingIcon.SetActive(true);
+                                loadingIcon.SetActive(false);
                             }
                             else
                             {
