@@ -29,6 +29,12 @@ namespace FitnessRun.GameServer
         void StopControl()
         {
             tcp.Stop();
+            DropLinks();
+        }
+
+        /// <summary>Closes every client's link from the server's side, as the control server going down does; a client may connect again.</summary>
+        public void DropLinks()
+        {
             lock (links) foreach (var w in links) w.BaseStream.Close();
         }
 

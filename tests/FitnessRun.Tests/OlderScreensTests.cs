@@ -265,14 +265,34 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void LinkDumpsDefaultsAfterTenSecondsWithoutConfigAndSpacesReconnects()
+        public void LinkDumpsDefaultsAfterTenSecondsWithoutConfigReturnsEachBufferedLineReconnectsWhenTheServerDropsItAndSpacesReconnects()
         {
+            var server = TestServer.Use();
+            // The game's own link is closed, so the lines sent here reach only this link.
+            Global.ServerConnection.Close();
             var link = new TcpConnection();
+            Assets.Scripts.Entities.Timer Clock(string name) { return (Assets.Scripts.Entities.Timer)typeof(TcpConnection).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(link); }
             ConfigService.IsConfigLoaded = false;
-            ((Assets.Scripts.Entities.Timer)typeof(TcpConnection).GetField("_configWait", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(link)).Reset(-11);
-            link.SetupSocket();
+            Clock("_configWait").Reset(-11);
+            // No link made yet: nothing to read, and keeping the link up makes the first one.
+            Assert.Equal("", link.ReadSocket());
+            link.MaintainConnection();
             Assert.True(ConfigService.IsConfigLoaded && link.SocketReady);
             Assert.Contains("No config from network - use default", Global.Log);
+            string config = "";
+            Assert.True(SpinWait.SpinUntil(() => (config = link.ReadSocket()) != "", 5000));
+            Assert.StartsWith("L_CMD=CONFIG", config);
+            // Two lines that arrive together come one a call, the second with nothing more to come.
+            server.SendReset();
+            server.SendReset();
+            Thread.Sleep(300);
+            Assert.Equal(new[] { "L_CMD=RESET", "L_CMD=RESET" }, new[] { link.ReadSocket(), link.ReadSocket() });
+            // The server drops the link: reading finds it down, and once a reconnect is due it is kept up again.
+            server.DropLinks();
+            Assert.True(SpinWait.SpinUntil(() => link.ReadSocket() == "" && !link.SocketReady, 5000));
+            Clock("_contimer").Reset(-8);
+            link.MaintainConnection();
+            Assert.True(link.SocketReady);
             link.CloseSocket();
             link.SetupSocket();
             Assert.False(link.SocketReady);

@@ -26,6 +26,8 @@ namespace Assets.Scripts.Network
 
         private bool _first = true;
         private string _inBuffer = string.Empty;
+        // Keeps a UTF-8 sequence split across two reads until its last bytes arrive.
+        private readonly Decoder _decoder = Encoding.UTF8.GetDecoder();
 
         public bool SocketReady;
 
@@ -59,6 +61,8 @@ namespace Assets.Scripts.Network
             _contimer.Reset();
 
             try {
+                // The previous link, if any, is closed before a new one replaces it.
+                CloseSocket();
                 _mySocket = new TcpClient();
                 var asyncResult = _mySocket.BeginConnect(Host, Port, null, null);
                 // Waits at most one second so the caller's loop is held up briefly at worst.
@@ -67,6 +71,7 @@ namespace Assets.Scripts.Network
                 if (!success) {
                     // The timer restarts so the next attempt waits a full 7 seconds.
                     _contimer.Reset();
+                    _mySocket.Close();
                     return;
                 }
 
@@ -76,9 +81,12 @@ namespace Assets.Scripts.Network
                 _reader = new StreamReader(_networkStream);
                 SocketReady = true;
                 _inBuffer = string.Empty;
+                _decoder.Reset();
                 Log.Logon();
             }
-            catch (Exception) {
+            catch (Exception e) {
+                Log.Warn("Control server connection failed: " + e.Message);
+                _mySocket.Close();
             }
         }
 
@@ -104,25 +112,33 @@ namespace Assets.Scripts.Network
         {
             var result = string.Empty;
 
-            // Marks the link down but still goes on, so the stream is read once more this call.
-            if (!_networkStream.CanRead || !_mySocket.Connected) {
+            // A link never made, or closed, has no stream to read.
+            if (_networkStream == null || !_networkStream.CanRead) {
+                SocketReady = false;
+                return result;
+            }
+
+            // Marks the link down but still goes on, so the stream is read once more this call. A
+            // socket that polls readable with nothing to read has been closed by the server.
+            if (!_mySocket.Connected || _mySocket.Client.Poll(0, SelectMode.SelectRead) && _mySocket.Available == 0) {
                 SocketReady = false;
             }
 
-            if (!_networkStream.DataAvailable) {
+            if (!_networkStream.DataAvailable && _inBuffer.IndexOf("\n") < 0) {
                 return result;
             }
 
             // A single read may return part of a line, several lines or a partial UTF-8 sequence;
-            // bytes are buffered in _inBuffer.
+            // the decoder keeps a partial sequence and the text is buffered in _inBuffer.
             var mReadBuffer = new Byte[_mySocket.SendBufferSize];
-            int bytesRead = _networkStream.Read(mReadBuffer, 0, mReadBuffer.Length);
-            result = result + Encoding.UTF8.GetString(mReadBuffer, 0, bytesRead);
+            int bytesRead = _networkStream.DataAvailable ? _networkStream.Read(mReadBuffer, 0, mReadBuffer.Length) : 0;
+            var chars = new char[_decoder.GetCharCount(mReadBuffer, 0, bytesRead)];
+            result = result + new string(chars, 0, _decoder.GetChars(mReadBuffer, 0, bytesRead, chars, 0));
 
             _inBuffer = _inBuffer + result;
 
-            // Returns only one line per call; further complete lines wait for later calls even
-            // when no new data arrives.
+            // Returns one line per call; further complete lines already buffered are returned by
+            // the next calls, whether or not new data arrives.
             int newlineIndex = _inBuffer.IndexOf("\n");
             if (newlineIndex > -1) {
                 result = _inBuffer.Substring(0, newlineIndex);
@@ -136,7 +152,7 @@ namespace Assets.Scripts.Network
 
         public void CloseSocket()
         {
-            if (!SocketReady) {
+            if (_networkStream == null) {
                 return;
             }
 
@@ -148,11 +164,12 @@ namespace Assets.Scripts.Network
         }
 
         /// <summary>
-        /// Reconnects only when the stream can no longer be read.
+        /// Reconnects when the link is down (never made, closed, a write failed or the server
+        /// closed it) or the stream can no longer be read.
         /// </summary>
         public void MaintainConnection()
         {
-            if (!_networkStream.CanRead) {
+            if (!SocketReady || !_networkStream.CanRead) {
                 SetupSocket();
             }
         }
