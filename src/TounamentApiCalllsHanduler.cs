@@ -141,6 +141,7 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 	{
 		Debug.Log ("Let's find a tournament");
 		FitnessApi api = new FitnessApi (ServerConstant.TOURNAMENT_GETDETAIL, ServerResponseForTOURNAMENT_GETDETAIL);
+		api.param ("tournament_id", tournament_id);
 		api.get (this);
 
 	}

@@ -225,6 +225,7 @@ namespace FitnessRun.Tests
             Dictionary<string, string> register = Last("tournament.register");
             Assert.Equal(("1", "1", "400", "1"), (register["tournament_id"], register["gender"], register["distance"], register["difficulty_level"]));
             Assert.Equal((1, 1), (SingletonManager.Instance.tournamentID, PlayerData.GetInstance().tournamentID));
+            Assert.Equal("1", Last("tournament.getDetail").GetValueOrDefault("tournament_id"));
             Assert.Equal((int)Call("tournament.getDetail")["responseMsg"]["game_id"], SingletonManager.Instance.gameID);
             calls.TOURNAMENT_UNREGITER(1);
             Engine.RunFrames(2);
