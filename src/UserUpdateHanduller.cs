@@ -43,15 +43,16 @@ public class UserUpdateHanduller : MonoBehaviour
                     }
                     break;
                 case 207:
-                    break;
-
                 default:
+                    // A refused update also ends the request, so coins can be asked for again.
+                    EventManager.GetInstance().DispatchOnAPICallEvent(ServerConstant.USER_UPDATE, false);
                     break;
             }
         }
         else
         {
             Debug.Log("WWW Error from Server: " + MiniJSON.Json.Serialize(output) + " " + text);
+            EventManager.GetInstance().DispatchOnAPICallEvent(ServerConstant.USER_UPDATE, false);
         }
     }
 }

@@ -84,6 +84,17 @@ namespace FitnessRun.Tests
             store.BuyCoins();
             Engine.RunFrames(3);
             Assert.Equal("21000", Text("CoinValue"));
+
+            // A refused update (an expired token) adds nothing, and coins can be asked for again.
+            string token = ServerAPIManager.Instance.accessToken;
+            ServerAPIManager.Instance.accessToken = "expired";
+            store.BuyCoins();
+            Engine.RunFrames(3);
+            ServerAPIManager.Instance.accessToken = token;
+            Assert.Equal("21000", Text("CoinValue"));
+            store.BuyCoins();
+            Engine.RunFrames(3);
+            Assert.Equal("31000", Text("CoinValue"));
         }
 
         [Fact]
