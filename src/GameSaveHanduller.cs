@@ -7,15 +7,19 @@ using UnityEngine;
 using Facebook.MiniJSON;
 
 /// <summary>
-/// Sends the finished race's results; the reply is only checked, and it never changes the UI.
+/// Sends the finished race's results; the reply never changes the UI, and a save that timed out or
+/// got no reply is sent again.
 /// </summary>
 public class GameSaveHanduller
 {
 	public GameSaveController controller;
+	// The save sent last: only it is sent again, so a newer save ends an older one's retries.
+	static GameSaveHanduller lastSave;
 
 	public void GameSave (GameSaveController instance)
 	{
 		controller = instance;
+		lastSave = this;
 
 		FitnessApi mFitnessApi = new FitnessApi (ServerConstant.GAME_SAVE, ServerResponseForGameSave); 
 
@@ -38,7 +42,8 @@ public class GameSaveHanduller
 	//Server Response For game save
 	private void ServerResponseForGameSave (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
 	{
-		// Every response code ends the same way, so a failed save is not shown to the player.
+		// A failed save is not shown to the player; one that timed out or got no reply is sent again
+		// until the server answers it, while another code is the server's refusal.
 		if (output != null) {
 			// Message Fetching
 			var resposeMsg = (string)output [ServerConstant.RESPONSE_INFO];
@@ -47,7 +52,7 @@ public class GameSaveHanduller
 				break;
 
 			case ServerConstant.RESPONSE_CODE_NETWORK_CONNECTIVITY_TIMEOUT:
-
+				if (lastSave == this) GameSave (controller);
 				break;
 			default:
 
@@ -56,6 +61,7 @@ public class GameSaveHanduller
 			}
 		} else {
 			Debug.Log ("WWW Error from Server: " + MiniJSON.Json.Serialize (output) + " " + text);
+			if (lastSave == this) GameSave (controller);
 		}
 	}
 

@@ -111,6 +111,14 @@ namespace FitnessRun.Tests
                 new[] { Text("labsTimeText"), Text("personalBestText"), Text("averageSpeedText"), Text("topSpeedText") });
             Assert.DoesNotContain("- -", Text("gameRecordText"));
 
+            // A save that got no reply is sent again until the server has it.
+            int saved = server.Requests.Count(r => r.Method == "game.save");
+            System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=http://127.0.0.1:1");
+            GameData.GetInstance().gameSaveController.GameSave();
+            Engine.RunFrames(3);
+            TestServer.Use();
+            Assert.True(Engine.RunUntil(() => server.Requests.Count(r => r.Method == "game.save") > saved));
+
             // No reply (the server unreachable): the placeholders stay and the screen asks again until one comes.
             System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "api.trackapp.example=http://127.0.0.1:1");
             int asked = server.Requests.Count;
