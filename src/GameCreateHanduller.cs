@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using FitnessRun;
 using Facebook.MiniJSON;
 using Newtonsoft.Json;
+using FitnessRun.UI;
 
 public class GameCreateHanduller  {
 
@@ -96,7 +97,10 @@ public class GameCreateHanduller  {
                     Debug.Log(" GameCreateForFriendsMode-----:"+ mGetGameCreateDetailDetail.game_id);
                     break;
                 case RET_RC_EMAIL_ERROR:
-
+                default:
+                    // No game means no invites: the server's reason is shown instead.
+                    UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().Initialize(null);
+                    UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController>().alertText.text = statusString;
                     break;
             }
         }

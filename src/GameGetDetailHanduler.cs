@@ -88,7 +88,7 @@ public class GameGetDetailHanduler : MonoBehaviour
 			}
 		} else {
 			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().Initialize (null);
-			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = "Incorrect Mail Id";
+			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = "Network Error! Please try again";
 			Debug.Log ("WWW Error from Server: " + MiniJSON.Json.Serialize (output) + " " + text);
 		}
 	}
@@ -146,7 +146,7 @@ public class GameGetDetailHanduler : MonoBehaviour
 			}
 		} else {
 			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().Initialize (null);
-			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = "Incorrect Mail Id";
+			UIManager.Instance.mainMenuController.AlertPop.GetComponent<AlertController> ().alertText.text = "Network Error! Please try again";
 			Debug.Log ("WWW Error from Server: " + MiniJSON.Json.Serialize (output) + " " + text);
 		}
 	}

@@ -75,7 +75,7 @@ namespace FitnessRun
 			}
 			else
 			{
-				Debug.Log ("WWW Error from Server: " + Json.Serialize (output) + " " + text);
+				Debug.Log ("WWW Error from Server: " + Json.Serialize (output) + " " + error + " " + text);
 			}
 		}
 

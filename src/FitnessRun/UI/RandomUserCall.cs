@@ -389,6 +389,7 @@ namespace FitnessRun.UI
             else
             {
                 Debug.Log("WWW Error from Server: " + MiniJSON.Json.Serialize(output) + " " + text);
+                backButton.SetActive(true);
             }
 
         }
@@ -399,10 +400,11 @@ namespace FitnessRun.UI
             if(Singleton<SingletonManager>.Instance.gameModeSelected == Assets.Scripts.Entities.GameMode.TournamentVsUsers)
             {
                 // Tournament start fires when countDown's elapsed seconds reach timerToWait (15 s
-                // from OnEnable) with this client in the room. Both IsGameStart and
+                // from OnEnable) with this client in the room, on the master client only, which
+                // starts it for every player (as OnJoinedRoom tells). Both IsGameStart and
                 // isGameShouldStart flip at once, so the coroutine starts only once even though
                 // Update keeps running every frame.
-                if(timerToWait <= countDown.DeltaS && !IsGameStart && (PhotonNetwork.playerList.Length >= 1 && !isGameShouldStart && isJoinedRoom))
+                if(timerToWait <= countDown.DeltaS && !IsGameStart && (PhotonNetwork.playerList.Length >= 1 && !isGameShouldStart && isJoinedRoom) && PhotonNetwork.player.IsMasterClient)
                 {
                     IsGameStart = true;
                     isGameShouldStart = true;
@@ -638,9 +640,10 @@ namespace FitnessRun.UI
             else
             {
                 exitLobbyPopUp.SetActive(true);
+                // Goes on the back stack once, while the popup shows.
+                if (!BackBtnController.Instance.screenHolder.Contains(exitLobbyPopUp))
+                    BackBtnController.Instance.screenHolder.Add(exitLobbyPopUp);
             }
-            // Runs in both branches, after the exit popup is shown or after leaving.
-            BackBtnController.Instance.screenHolder.Add(exitLobbyPopUp);
         }
 
        
@@ -829,8 +832,8 @@ namespace FitnessRun.UI
 
                        
 
-                        Debug.Log ("<Color=Yellow> Tournament get detail Game ID: " + myTournamentDetails.game_id + "</Color>");
-                        Debug.Log ("<Color=Yellow> Tournament get detail Tournament ID: " + myTournamentDetails.tournament_id + "</Color>");
+                        Debug.Log ("<Color=Yellow> Tournament get detail Game ID: " + myTournamentDetails?.game_id + "</Color>");
+                        Debug.Log ("<Color=Yellow> Tournament get detail Tournament ID: " + myTournamentDetails?.tournament_id + "</Color>");
                         if (myTournamentDetails != null)
                         {
 
