@@ -520,12 +520,13 @@ public class TournamentVsCpuController : MonoBehaviour {
 
     /// <summary>
     /// Returns every integer in [minRange, maxRange) once, in random order, by rejection; min 1 and
-    /// max 33 gives a shuffled 1..32. It takes a fresh System.Random per call.
+    /// max 33 gives a shuffled 1..32. Every call draws from the one System.Random below, so
+    /// calls within the same frame give different orders.
     /// </summary>
+    static readonly System.Random rand = new System.Random();
     private List<int> NonRepeatedRandom(int minRange, int maxRange)
     {
         List<int> numbers = new List<int>();
-        System.Random rand = new System.Random();
         int count = minRange;
         // Loop counts up from minRange so it ends after maxRange - minRange distinct values; an
         // empty range returns an empty list.
@@ -555,7 +556,6 @@ public class TournamentVsCpuController : MonoBehaviour {
 	public void OnclickGoFromGame()
 	{
 		GenericAudioManager.Instance().PlayAudioClip(GenericAudioManager.Instance().buttonTap);
-			GenericAudioManager.Instance().PlayAudioClip(GenericAudioManager.Instance().buttonTap);
 			// Creates a four-racer game with the selected track and difficulty before the race
 			// scene loads.
 			mGameCreateController.GameCreate(4, (int)(Singleton<SingletonManager>.Instance.trackSelected),(int)(Singleton<SingletonManager>.Instance.gameDifficultySelected));

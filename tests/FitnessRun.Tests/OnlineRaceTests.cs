@@ -89,7 +89,7 @@ namespace FitnessRun.Tests
             PlayerController bob = Engine.Find("bob").GetComponent<PlayerController>();
             Assert.Equal((false, 6.3f, true), (bob.GetComponent<PhotonView>().isMine, bob.transform.position.x, bob.GetComponent<Rigidbody>().isKinematic));
             Assert.Contains(bob.gameObject, RaceParticipants.GetInstance().participants);
-            Assert.True(bob.trackObject.activeInHierarchy);
+            Assert.Equal((true, "RunnerMarker" + (Bob().ID - 1) + "(Clone)"), (bob.trackObject.activeInHierarchy, bob.trackObject.name));
             Assert.Same(me.GetComponent<UpdatePlayerDetailsMultiplayer>(), SingletonManager.Instance.myPlayer);
             Assert.Equal("flag_1", SingletonManager.Instance.myPlayer.characterInfo.male.flag.selectedPart);
             Assert.Equal(new[] { "ann", "bob" }, SingletonManager.Instance.playerUsrVSUsrReachedStatus.Keys);

@@ -256,6 +256,7 @@ namespace FitnessRun.Tests
             string file = Application.persistentDataPath + Storage.SavePlayerRunningStatus + "/" + name;
             var saved = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SingletonManager.PlayerRun>>(File.ReadAllText(file));
             Assert.Equal(Global.Me.Name, saved.Single().name);
+            Assert.Equal(0, saved.Single().speed[0]); // the first stage is the standing start, held until the first pace
 
             SceneManager.LoadScene("MainMenu");
             Engine.RunFrames(3);
@@ -272,7 +273,7 @@ namespace FitnessRun.Tests
         }
 
         [Fact]
-        public void ReplayedRunTakesTheRecordedSpeedsByStageFromTheFirstStageInEveryRaceAlsoOnceATournamentNamedTheUsersRunner()
+        public void ReplayedRunTakesTheRecordedSpeedsByStageFromTheFirstStageInEveryRaceAlsoOnceATournamentNamedTheUsersRunnerAndCpuRunnersRunTheirOwnPastItsEnd()
         {
             SignInAndCreate(1);
             for (int race = 0; race < 2; race++)
@@ -280,10 +281,13 @@ namespace FitnessRun.Tests
                 Global.Me.Name = race == 0 ? "Me" : "Ana"; // a CPU tournament names the user's runner after the user
                 Sm.isUseManualTest = true;
                 Sm.runningInfo = new List<SingletonManager.PlayerRun> { new SingletonManager.PlayerRun { name = "Me", speed = new List<double> { 10, 72 }, time = new List<double> { 0, 1e6 } } };
+                // The second race is against CPUs: one has a recorded stage that is over at once, the others no recording.
+                Sm.runningInfo.Add(new SingletonManager.PlayerRun { name = "Player 7", speed = new List<double> { 30 }, time = new List<double> { 0 } });
                 var speeds = new List<float>();
-                Race(GameMode.IndividualRun, () => { Engine.Frame(); speeds.Add(Global.Me.Character.characterPresentSpeed); Engine.RunFrames(3); speeds.Add(Global.Me.Character.characterPresentSpeed); });
+                Race(race == 0 ? GameMode.IndividualRun : GameMode.SingleRunVsCpu, () => { Engine.Frame(); speeds.Add(Global.Me.Character.characterPresentSpeed); Engine.RunFrames(3); speeds.Add(Global.Me.Character.characterPresentSpeed); });
                 Assert.Equal(new[] { 10f, 72f }, speeds);
             }
+            Assert.Equal(new[] { 30f, 0f }, Global.Players.Where(p => !p.IsMe).Select(p => p.aiCharacter.speed).Distinct());
         }
 
         [Fact]

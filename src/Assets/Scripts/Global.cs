@@ -178,7 +178,7 @@ namespace Assets.Scripts
             new Player {Distance = 0, IsMe = false, Name = "Player 3", TrackerBallIconName = "RunnerThreeBall"},
             new Player {Distance = 0, IsMe = false, Name = "Player 6", TrackerBallIconName = "RunnerSixBall"},
             Me,
-            new Player {Distance = 0, IsMe = false, Name = "Player 8", TrackerBallIconName = "RunnerEightBall "}
+            new Player {Distance = 0, IsMe = false, Name = "Player 8", TrackerBallIconName = "RunnerEightBall"}
         };
 
         public static readonly List<GameModeSettings> GameModeSettings = new List<GameModeSettings>

@@ -282,10 +282,10 @@ namespace FitnessRun.Characters
             }
             else
             {
-                // The tracker prefab is picked by the local player's ID minus one, so IDs must
+                // The tracker prefab is picked by the runner's owner's ID minus one, so IDs must
                 // start at 1 and stay within the tracker array.
-                trackObject = Instantiate(GameUIController.Instance.runnerTrackerObject[PhotonNetwork.player.ID - 1], GameUIController.Instance.runnerTrackerObject[PhotonNetwork.player.ID - 1].transform.position, Quaternion.identity);
-                trackObject.transform.SetParent(GameUIController.Instance.runnerTrackerObject[PhotonNetwork.player.ID - 1].transform.parent, true);
+                trackObject = Instantiate(GameUIController.Instance.runnerTrackerObject[characterPhotonView.owner.ID - 1], GameUIController.Instance.runnerTrackerObject[characterPhotonView.owner.ID - 1].transform.position, Quaternion.identity);
+                trackObject.transform.SetParent(GameUIController.Instance.runnerTrackerObject[characterPhotonView.owner.ID - 1].transform.parent, true);
                 trackObject.transform.localScale = new Vector3(1, 1, 1);
                 _progressbarStartXPos = trackObject.GetComponent<RectTransform>().position.x;
                 GameUIController.Instance.ProgresbarsWidth = GameUIController.Instance.progressBarEndPoint.transform.position.x - trackObject.transform.position.x;
@@ -487,7 +487,7 @@ namespace FitnessRun.Characters
             {
                 Destroy(trackObject);
             }
-            if (SingletonManager.Instance.gameModeSelected == GameMode.SingleRunVsUsers || SingletonManager.Instance.gameModeSelected == GameMode.TournamentVsUsers || SingletonManager.Instance.gameModeSelected == GameMode.TournamentVsUsers)
+            if (SingletonManager.Instance.gameModeSelected == GameMode.SingleRunVsUsers || SingletonManager.Instance.gameModeSelected == GameMode.TournamentVsUsers || SingletonManager.Instance.gameModeSelected == GameMode.SingleRunVsFriends)
             {
                 SingletonManager.Instance.playerLasPos = transform.position;
             }

@@ -11,7 +11,7 @@ namespace SportsSimulation.Common
             gameObject = _gameObject;
             recordDataList = _recordDataList;
             isRecordChilds = _isRecordChilds;
-            recordDataList = new List<RecordObject>();
+            recordDataList = recordDataList ?? new List<RecordObject>();
         }
         public void Dispose()
         {

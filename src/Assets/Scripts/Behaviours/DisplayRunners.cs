@@ -357,7 +357,7 @@ namespace Assets.Scripts.Behaviours
                             player.Character.IsActive = true;
                             player.Character.PlayerIndex = index;
                         }
-                        else
+                        else if (player.IsParticipating)
                         {
                             if (FitnessRun.GameUIController.Instance.runnerTrackerObject[index] != null) {
                                 player.Ball = GameUIController.Instance.runnerTrackerObject[index];

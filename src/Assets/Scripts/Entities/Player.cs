@@ -119,12 +119,14 @@ namespace Assets.Scripts.Entities
 			// In manual test mode the recorded run with a matching name replaces the new empty
 			// one; the user's run is saved under the name the user's runner had then ("Me", or the
 			// user's name once a tournament has named it). If no name matches, the empty lists stay
-			// and replay would index past their end.
+			// and the runner's replay has no stage to play.
 			if (Singleton<SingletonManager>.Instance.isUseManualTest || Singleton<SingletonManager>.Instance.isRecordSave)
             {
 				playerRunstatus = new SingletonManager.PlayerRun();	// Created this for every instance of player 
                 playerRunstatus.speed = new List<double>();
                 playerRunstatus.time = new List<double>();
+                // Each stage keeps its speed and the seconds it was held, from the race's start on.
+                _lastSpeedUpdate.Reset();
 
 				if (Singleton<SingletonManager>.Instance.isUseManualTest)
 				{
@@ -224,9 +226,9 @@ namespace Assets.Scripts.Entities
 					}
 					else if (Singleton<SingletonManager>.Instance.isRecordSave && avrageSpeed!= GpsSpeed.AverageSpeedKph)
                     {
-                        avrageSpeed = GpsSpeed.AverageSpeedKph;
-                        playerRunstatus.speed.Add(GpsSpeed.AverageSpeedKph);
+                        playerRunstatus.speed.Add(avrageSpeed);
                         playerRunstatus.time.Add(_lastSpeedUpdate.DeltaS);
+                        avrageSpeed = GpsSpeed.AverageSpeedKph;
                         _lastSpeedUpdate.Reset();
                     }
                 }
@@ -267,13 +269,13 @@ namespace Assets.Scripts.Entities
 						{
 							if (_lastSpeedUpdate.DeltaS >= RndSpeedUpdateTime)
 							{
-								Speed = Random.Range((float)MinSpeed, (float)MaxSpeed);
-								aiCharacter.speed = (float)Speed;
 								if (Singleton<SingletonManager>.Instance.isRecordSave)
 								{
 									playerRunstatus.speed.Add(Speed);
 									playerRunstatus.time.Add(_lastSpeedUpdate.DeltaS);
 								}
+								Speed = Random.Range((float)MinSpeed, (float)MaxSpeed);
+								aiCharacter.speed = (float)Speed;
 								_lastSpeedUpdate.Reset();
 							}
 						}
@@ -289,10 +291,14 @@ namespace Assets.Scripts.Entities
 
         /// <summary>
         /// Replays recorded stages: when a stage's duration has passed, it moves to the next speed.
-        /// Running past the last stage throws an out-of-range error.
+        /// Past the last stage the last speed is kept.
         /// </summary>
         public void MaualPlayerMovementUpdate()
         {
+            if (stageCount >= playerRunstatus.time.Count)
+            {
+                return;
+            }
             if (playerRunstatus.time[stageCount] <= _lastSpeedUpdate.DeltaS)
             {
                 _lastSpeedUpdate.Reset();
@@ -307,6 +313,10 @@ namespace Assets.Scripts.Entities
 
         public void MaualCPUMovementUpdate()
         {
+            if (stageCount >= playerRunstatus.time.Count)
+            {
+                return;
+            }
             if (playerRunstatus.time[stageCount] <= _lastSpeedUpdate.DeltaS)
             {
                 _lastSpeedUpdate.Reset();
@@ -317,6 +327,7 @@ namespace Assets.Scripts.Entities
             {
                 Speed = playerRunstatus.speed[stageCount];
             }
+            aiCharacter.speed = (float)Speed;
         }
         #region GraphMethods
         /// <summary>

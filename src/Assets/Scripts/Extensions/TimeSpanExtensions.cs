@@ -11,7 +11,7 @@ namespace Assets.Scripts.Extensions
             string str;
             // Trims the last 4 characters to drop the fractional seconds, leaving 3 digits.
             // Example: 00:01:05.1234567 becomes 00:01:05.123; whole seconds print unchanged.
-            if (ts.Milliseconds != 0)
+            if (ts.Ticks % TimeSpan.TicksPerSecond != 0)
             {
                 str = ts.ToString();
                 str = str.Substring(0, str.Length - 4);
