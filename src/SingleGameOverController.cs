@@ -555,12 +555,13 @@ public class SingleGameOverController : MonoBehaviour
     /// <summary>
     /// Returns a random ordering of every integer from minRange up to, but not including, maxRange.
     /// For example, (0, 7) gives seven distinct values from 0 to 6. It returns an empty list when
-    /// maxRange is not above minRange.
+    /// maxRange is not above minRange. Both helpers draw from the one System.Random below, so
+    /// calls within the same frame give different orders.
     /// </summary>
+    static readonly System.Random random = new System.Random();
     List<int> NonRepeatedRandom(int minRange, int maxRange)
     {
         List<int> uniqueval = new List<int>(); //empty list of int
-        System.Random random = new System.Random();
         int i = minRange;
         while (i < maxRange)
         {
@@ -581,7 +582,6 @@ public class SingleGameOverController : MonoBehaviour
     List<int> NonRepeatedRandomLimit(int minRange, int maxRange, int limit)
     {
         List<int> uniqueval = new List<int>(); //empty list of int
-        System.Random random = new System.Random();
         int numberOfItemAdded = 0;
 
         while (numberOfItemAdded < limit)
