@@ -404,7 +404,6 @@ public class LeaderBoardController : MonoBehaviour
                 case 1:
                     var leaderBoardMedalResponse = new LeaderBoardMedalResponse();
                     leaderBoardMedalResponse = JsonConvert.DeserializeObject<LeaderBoardMedalResponse>(text);
-                    loadingIcon.SetActive(false);
                     // SelectedScrollRectPanel is read when the response arrives, not when the
                     // request was sent, so rows go to whichever grid is current at that moment.
                     DisplayLeaderBoardDetails(leaderBoardMedalResponse.responseMsg, SelectedScrollRectPanel);
@@ -568,7 +567,6 @@ public class LeaderBoardController : MonoBehaviour
                 case 1:
                     var leaderBoardTimeResponse = new LeaderBoardTimeResponse();
                     leaderBoardTimeResponse = JsonConvert.DeserializeObject<LeaderBoardTimeResponse>(text);
-                    loadingIcon.SetActive(false);
                     DisplayTimeLeaderBoardDetails(leaderBoardTimeResponse.responseMsg, SelectedScrollRectPanel);
                     break;
                 case 207:
