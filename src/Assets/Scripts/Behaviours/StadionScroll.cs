@@ -16,7 +16,7 @@ namespace Assets.Scripts.Behaviours
 		private void Update()
 		{
 			// Offset grows with Time.time and the texture wraps it, so no per-frame state is kept.
-			Vector2 offset = new Vector2(Time.time * 0.5f, 0);
+			Vector2 offset = new Vector2(Time.time * Global.StadionScrollSpeed, 0);
 			GetComponent<Renderer>().material.mainTextureOffset = offset;
 		}
 	}

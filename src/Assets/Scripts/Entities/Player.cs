@@ -199,7 +199,7 @@ namespace Assets.Scripts.Entities
             // Starting speed is random between the CPU limits, and it is re-rolled every 1 to 4
             // seconds afterwards.
             Speed = Random.Range((float)MinSpeed, (float)MaxSpeed);
-            RndSpeedUpdateTime = Random.Range(1f, 4f);
+            RndSpeedUpdateTime = Random.Range(Global.MinCpuSpeedUpdateTime, Global.MaxCpuSpeedUpdateTime);
             Log.Info(string.Format("CPU init: MinSpeed: {0} m/s ({1} km/h) MaxSpeed: {2} m/s ({3} km/h) RndSpeedUpdateTime: {4}", MinSpeed, MinSpeedKph, MaxSpeed, MaxSpeedKph, RndSpeedUpdateTime));
             IsParticipating = true;
         }

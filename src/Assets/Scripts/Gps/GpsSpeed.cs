@@ -34,7 +34,7 @@ namespace Assets.Scripts.Gps
             foreach (var speedRead in _avgSpeedQ) AverageSpeed += speedRead;
             AverageSpeed /= _avgSpeedQ.Count;
             // For example, 5 m/s gives 5 * 3600 / 1000 = 18 kph.
-            AverageSpeedKph = AverageSpeed * 3600 / 1000; // kph = meters_per_sec * seconds_per_hour / nr_meters_per_kilometer
+            AverageSpeedKph = AverageSpeed * Global.SecondsInHour / Global.MetersInKm; // kph = meters_per_sec * seconds_per_hour / nr_meters_per_kilometer
             // Best speed is taken from the last single reading in kph, not from the average.
             if(Global.LastSpeedReadKph >= Singleton<FitnessRun.SingletonManager>.Instance.bestSpeed)
             {

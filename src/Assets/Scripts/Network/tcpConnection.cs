@@ -46,7 +46,7 @@ namespace Assets.Scripts.Network
         public void SetupSocket()
         {
             // If the config wait is longer than x seconds and the config was not loaded -> use defaults
-            if (_configWait.DeltaS > 10d && !ConfigService.IsConfigLoaded) {
+            if (_configWait.DeltaS > Global.NetworkConfigWaitSec && !ConfigService.IsConfigLoaded) {
                 Log.Warn("No config from network - use default");
                 ConfigService.IsConfigLoaded = true;
                 ConfigService.DumpConfig();
