@@ -341,8 +341,8 @@ namespace Assets.Scripts.Behaviours
                             GameUIController.Instance.ProgresbarsWidth = GameUIController.Instance.progressBarEndPoint.transform.position.x - player.Ball.transform.position.x;
                             _progressbarStartXPos = player.Ball.GetComponent<RectTransform>().position.x;
                             player.Ball.SetActive(true);
-                            player.Ball.GetComponent<Image>().color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);                        
-                            GameObject runner = (GameObject)Instantiate(_runnerPrefab,
+                            player.Ball.GetComponent<Image>().color = new Color32(255, 0, 0, 255);                        
+                            GameObject runner = Instantiate(_runnerPrefab,
                                                                             new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                             runner.SetActive(true);
                             GameUIController.Instance.playerAnim = runner.GetComponent<Animator>();
@@ -369,11 +369,11 @@ namespace Assets.Scripts.Behaviours
                             switch (CurrentManagers.Instance.gender)
                             {
                                 case (int)GenderSelection.Male:
-                                    runner = (GameObject)Instantiate(_maleRunnerAIPrefab,
+                                    runner = Instantiate(_maleRunnerAIPrefab,
                                                                              new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                                     break;
                                 case (int)GenderSelection.Female:
-                                    runner = (GameObject)Instantiate(_femaleRunnerAIPrefab,
+                                    runner = Instantiate(_femaleRunnerAIPrefab,
                                                                              new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                                     break;
                             }
@@ -424,7 +424,7 @@ namespace Assets.Scripts.Behaviours
                     GameUIController.Instance.ProgresbarsWidth = GameUIController.Instance.progressBarEndPoint.transform.position.x - player.Ball.transform.position.x;
                     _progressbarStartXPos = player.Ball.GetComponent<RectTransform>().position.x;
                     player.Ball.SetActive(true);
-                    GameObject runner = (GameObject)Instantiate(_runnerPrefab,
+                    GameObject runner = Instantiate(_runnerPrefab,
                                                                     new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                     GameUIController.Instance.playerAnim = runner.GetComponent<Animator>();
                     runner.name = string.Format("{0}{1}{2}", "Runner", index, player.IsMe ? "Me" : string.Empty);
@@ -447,11 +447,11 @@ namespace Assets.Scripts.Behaviours
                     switch (CurrentManagers.Instance.gender)
                     {
                         case (int)GenderSelection.Male:
-                            runner = (GameObject)Instantiate(_maleRunnerAIPrefab,
+                            runner = Instantiate(_maleRunnerAIPrefab,
                                                                      new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                             break;
                         case (int)GenderSelection.Female:
-                            runner = (GameObject)Instantiate(_femaleRunnerAIPrefab,
+                            runner = Instantiate(_femaleRunnerAIPrefab,
                                                                      new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                             break;
                     }
@@ -497,7 +497,7 @@ namespace Assets.Scripts.Behaviours
             {
                 bool b = i + 1 >= a;
                 bool c = i + 1 == a;
-                GameObject track = (GameObject)Instantiate(c ? _trackEndPrefab : _trackPrefab,
+                GameObject track = Instantiate(c ? _trackEndPrefab : _trackPrefab,
                                                                 new Vector3(-11.683f, 27.229f, 52.06f + (i * 100) + (b ? c ? 24.7f : 49.34f : 0f)),
                                                                 Quaternion.identity);
                 track.name = string.Format("TrackSegment{0}", i);
