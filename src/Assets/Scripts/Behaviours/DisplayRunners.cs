@@ -148,20 +148,17 @@ namespace Assets.Scripts.Behaviours
                 // it.
                 if(!isPaused)
                 {
-                    var timeSpan = GetRaceTime();
-                    TimerText.text = timeSpan;
+                    TimerText.text = GetRaceTime();
                 }
             }
             else {
-                var timeSpan = GetRaceTime();
-                TimerText.text = timeSpan;
+                TimerText.text = GetRaceTime();
             }
         }
 
         private void SetSpeedText()
         {
-            var speed = this.GetRaceSpeed();
-            SpeedText.text = speed;
+            SpeedText.text = this.GetRaceSpeed();
         }
 
         private string GetRaceSpeed()

@@ -18,10 +18,9 @@ namespace Assets.Scripts.Behaviours
 				text += string.Format("X: {0}{1}", touch.position.x, System.Environment.NewLine);
 				text += string.Format("Y: {0}{1}", touch.position.y, System.Environment.NewLine);
 
-				var i = touch.fingerId;
 				// Each finger gets its own 130-pixel-wide column along the top, keyed by fingerId
 				// so a label stays put while the finger moves.
-				GUI.Label(new Rect(130 * i, 0, 120, 100), text);
+				GUI.Label(new Rect(130 * touch.fingerId, 0, 120, 100), text);
 			}
 		}
 	}

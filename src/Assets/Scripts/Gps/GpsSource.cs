@@ -76,8 +76,7 @@ namespace Assets.Scripts.Gps
                     LastData.Altitude = UnityEngine.Input.location.lastData.altitude;
                     LastData.HorizontalAccuracy = UnityEngine.Input.location.lastData.horizontalAccuracy;
                     LastData.VerticalAccuracy = UnityEngine.Input.location.lastData.verticalAccuracy;
-                    double coordTimestamp = UnityEngine.Input.location.lastData.timestamp;
-                    LastData.Timestamp = coordTimestamp;
+                    LastData.Timestamp = UnityEngine.Input.location.lastData.timestamp;
                 }
             }
         }

@@ -96,10 +96,8 @@ namespace Assets.Scripts.Network
                 return;
             }
 
-            var tmpString = theLine + "\n";
-
             try {
-                _writer.Write(tmpString);
+                _writer.Write(theLine + "\n");
                 _writer.Flush();
             }
             catch (Exception) {
