@@ -14,7 +14,7 @@ namespace Assets.Scripts.Gps
         private static readonly Timer Coordtime = new Timer(0);
         private static readonly Timer LocationLostTimer = new Timer(0);
         public static GpsData LastData;
-        private static int _nrfirst;
+        private static int _goodReads;
         private static GpsData _lastRawData;
 
         public static bool IsEnabledByUser
@@ -107,10 +107,10 @@ namespace Assets.Scripts.Gps
         private static bool FilterGoodReads()
         {
             // The counter keeps rising after warm-up and is cleared only when location is lost.
-            _nrfirst++;
-            if (_nrfirst < Global.MinGoodCordinates)
+            _goodReads++;
+            if (_goodReads < Global.MinGoodCordinates)
             {
-                Log.Warn(string.Format("Got only {0} coordinates, wait for {1}...", _nrfirst, Global.MinGoodCordinates));
+                Log.Warn(string.Format("Got only {0} coordinates, wait for {1}...", _goodReads, Global.MinGoodCordinates));
                 SaveLast();
                 return false;
             }
@@ -126,7 +126,7 @@ namespace Assets.Scripts.Gps
             {
                 _status = LocationServiceStatus.Initializing;
                 Log.Error("Location is lost!");
-                _nrfirst = 0;
+                _goodReads = 0;
             }
         }
 

@@ -45,20 +45,20 @@ namespace Assets.Scripts.Network
             // Keys may repeat in one message, so each key gathers all its values in arrival order.
             var input = new Dictionary<string, List<string>>();
 
-            string basicSplit = _connection.ReadSocket();
+            string line = _connection.ReadSocket();
 
             // An empty string means no complete line has arrived yet.
-            if (basicSplit == string.Empty)
+            if (line == string.Empty)
             {
                 return;
             }
             // A message has the form KEY=value|KEY=value; values may contain '=' because only the
             // first one splits.
-            string[] stringSeparator = basicSplit.Split('|');
+            string[] fields = line.Split('|');
 
-            Log.Info("[SERVER]" + basicSplit.Replace('|','?'));
+            Log.Info("[SERVER]" + line.Replace('|','?'));
             
-            foreach (var kv in stringSeparator) {
+            foreach (var kv in fields) {
                 string[] parm = kv.Split(new[] { '=' }, 2);
 
                 string key = parm[0];
