@@ -160,9 +160,9 @@ namespace Assets.Scripts
                                 {
                                     Log.Info("Switching to state - finished - show results.");
 
-                                    for (int player = 0; player < Global.Players.Count; player++)
+                                    for (int i = 0; i < Global.Players.Count; i++)
                                     {
-                                        var p = Global.Players[player];
+                                        var p = Global.Players[i];
                                         // The name check keeps one graph per runner, because
                                         // adding a key that already exists would throw.
                                         if (p.IsParticipating && !Singleton<SingletonManager>.Instance.GraphManager.ContainsKey(p.Name))

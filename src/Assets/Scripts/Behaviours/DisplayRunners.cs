@@ -487,15 +487,15 @@ namespace Assets.Scripts.Behaviours
         {
             // One segment per 100 m; the last segment uses the end prefab and the one before it
             // gets an extra z offset.
-            int a = (int)Global.SelectedTrackDistance / 100;
+            int segmentCount = (int)Global.SelectedTrackDistance / 100;
             _trackPrefab = UnityObjectHelper.GetObject("MiddlePrefab", true);
             _trackEndPrefab = UnityObjectHelper.GetObject("EndPrefab", true);
-            for (int i = 1; i < a + 1; i++)
+            for (int i = 1; i < segmentCount + 1; i++)
             {
-                bool b = i + 1 >= a;
-                bool c = i + 1 == a;
-                GameObject track = Instantiate(c ? _trackEndPrefab : _trackPrefab,
-                                                                new Vector3(-11.683f, 27.229f, 52.06f + (i * 100) + (b ? c ? 24.7f : 49.34f : 0f)),
+                bool isLastTwo = i + 1 >= segmentCount;
+                bool useEndPrefab = i + 1 == segmentCount;
+                GameObject track = Instantiate(useEndPrefab ? _trackEndPrefab : _trackPrefab,
+                                                                new Vector3(-11.683f, 27.229f, 52.06f + (i * 100) + (isLastTwo ? useEndPrefab ? 24.7f : 49.34f : 0f)),
                                                                 Quaternion.identity);
                 track.name = string.Format("TrackSegment{0}", i);
             }
@@ -540,16 +540,16 @@ namespace Assets.Scripts.Behaviours
                     {
                         // Marker x is start plus bar width times the fraction of the track
                         // covered, e.g. z 200 on 400 m puts it halfway.
-                        float x3 = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
+                        float x = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
                                    (player.Character.transform.position.z / (float)Global.SelectedTrackDistance);
-                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x3,
+                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x,
                             player.Ball.GetComponent<RectTransform>().position.y, player.Ball.GetComponent<RectTransform>().position.z);
                     }
                     else
                     {
-                        float x4 = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
+                        float x = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
                                    (player.aiCharacter.transform.position.z / (float)Global.SelectedTrackDistance);
-                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x4,
+                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x,
                              player.Ball.GetComponent<RectTransform>().position.y, player.Ball.GetComponent<RectTransform>().position.z);
                     }
                 }
