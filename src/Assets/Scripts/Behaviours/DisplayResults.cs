@@ -90,7 +90,7 @@ namespace Assets.Scripts.Behaviours
                     for (var column = 0; column < ColumnCount; column++) {
 
                         var text = player.DisplayTexts[column];
-                        var rectTranform = (text.transform as RectTransform).rect;
+                        var textRect = (text.transform as RectTransform).rect;
                         
                         var uiText = text.ToComponent<Text>(true);
                         SetText(column, uiText, player, index);
@@ -98,12 +98,12 @@ namespace Assets.Scripts.Behaviours
                         // Left edge of the panel plus a fraction of its width per column, then
                         // half the text width to place the text's centre.
                         var x = ResultsPanel.transform.position.x - panelRect.width/2 + panelRect.width*SetXColumn(column) +
-                                rectTranform.width/2;
+                                textRect.width/2;
 
                         // Rows step down by panel height divided by all players, not only
                         // participants, so non-participants leave empty space at the bottom.
                         var y = ResultsPanel.transform.position.y + panelRect.height/2 -
-                                panelRect.height/Global.Players.Count*index - rectTranform.height/2;
+                                panelRect.height/Global.Players.Count*index - textRect.height/2;
 
                         text.transform.position = new Vector3(x, y, 2);
                     }

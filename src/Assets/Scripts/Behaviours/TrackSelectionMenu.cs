@@ -141,8 +141,8 @@ namespace Assets.Scripts.Behaviours
             var text = button.GetComponentInChildren<Text>();
 
             int cnt;
-            var position2 = position;
-            GameObject offset;
+            var rowPosition = position;
+            GameObject panel;
 
             if (distance.HasValue)
             {
@@ -155,22 +155,22 @@ namespace Assets.Scripts.Behaviours
                     case GameMode.SingleRunVsUsers:
                     case GameMode.TournamentVsCpu:
                     case GameMode.TournamentVsUsers:
-                        offset = _distance6X1Panel;
+                        panel = _distance6X1Panel;
                         break;
                     case GameMode.IndividualRun:
                         // Individual run splits the distances into two rows: positions 0 to 2 go
                         // to the first panel, and later ones restart at 0 on the second.
-                        if (position2 < 3)
+                        if (rowPosition < 3)
                         {
-                            offset = _distance3X1Panel;
+                            panel = _distance3X1Panel;
                             // Slots per row are half the total; with 6 distances, each row gets 3
                             // slots.
                             cnt = _currentSettings.Distances.Count / 2;
                         }
                         else
                         {
-                            position2 = position - 3;
-                            offset = _distance3X2Panel;
+                            rowPosition = position - 3;
+                            panel = _distance3X2Panel;
                             cnt = _currentSettings.Distances.Count / 2;
                         }
 
@@ -182,7 +182,7 @@ namespace Assets.Scripts.Behaviours
                         // A null panel here makes the placement below throw, so Custom and
                         // Individual run work only while their settings list has no entries of
                         // this kind.
-                        offset = null;
+                        panel = null;
                         break;
                     default:
                         throw new NotImplementedException(string.Format("{0} is not implemented", Global.SelectedGameMode));
@@ -199,15 +199,15 @@ namespace Assets.Scripts.Behaviours
                 {
                     case GameMode.SingleRunVsCpu:
                     case GameMode.TournamentVsCpu:
-                        offset = _difficulty3X1Panel;
+                        panel = _difficulty3X1Panel;
                         break;
                     case GameMode.SingleRunVsUsers:
                     case GameMode.TournamentVsUsers:
-                        offset = _difficulty2X1Panel;
+                        panel = _difficulty2X1Panel;
                         break;
                     case GameMode.IndividualRun:
                     case GameMode.Custom:
-                        offset = null;
+                        panel = null;
                         break;
                     default:
                         throw new NotImplementedException(string.Format("{0} is not implemented", Global.SelectedGameMode));
@@ -220,12 +220,12 @@ namespace Assets.Scripts.Behaviours
                 throw new NotImplementedException("Only distance and difficulty is supported");
             }
 
-            var offsetRt = offset.transform.GetComponent<RectTransform>().rect;
+            var panelRect = panel.transform.GetComponent<RectTransform>().rect;
             // Splits the panel width into cnt equal slots, starting at the panel's left edge. For
             // a 600 wide panel, 3 slots, position 1 and a 100 wide button: x = centre - 300 + 200
             // + 50.
-            var x = offset.transform.position.x - offsetRt.width / 2 + offsetRt.width / cnt * position2 + rtContentInfo.rect.width / 2;
-            var y = offset.transform.position.y;
+            var x = panel.transform.position.x - panelRect.width / 2 + panelRect.width / cnt * rowPosition + rtContentInfo.rect.width / 2;
+            var y = panel.transform.position.y;
             // z is set to 2 because the position is given in world units.
             button.transform.position = new Vector3(x, y, 2);
             return button;
