@@ -148,20 +148,17 @@ namespace Assets.Scripts.Behaviours
                 // it.
                 if(!isPaused)
                 {
-                    var timeSpan = GetRaceTime();
-                    TimerText.text = timeSpan;
+                    TimerText.text = GetRaceTime();
                 }
             }
             else {
-                var timeSpan = GetRaceTime();
-                TimerText.text = timeSpan;
+                TimerText.text = GetRaceTime();
             }
         }
 
         private void SetSpeedText()
         {
-            var speed = this.GetRaceSpeed();
-            SpeedText.text = speed;
+            SpeedText.text = this.GetRaceSpeed();
         }
 
         private string GetRaceSpeed()
@@ -341,8 +338,8 @@ namespace Assets.Scripts.Behaviours
                             GameUIController.Instance.ProgresbarsWidth = GameUIController.Instance.progressBarEndPoint.transform.position.x - player.Ball.transform.position.x;
                             _progressbarStartXPos = player.Ball.GetComponent<RectTransform>().position.x;
                             player.Ball.SetActive(true);
-                            player.Ball.GetComponent<Image>().color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);                        
-                            GameObject runner = (GameObject)Instantiate(_runnerPrefab,
+                            player.Ball.GetComponent<Image>().color = new Color32(255, 0, 0, 255);                        
+                            GameObject runner = Instantiate(_runnerPrefab,
                                                                             new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                             runner.SetActive(true);
                             GameUIController.Instance.playerAnim = runner.GetComponent<Animator>();
@@ -369,11 +366,11 @@ namespace Assets.Scripts.Behaviours
                             switch (CurrentManagers.Instance.gender)
                             {
                                 case (int)GenderSelection.Male:
-                                    runner = (GameObject)Instantiate(_maleRunnerAIPrefab,
+                                    runner = Instantiate(_maleRunnerAIPrefab,
                                                                              new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                                     break;
                                 case (int)GenderSelection.Female:
-                                    runner = (GameObject)Instantiate(_femaleRunnerAIPrefab,
+                                    runner = Instantiate(_femaleRunnerAIPrefab,
                                                                              new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                                     break;
                             }
@@ -424,7 +421,7 @@ namespace Assets.Scripts.Behaviours
                     GameUIController.Instance.ProgresbarsWidth = GameUIController.Instance.progressBarEndPoint.transform.position.x - player.Ball.transform.position.x;
                     _progressbarStartXPos = player.Ball.GetComponent<RectTransform>().position.x;
                     player.Ball.SetActive(true);
-                    GameObject runner = (GameObject)Instantiate(_runnerPrefab,
+                    GameObject runner = Instantiate(_runnerPrefab,
                                                                     new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                     GameUIController.Instance.playerAnim = runner.GetComponent<Animator>();
                     runner.name = string.Format("{0}{1}{2}", "Runner", index, player.IsMe ? "Me" : string.Empty);
@@ -447,11 +444,11 @@ namespace Assets.Scripts.Behaviours
                     switch (CurrentManagers.Instance.gender)
                     {
                         case (int)GenderSelection.Male:
-                            runner = (GameObject)Instantiate(_maleRunnerAIPrefab,
+                            runner = Instantiate(_maleRunnerAIPrefab,
                                                                      new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                             break;
                         case (int)GenderSelection.Female:
-                            runner = (GameObject)Instantiate(_femaleRunnerAIPrefab,
+                            runner = Instantiate(_femaleRunnerAIPrefab,
                                                                      new Vector3(index * 1.26f + 5.04f, -27.27f, 0), Quaternion.identity);
                             break;
                     }
@@ -490,15 +487,15 @@ namespace Assets.Scripts.Behaviours
         {
             // One segment per 100 m; the last segment uses the end prefab and the one before it
             // gets an extra z offset.
-            int a = (int)Global.SelectedTrackDistance / 100;
+            int segmentCount = (int)Global.SelectedTrackDistance / 100;
             _trackPrefab = UnityObjectHelper.GetObject("MiddlePrefab", true);
             _trackEndPrefab = UnityObjectHelper.GetObject("EndPrefab", true);
-            for (int i = 1; i < a + 1; i++)
+            for (int i = 1; i < segmentCount + 1; i++)
             {
-                bool b = i + 1 >= a;
-                bool c = i + 1 == a;
-                GameObject track = (GameObject)Instantiate(c ? _trackEndPrefab : _trackPrefab,
-                                                                new Vector3(-11.683f, 27.229f, 52.06f + (i * 100) + (b ? c ? 24.7f : 49.34f : 0f)),
+                bool isLastTwo = i + 1 >= segmentCount;
+                bool useEndPrefab = i + 1 == segmentCount;
+                GameObject track = Instantiate(useEndPrefab ? _trackEndPrefab : _trackPrefab,
+                                                                new Vector3(-11.683f, 27.229f, 52.06f + (i * 100) + (isLastTwo ? useEndPrefab ? 24.7f : 49.34f : 0f)),
                                                                 Quaternion.identity);
                 track.name = string.Format("TrackSegment{0}", i);
             }
@@ -543,16 +540,16 @@ namespace Assets.Scripts.Behaviours
                     {
                         // Marker x is start plus bar width times the fraction of the track
                         // covered, e.g. z 200 on 400 m puts it halfway.
-                        float x3 = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
+                        float x = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
                                    (player.Character.transform.position.z / (float)Global.SelectedTrackDistance);
-                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x3,
+                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x,
                             player.Ball.GetComponent<RectTransform>().position.y, player.Ball.GetComponent<RectTransform>().position.z);
                     }
                     else
                     {
-                        float x4 = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
+                        float x = _progressbarStartXPos + GameUIController.Instance.ProgresbarsWidth *
                                    (player.aiCharacter.transform.position.z / (float)Global.SelectedTrackDistance);
-                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x4,
+                        player.Ball.GetComponent<RectTransform>().position = new Vector3(x,
                              player.Ball.GetComponent<RectTransform>().position.y, player.Ball.GetComponent<RectTransform>().position.z);
                     }
                 }
