@@ -384,8 +384,7 @@ namespace FitnessRun
         public string GetTournamentSaveData(float distance, string difficultyLevel)
         {
             string key = "GameSave" + distance.ToString() + "_" + difficultyLevel;
-            string data = PlayerPrefs.GetString(key);
-            return data;
+            return PlayerPrefs.GetString(key);
         }
 
         #endregion
@@ -444,9 +443,7 @@ namespace FitnessRun
         /// </summary>
         public string secondsConvertTimeSpan(int durationVal)
         {
-            string durationValueInString;
-            durationValueInString = TimeSpan.FromSeconds(durationVal).ToLocalizedString();
-            return durationValueInString;
+            return TimeSpan.FromSeconds(durationVal).ToLocalizedString();
         }
         #endregion
 

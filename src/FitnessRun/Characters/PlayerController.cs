@@ -477,8 +477,7 @@ namespace FitnessRun.Characters
             }
             // Divides by the time count, which always matches the speed count because both lists
             // are changed together.
-            float average = totalSum / averageTimes.Count;
-            return average;
+            return totalSum / averageTimes.Count;
         }
 
         void OnDestroy()

@@ -274,9 +274,7 @@ namespace FitnessRun.UI
             // turned back into JSON with Newtonsoft, so the typed deserializer sees just the
             // tournament payload and not the outer envelope with responseInfo.
             IDictionary ResultData = (IDictionary)Json.Deserialize(serverResponse);
-            string serverResponseModified = Newtonsoft.Json.JsonConvert.SerializeObject(ResultData[ServerConstant.RESPONSE_MSG]);
-
-            return serverResponseModified;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(ResultData[ServerConstant.RESPONSE_MSG]);
         }
     }
 }

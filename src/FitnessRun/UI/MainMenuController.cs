@@ -327,8 +327,7 @@ namespace FitnessRun.UI
         {
 
             IDictionary jsonObject = (IDictionary)Facebook.MiniJSON.Json.Deserialize(serverResponse);
-            string message = JsonConvert.SerializeObject(jsonObject[ServerConstant.RESPONSE_MSG]);
-            return message;
+            return JsonConvert.SerializeObject(jsonObject[ServerConstant.RESPONSE_MSG]);
         }
 
 
@@ -1076,8 +1075,7 @@ namespace FitnessRun.UI
         /// </summary>
         void LoadSpeedInfoList(ref AISpeedDataList speedDataList, TextAsset speedInfoListTextAsset)
         {
-            string demoText = speedInfoListTextAsset.ToString();
-            speedDataList = JsonUtility.FromJson<AISpeedDataList>(demoText);
+            speedDataList = JsonUtility.FromJson<AISpeedDataList>(speedInfoListTextAsset.ToString());
         }
 
         /// <summary>
