@@ -152,7 +152,7 @@ namespace FitnessRun.UI
                 string responseinfo = (string)output["responseInfo"];
                 switch (responseCode)
                 {
-                    case 1:
+                    case (int)ServerConstant.ResponseCode.SUCCESS:
                         SeralizedClassServer.TournamentGetDetails mTournamentGetDetails = new SeralizedClassServer.TournamentGetDetails();
                         // The earlier new instance is replaced at once; what matters is that
                         // GetResponseMessage hands over only the inner message object, whose
@@ -215,7 +215,7 @@ namespace FitnessRun.UI
                     // Code 238 means there is no current tournament: the status map is reset and
                     // the player goes straight to track selection with isTournamentSelected left
                     // false.
-                    case 238: // for no curr_tournament
+                    case (int)ServerConstant.ResponseCode.TOURNAMENT_DETAILS_EMPTY: // for no curr_tournament
                         Singleton<SingletonManager>.Instance.tournamentStatus = new Dictionary<int, GamePlay.GameStateManager.GameState>();
                         Singleton<SingletonManager>.Instance.isTournamentSelected = false;
                         this.transform.parent.gameObject.SetActive(false);
