@@ -65,20 +65,20 @@ public class BackBtnController : MonoBehaviour
                     // shows feedback again. This gives feedback on quits 1, 9, 17 and so on.
                     if (PlayerPrefs.HasKey("feedbackAtQuit"))
                     {
-                        int num = PlayerPrefs.GetInt("feedbackAtQuit");
-                        num++;
-                        PlayerPrefs.SetInt("feedbackAtQuit", num);
+                        int quits = PlayerPrefs.GetInt("feedbackAtQuit");
+                        quits++;
+                        PlayerPrefs.SetInt("feedbackAtQuit", quits);
                     }
                     else
                     {
                         PlayerPrefs.SetInt("feedbackAtQuit", 8);
                     }
-                    int num2 = PlayerPrefs.GetInt("feedbackAtQuit");
-                    if (num2 == 8)
+                    int quitCount = PlayerPrefs.GetInt("feedbackAtQuit");
+                    if (quitCount == 8)
                     {
                         // Resetting to 0 here starts the next cycle of eight quits.
-                        num2 = 0;
-                        PlayerPrefs.SetInt("feedbackAtQuit", num2);
+                        quitCount = 0;
+                        PlayerPrefs.SetInt("feedbackAtQuit", quitCount);
                         this.screenHolder.Add(this.feedbackLikePanel);
                         this.feedbackPanel.SetActive(true);
                         this.feedbackLikePanel.SetActive(true);
@@ -108,11 +108,11 @@ public class BackBtnController : MonoBehaviour
                 }
             case SingletonManager.FeedbackState.AtLose:
                 {
-                    int num3 = PlayerPrefs.GetInt("firstlose");
+                    int loseCount = PlayerPrefs.GetInt("firstlose");
                     // Shows only on the third loss in a row counted by DisplayFeedBackAtLose.
                     // Storing 4 moves the counter past the range that method still updates, so the
                     // prompt never returns.
-                    if (num3 == 3)
+                    if (loseCount == 3)
                     {
                         PlayerPrefs.SetInt("firstlose", 4);
                         this.screenHolder.Add(this.feedbackLikePanel);
