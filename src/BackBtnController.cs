@@ -169,24 +169,21 @@ public class BackBtnController : MonoBehaviour
                     }
                 case "SignUp":
                     {
-                        System.Predicate<GameObject> match = (GameObject y) => y.name == "SignUp";
                         // List.Find returns null when no panel has this name, and the GetComponent
                         // call would then throw.
-                        PanelSwitchController.instance.panelList.Find(match).GetComponent<UserSignUp>().OnBackButtonClicked();
+                        PanelSwitchController.instance.panelList.Find((GameObject y) => y.name == "SignUp").GetComponent<UserSignUp>().OnBackButtonClicked();
                         break;
                     }
                 case "SignIn":
                     {
-                        System.Predicate<GameObject> match = (GameObject y) => y.name == "SignIn";
-                        PanelSwitchController.instance.panelList.Find(match).GetComponent<UserLogin>().OnBackButtonClicked();
+                        PanelSwitchController.instance.panelList.Find((GameObject y) => y.name == "SignIn").GetComponent<UserLogin>().OnBackButtonClicked();
                         break;
                     }
                 case "ForgotPasswordPanel":
                     {
                         // The forgot-password popup is closed through the SignIn panel's
                         // UserLogin, not through a component of its own.
-                        System.Predicate<GameObject> match = (GameObject y) => y.name == "SignIn";
-                        PanelSwitchController.instance.panelList.Find(match).GetComponent<UserLogin>().CloseForgotPopUpPanel();
+                        PanelSwitchController.instance.panelList.Find((GameObject y) => y.name == "SignIn").GetComponent<UserLogin>().CloseForgotPopUpPanel();
                         break;
                     }
                 case "FeedBackSystem":
