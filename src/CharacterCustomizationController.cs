@@ -522,11 +522,11 @@ public class CharacterCustomizationController : MonoBehaviour
                 }
                 break;
             case 2:
-                foreach (SeralizedClassServer.FemalePart malePartItem in Singleton<SingletonManager>.Instance.CharacterCustomization.Character.female_parts)
+                foreach (SeralizedClassServer.FemalePart femalePartItem in Singleton<SingletonManager>.Instance.CharacterCustomization.Character.female_parts)
                 {
-                    if (malePartItem.catagory.Trim().Equals(result[0]))
+                    if (femalePartItem.catagory.Trim().Equals(result[0]))
                     {
-                        foreach (SeralizedClassServer.Set item in malePartItem.set)
+                        foreach (SeralizedClassServer.Set item in femalePartItem.set)
                         {
                             if (item.type.Trim().Equals(partType))
                             {
@@ -725,10 +725,10 @@ public class CharacterCustomizationController : MonoBehaviour
 
         Singleton<SingletonManager>.Instance.SetCharacterCustomDetailsBasedOnGender();
 
-        string a = JsonConvert.SerializeObject(Singleton<SingletonManager>.Instance.mGenderCharacterCustomList);
-        Debug.Log("DBsave: " + a);
+        string customizationJson = JsonConvert.SerializeObject(Singleton<SingletonManager>.Instance.mGenderCharacterCustomList);
+        Debug.Log("DBsave: " + customizationJson);
         // The JSON is sent as a single string parameter, not as nested form fields.
-        UserCharacterCustomUpdate(a);
+        UserCharacterCustomUpdate(customizationJson);
     }
     /// <summary>
     /// Replays every saved selected_set through PartsTypeSelcetion. Each iteration overwrites
