@@ -78,7 +78,7 @@ public class CharacterCustomizationController : MonoBehaviour
     }
     /// <summary>
     /// Leaving the screen resets the camera, hides both avatars and saves the look to the server.
-    /// The loading icon is shown here and only hidden again in ServerResponseForLogintoServer.
+    /// The loading icon is shown here and only hidden again in ServerResponseForUserUpdate.
     /// </summary>
     void OnDisable()
     {
@@ -3109,11 +3109,11 @@ public class CharacterCustomizationController : MonoBehaviour
 
     /// <summary>
     /// Sends the serialised look along with the session credentials and gender. The reply is
-    /// handled in ServerResponseForLogintoServer.
+    /// handled in ServerResponseForUserUpdate.
     /// </summary>
     public void UserCharacterCustomUpdate(string character_custom_data)
     {
-        FitnessApi request = new FitnessApi(ServerConstant.USER_UPDATE, ServerResponseForLogintoServer);
+        FitnessApi request = new FitnessApi(ServerConstant.USER_UPDATE, ServerResponseForUserUpdate);
         request.param("userId", Singleton<ServerAPIManager>.Instance.userID);
         request.param("accessToken", Singleton<ServerAPIManager>.Instance.accessToken);
         request.param("character_customization", character_custom_data);
@@ -3127,7 +3127,7 @@ public class CharacterCustomizationController : MonoBehaviour
     /// user details are reloaded and the icon is shown again for that call. Every other code shows
     /// a network error alert.
     /// </summary>
-    void ServerResponseForLogintoServer(System.Collections.IDictionary output, string text, string error, int responseCode, System.Collections.IDictionary inCustomData)
+    void ServerResponseForUserUpdate(System.Collections.IDictionary output, string text, string error, int responseCode, System.Collections.IDictionary inCustomData)
     {
         if (output != null)
         {

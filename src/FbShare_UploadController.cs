@@ -24,7 +24,7 @@ public class FbShare_UploadController : MonoBehaviour {
         // for the response.
         handler = new FbShare_UploadHandler();
         handler.controller = this;
-        handler.GetFbShareDetailList(this);
+        handler.UploadFbShare(this);
         
         
     }

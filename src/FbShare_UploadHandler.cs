@@ -21,19 +21,19 @@ public class FbShare_UploadHandler
     {
     }
 
-    public void GetFbShareDetailList(FbShare_UploadController instance)
+    public void UploadFbShare(FbShare_UploadController instance)
     {
         controller = instance;
-        // The response callback goes to ServerResponseForGetUserDetailList, and the request is
+        // The response callback goes to ServerResponseForFbShareUpload, and the request is
         // posted with the controller passed as its owner.
-        FitnessApi request = new FitnessApi(ServerConstant.FBSHARE_UPLOAD, ServerResponseForGetUserDetailList);
+        FitnessApi request = new FitnessApi(ServerConstant.FBSHARE_UPLOAD, ServerResponseForFbShareUpload);
         request.param("userId", ServerAPIManager.Instance.userID);
         request.param("accessToken", ServerAPIManager.Instance.accessToken);
         // The image parameter is sent as the literal text "data".
         request.param("image", "data");
         request.post(instance);
     }
-    private void ServerResponseForGetUserDetailList(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+    private void ServerResponseForFbShareUpload(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
     {
         if (output != null)
         {

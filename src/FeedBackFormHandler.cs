@@ -24,7 +24,7 @@ public class FeedBackFormHandler
     {
         controller = instance;
         // Unlike the share upload, this request goes out with get, not post.
-        FitnessApi request = new FitnessApi(ServerConstant.FEEDBACK_SEND, ServerResponseForGameSave);
+        FitnessApi request = new FitnessApi(ServerConstant.FEEDBACK_SEND, ServerResponseForFeedbackSend);
         request.param("userId", ServerAPIManager.Instance.userID);
         request.param("accessToken", ServerAPIManager.Instance.accessToken);
         request.param("message", message);
@@ -32,7 +32,7 @@ public class FeedBackFormHandler
 
     }
 
-    private void ServerResponseForGameSave(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+    private void ServerResponseForFeedbackSend(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
     {
         if (output != null)
         {
