@@ -69,8 +69,6 @@ public class FbShare_UploadHandler
         // The body is parsed with MiniJSON and only the RESPONSE_MSG part is serialized again, so
         // Json.NET can deserialize that part into a typed class.
         IDictionary data = (IDictionary)Json.Deserialize(serverResponse);
-        string dataString = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-
-        return dataString;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }

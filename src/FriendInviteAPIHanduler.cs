@@ -65,8 +65,6 @@ public class FriendInviteAPIHanduler : MonoBehaviour {
     private string GetResponseMessage(string serverResponse)
     {
         IDictionary data = (IDictionary)Json.Deserialize(serverResponse);
-        string dataString = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-
-        return dataString;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }
