@@ -1,24 +1,24 @@
 using UnityEngine;
 public class GameGetDetailController : MonoBehaviour {
 
-    GameGetDetailHanduler obj;
+    GameGetDetailHanduler mGameGetDetailHanduler;
     public void GameValidConformation(GameNotification info)
     {
-        obj = new GameGetDetailHanduler();
+        mGameGetDetailHanduler = new GameGetDetailHanduler();
         // The confirm and reject paths both pass 2, so the handler gets the same value either way.
-        obj.GameGetDetailApiCall(this,info,2);
+        mGameGetDetailHanduler.GameGetDetailApiCall(this,info,2);
     }
     public void GameValidRejectConformation(GameNotification info)
     {
-        obj = new GameGetDetailHanduler();
-        obj.GameGetDetailApiCall(this, info, 2);
+        mGameGetDetailHanduler = new GameGetDetailHanduler();
+        mGameGetDetailHanduler.GameGetDetailApiCall(this, info, 2);
     }
     
     public void GameConformationFromApi(GameNotification info)
     {
-        obj = new GameGetDetailHanduler();
+        mGameGetDetailHanduler = new GameGetDetailHanduler();
         // The confirmation from the API passes 1, where the other two methods pass 2.
-        obj.GameConformApiCall(this, info, 1);
+        mGameGetDetailHanduler.GameConformApiCall(this, info, 1);
     }
 
 }
