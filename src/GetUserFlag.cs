@@ -20,10 +20,10 @@ public class GetUserFlag : MonoBehaviour
 
             if(!string.IsNullOrEmpty(flagName)){
         char[] delimiterChars = {'-'};
-        string[] temp = flagName.Split(delimiterChars);
+        string[] flagParts = flagName.Split(delimiterChars);
          
                    // Dictionary Add throws if userObj already has an entry.
-                   GameUIController.Instance.playerFlags.Add(userObj,temp[2]);
+                   GameUIController.Instance.playerFlags.Add(userObj,flagParts[2]);
                     }else{
                         
                    GameUIController.Instance.playerFlags.Add(userObj,"-");
