@@ -488,7 +488,7 @@ public class LeaderBoardController : MonoBehaviour
                     }
                     UserStatus.transform.FindChild("point").transform.GetComponent<Text>().text = player.total_point.ToString();
                 }
-                playerStatusList[i] = Instantiate(playerstatusPrefab) as GameObject;
+                playerStatusList[i] = Instantiate(playerstatusPrefab);
                 playerStatusList[i].transform.SetParent(StausPanelRectTransform, false);
                 // Prefab child order: 0 rank, 1 flag, 2 name, 3 gold, 4 silver, 5 bronze, 6
                 // points. Changing the prefab hierarchy means changing these indices.
@@ -619,7 +619,7 @@ public class LeaderBoardController : MonoBehaviour
                     // 1 minute 23.5 seconds before localised formatting.
                     timeUserStatus.transform.FindChild("Time").transform.GetComponent<Text>().text = TimeSpan.FromMilliseconds(player.total_laps_time).ToLocalizedString();
                 }
-                playerStatusList[i] = Instantiate(TimePlayerstatusPrefab) as GameObject;
+                playerStatusList[i] = Instantiate(TimePlayerstatusPrefab);
                 playerStatusList[i].transform.SetParent(StausPanelRectTransform, false);
                 // Time row prefab children: 0 rank, 1 flag, 2 name, 3 time.
                 playerStatusList[i].transform.GetChild(0).GetComponent<Text>().text = player.normal_rank.ToString();

@@ -31,7 +31,7 @@ public class PlayerRecord : MonoBehaviour {
         int count = 0;
         foreach (FileInfo f in fileInfo)
         {
-            recordcopy[count] = Instantiate(recordPrefab as GameObject);//把record項目生成出來.
+            recordcopy[count] = Instantiate(recordPrefab);//把record項目生成出來.
             // Passing false keeps the prefab's local layout instead of its world position.
             recordcopy[count].transform.SetParent(ScrollOpenRecord, false);//接上ScrollView，滑動捲軸.
             recordcopy[count].transform.GetComponent<RecordDetails>().Name.text = f.Name; //更改record項目的名子.
