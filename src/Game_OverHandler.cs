@@ -19,7 +19,7 @@ public class Game_OverHandler
 	{
 		controller = instance;
 
-		FitnessApi mFitnessApi = new FitnessApi (ServerConstant.GAME_OVER, ServerResponseForGetUserDetailList); 
+		FitnessApi mFitnessApi = new FitnessApi (ServerConstant.GAME_OVER, ServerResponseForGameOverDetailList); 
 		mFitnessApi.param ("userId", ServerAPIManager.Instance.userID);
 		mFitnessApi.param ("accessToken", ServerAPIManager.Instance.accessToken);
 		mFitnessApi.param ("game_id", SingletonManager.Instance.gameID);
@@ -28,7 +28,7 @@ public class Game_OverHandler
 	}
 
 	//Server Response 
-	private void ServerResponseForGetUserDetailList (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+	private void ServerResponseForGameOverDetailList (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
 	{
 		if (output != null) {
 			// Message Fetching
