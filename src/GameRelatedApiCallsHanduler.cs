@@ -40,7 +40,7 @@ public class GameRelatedApiCallsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 					IDictionary responseMsg = (IDictionary)output [ServerConstant.RESPONSE_MSG];
 					// Formatting to text first lets int.Parse accept the id whether the JSON held
@@ -83,7 +83,7 @@ public class GameRelatedApiCallsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 					Debug.Log ("Game Close Success  ---: ");
 
@@ -132,7 +132,7 @@ public class GameRelatedApiCallsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 					IDictionary responseMsg = (IDictionary)output [ServerConstant.RESPONSE_MSG];
 					Debug.Log ("Game SAVE Success   --->>" );

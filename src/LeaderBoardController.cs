@@ -401,7 +401,7 @@ public class LeaderBoardController : MonoBehaviour
             string responseInfo = (string)output["responseInfo"];
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     var leaderBoardMedalResponse = new LeaderBoardMedalResponse();
                     leaderBoardMedalResponse = JsonConvert.DeserializeObject<LeaderBoardMedalResponse>(text);
                     // SelectedScrollRectPanel is read when the response arrives, not when the
@@ -564,7 +564,7 @@ public class LeaderBoardController : MonoBehaviour
             string responseInfo = (string)output["responseInfo"];
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     var leaderBoardTimeResponse = new LeaderBoardTimeResponse();
                     leaderBoardTimeResponse = JsonConvert.DeserializeObject<LeaderBoardTimeResponse>(text);
                     DisplayTimeLeaderBoardDetails(leaderBoardTimeResponse.responseMsg, SelectedScrollRectPanel);
