@@ -311,7 +311,7 @@ public class StatisticsHandler : MonoBehaviour
 
         _upButton.SetInteractable(_skip > 0);
         // Down is only offered while a page came back full, because a further page may exist.
-        _downButton.SetInteractable(_statistics.Count == 3);
+        _downButton.SetInteractable(_statistics.Count == Count);
 
         DrawTable(_tablePanel, Texts, _statistics);
         // The player panel gets an empty list when there is no player entry, which blanks its row.
