@@ -38,7 +38,7 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 					Debug.Log ("Text Value --->" + text);
 					SeralizedClassServer.TournamentGetActive userInfo = new SeralizedClassServer.TournamentGetActive ();
@@ -105,7 +105,7 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 
 					SeralizedClassServer.TournamentRegister userInfo = new SeralizedClassServer.TournamentRegister ();
@@ -154,7 +154,7 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 					SeralizedClassServer.TournamentGetDetails userInfo = new SeralizedClassServer.TournamentGetDetails ();
 					userInfo = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentGetDetails>(GetResponseMessage (text));
@@ -201,7 +201,7 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 
 					Debug.Log ("Game Close Success  --UNREGITER-: ");

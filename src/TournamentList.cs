@@ -42,7 +42,7 @@ public class TournamentList : MonoBehaviour
 			string responseStatus = (string)output["responseInfo"];
 			switch (responseCode)
 			{
-			case 1:
+			case ServerConstant.STATUS_SUCCESS:
 				{
 					List<SeralizedClassServer.TournamentInfo> tournamentDetails = new List<SeralizedClassServer.TournamentInfo>();
 					tournamentDetails = JsonConvert.DeserializeObject<List<SeralizedClassServer.TournamentInfo>>(GetResponseMessage (text));

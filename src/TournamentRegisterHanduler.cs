@@ -33,7 +33,7 @@ public class TournamentRegisterHanduler
 
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     {
                         SeralizedClassServer.TournamentRegister msg = new SeralizedClassServer.TournamentRegister();
                         msg = JsonConvert.DeserializeObject<SeralizedClassServer.TournamentRegister>(GetResponseMessage(text));

@@ -46,7 +46,7 @@ public class TournamentUnRegisterHanduler
 
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     {
                         UIManager.Instance.mainMenuController.loadingIcon.SetActive(false);
                     }

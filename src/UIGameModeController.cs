@@ -38,7 +38,7 @@ public class UIGameModeController : MonoBehaviour
 
     void ServerResponseForTOURNAMENT_LIST(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
     {
-        if (output == null || responseCode != 1)
+        if (output == null || responseCode != ServerConstant.STATUS_SUCCESS)
         {
             return;
         }

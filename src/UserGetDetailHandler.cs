@@ -29,7 +29,7 @@ public class UserGetDetailHandler
 
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     {
                         UIManager.Instance.mainMenuController.apiCount++;
                         UIManager.Instance.mainMenuController.loadingIcon.SetActive(false);

@@ -35,7 +35,7 @@ public class UserGetDetial : MonoBehaviour
             string responseStatus = (string)output["responseInfo"];
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                 {
 
                         IDictionary responseMsg = (IDictionary)output[ServerConstant.RESPONSE_MSG];
