@@ -122,7 +122,7 @@ public class TournamentList : MonoBehaviour
 		foreach (SeralizedClassServer.TournamentInfo singleObject in TournamentDataList) {
 			if (SingletonManager.Instance.gender == singleObject.gender) {
 			
-				temp [i] = Instantiate (TounamentPrefab) as GameObject;
+				temp [i] = Instantiate (TounamentPrefab);
 				temp [i].transform.SetParent (ScrollObject, false);
 
 				Debug.Log (singleObject.start_date);
