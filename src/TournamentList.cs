@@ -19,7 +19,7 @@ public class TournamentList : MonoBehaviour
 	public GameObject TounamentPrefab;
 	public FitnessRun.Tournament.Tournament mTournament;
 
-	private GameObject[] temp;
+	private GameObject[] tournamentRows;
 	void OnEnable()
 	{
 		
@@ -110,20 +110,20 @@ public class TournamentList : MonoBehaviour
 	}
 
 	/// <summary>
-	/// temp is sized to the whole list, but only rows of the player's gender fill it. With 5
-	/// tournaments and 2 matches, temp has 5 slots, 3 of them null. Titles are numbered "1." and
-	/// "2." because i counts shown rows only.
+	/// tournamentRows is sized to the whole list, but only rows of the player's gender fill it.
+	/// With 5 tournaments and 2 matches, tournamentRows has 5 slots, 3 of them null. Titles are
+	/// numbered "1." and "2." because i counts shown rows only.
 	/// </summary>
 	void TournamentListDisplay(List<SeralizedClassServer.TournamentInfo> TournamentDataList)
 	{
 		ClearGrid (ScrollObject); 
-		temp = new GameObject[TournamentDataList.Count];
+		tournamentRows = new GameObject[TournamentDataList.Count];
 		int i = 0;
 		foreach (SeralizedClassServer.TournamentInfo singleObject in TournamentDataList) {
 			if (SingletonManager.Instance.gender == singleObject.gender) {
 			
-				temp [i] = Instantiate (TounamentPrefab);
-				temp [i].transform.SetParent (ScrollObject, false);
+				tournamentRows [i] = Instantiate (TounamentPrefab);
+				tournamentRows [i].transform.SetParent (ScrollObject, false);
 
 				Debug.Log (singleObject.start_date);
 				// A difficulty outside 1 to 3 leaves the prefab's title unchanged. Difficulty 1 at
@@ -132,31 +132,31 @@ public class TournamentList : MonoBehaviour
 				case 1:
 					{
 				
-						temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().titleTxt.text = (i + 1) + ". " + singleObject.distance + "m  Amateur";
+						tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().titleTxt.text = (i + 1) + ". " + singleObject.distance + "m  Amateur";
 					}
 					break;
 				case 2:
 					{
-						temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().titleTxt.text = (i + 1) + ". " + singleObject.distance + "m  Semi-Pro";
+						tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().titleTxt.text = (i + 1) + ". " + singleObject.distance + "m  Semi-Pro";
 					}
 					break;
 				case 3:
 					{
-						temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().titleTxt.text = (i + 1) + ". " + singleObject.distance + "m  Pro";
+						tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().titleTxt.text = (i + 1) + ". " + singleObject.distance + "m  Pro";
 
 					}
 					break;
 				}
-				temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().registrationEndTime.text = "Registration ends in " + SingletonManager.Instance.secondsConvertTimeSpan(singleObject.registration_remaining_time);
+				tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().registrationEndTime.text = "Registration ends in " + SingletonManager.Instance.secondsConvertTimeSpan(singleObject.registration_remaining_time);
 				// start_date is shown exactly as received, with "(PT)" appended and no time
 				// conversion.
-				temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().tournamentStartTime.text = "Tournament starts at " + singleObject.start_date + "(PT)";
+				tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().tournamentStartTime.text = "Tournament starts at " + singleObject.start_date + "(PT)";
 
-				temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().tournamentInfo = singleObject;
+				tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().tournamentInfo = singleObject;
 
 				// Every row is newly created and destroyed on refresh, so subscriptions never pile
 				// up on one object.
-				temp [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().TournamentClick += OnClickTournamentInfo;
+				tournamentRows [i].transform.GetComponent<FitnessRun.Tournament.Tournament> ().TournamentClick += OnClickTournamentInfo;
 				i++;
 			} else if (i == 0 && singleObject == TournamentDataList[TournamentDataList.Count - 1]) {
 				UIManager.Instance.mainMenuController.AlertPop.SetActive (true);
