@@ -119,8 +119,8 @@ public class WorkerInGame : Photon.PunBehaviour
 			playername.Add(keyValue.Key, keyValue.Value.name);
 		PhotonNetwork.room.SetCustomProperties(playername);
 
-		Hashtable wee = new Hashtable();
-		wee = PhotonNetwork.room.CustomProperties;
+		Hashtable roomProperties = new Hashtable();
+		roomProperties = PhotonNetwork.room.CustomProperties;
 	}
 
 	public void PlayerStateInRoom()
@@ -335,9 +335,9 @@ public class WorkerInGame : Photon.PunBehaviour
 		}
 
 		SingletonManager.Instance.connectionFailedUsersCount++;
-		foreach (var cc in PhotonNetwork.playerList)
-			print("Player Name ---:" + cc.NickName + "Id =" + cc.ID + "Player IsMasterClient ---:" + cc.IsMasterClient +
-				  "Player UserId ---:" + cc.UserId);
+		foreach (var roomPlayer in PhotonNetwork.playerList)
+			print("Player Name ---:" + roomPlayer.NickName + "Id =" + roomPlayer.ID + "Player IsMasterClient ---:" + roomPlayer.IsMasterClient +
+				  "Player UserId ---:" + roomPlayer.UserId);
 		if (!player.name.Equals(ServerAPIManager.Instance.userName))
 		{
 			ChangePlayerLiveStatus(player.NickName, true); // called before the player is actually removed from the playerlist.
