@@ -59,7 +59,6 @@ public class ResetPasswordHanduler : MonoBehaviour
 	string GetResponseMessage (string serverResponse)
 	{
 		IDictionary serverMessage = (IDictionary)Facebook.MiniJSON.Json.Deserialize (serverResponse);
-		string responseItem = JsonConvert.SerializeObject (serverMessage [ServerConstant.RESPONSE_MSG]);
-		return responseItem;
+		return JsonConvert.SerializeObject (serverMessage [ServerConstant.RESPONSE_MSG]);
 	}
 }

@@ -265,9 +265,7 @@ public class SingleGameOverController : MonoBehaviour
         double aiCharacterTotalRunTimeInHrs = trackDistanceInKm / aiCharacterSpeed;
         double aiCharacterTotalRunTimeInMs = aiCharacterTotalRunTimeInHrs * 60 * 60 * 1000;
 
-        string formattedT = TimeSpan.FromMilliseconds(aiCharacterTotalRunTimeInMs).ToLocalizedString();
-
-        return formattedT;
+        return TimeSpan.FromMilliseconds(aiCharacterTotalRunTimeInMs).ToLocalizedString();
     }
 
     /// <summary>

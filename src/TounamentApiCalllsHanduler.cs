@@ -234,7 +234,6 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 	string GetResponseMessage(string serverResponse)
 	{
 		IDictionary mJson = (IDictionary)Facebook.MiniJSON.Json.Deserialize(serverResponse);
-		string mMessage = JsonConvert.SerializeObject(mJson[ServerConstant.RESPONSE_MSG]);
-		return mMessage;
+		return JsonConvert.SerializeObject(mJson[ServerConstant.RESPONSE_MSG]);
 	}
 }

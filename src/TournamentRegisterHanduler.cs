@@ -65,7 +65,6 @@ public class TournamentRegisterHanduler
     string GetResponseMessage(string serverResponse)
     {
         IDictionary data = (IDictionary)Facebook.MiniJSON.Json.Deserialize(serverResponse);
-        string dataResult = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-        return dataResult;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }

@@ -77,7 +77,6 @@ public class UserGetDetailHandler
     private string GetResponseMessage(string serverResponse)
     {
         IDictionary data = (IDictionary)Facebook.MiniJSON.Json.Deserialize(serverResponse);
-        string dataResult = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-        return dataResult;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }
