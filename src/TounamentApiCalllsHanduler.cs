@@ -41,23 +41,23 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			case ServerConstant.STATUS_SUCCESS:
 				{
 					Debug.Log ("Text Value --->" + text);
-					SeralizedClassServer.TournamentGetActive userInfo = new SeralizedClassServer.TournamentGetActive ();
+					SeralizedClassServer.TournamentGetActive activeTournament = new SeralizedClassServer.TournamentGetActive ();
 					// Only the responseMsg object is deserialized, after GetResponseMessage
 					// re-encodes it.
-					userInfo = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentGetActive>(GetResponseMessage (text));
+					activeTournament = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentGetActive>(GetResponseMessage (text));
 
 					// The id must be stored before registering, because the register reply reads
 					// it back from SingletonManager to request the details.
-					SingletonManager.Instance.tournamentID = userInfo.tournament_id;
-					PlayerData.GetInstance().tournamentID = userInfo.tournament_id;
-					Debug.Log ("Game Close Success  userInfo.tournament_id---: " + userInfo.tournament_id);
+					SingletonManager.Instance.tournamentID = activeTournament.tournament_id;
+					PlayerData.GetInstance().tournamentID = activeTournament.tournament_id;
+					Debug.Log ("Game Close Success  userInfo.tournament_id---: " + activeTournament.tournament_id);
 
 					// A remaining time of zero or less means registration is closed, so no
 					// register call is made.
-					if (userInfo.registration_remaining_time > 0) {
+					if (activeTournament.registration_remaining_time > 0) {
 						// Arguments are passed in the order id, gender, distance, difficulty:
 						// gender is passed as 1 and trackSelected fills distance.
-						TOURNAMENT_REGISTER (userInfo.tournament_id,1,(int)SingletonManager.Instance.trackSelected,(int)SingletonManager.Instance.gameDifficultySelected);
+						TOURNAMENT_REGISTER (activeTournament.tournament_id,1,(int)SingletonManager.Instance.trackSelected,(int)SingletonManager.Instance.gameDifficultySelected);
 					} else {
 						Debug.Log ("No Tournament available -----:");
 					
@@ -108,9 +108,9 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			case ServerConstant.STATUS_SUCCESS:
 				{
 
-					SeralizedClassServer.TournamentRegister userInfo = new SeralizedClassServer.TournamentRegister ();
-					userInfo = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentRegister>(GetResponseMessage (text));
-					Debug.Log ("Game Close Success  ---: " + userInfo.tournament_user_id);
+					SeralizedClassServer.TournamentRegister registration = new SeralizedClassServer.TournamentRegister ();
+					registration = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentRegister>(GetResponseMessage (text));
+					Debug.Log ("Game Close Success  ---: " + registration.tournament_user_id);
 					// Uses the id saved by getActive, not anything from this reply.
 					TOURNAMENT_GETDETAIL (SingletonManager.Instance.tournamentID);
 				}
@@ -156,13 +156,13 @@ public class TounamentApiCalllsHanduler : MonoBehaviour
 			{
 			case ServerConstant.STATUS_SUCCESS:
 				{
-					SeralizedClassServer.TournamentGetDetails userInfo = new SeralizedClassServer.TournamentGetDetails ();
-					userInfo = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentGetDetails>(GetResponseMessage (text));
-					Debug.Log ("<Color=Yellow> Tournament get detail Game ID: " + userInfo.game_id + "</Color>");
-					Debug.Log ("<Color=Yellow> Tournament get detail Tournament ID: " + userInfo.tournament_id + "</Color>");
+					SeralizedClassServer.TournamentGetDetails tournamentDetails = new SeralizedClassServer.TournamentGetDetails ();
+					tournamentDetails = JsonConvert.DeserializeObject <SeralizedClassServer.TournamentGetDetails>(GetResponseMessage (text));
+					Debug.Log ("<Color=Yellow> Tournament get detail Game ID: " + tournamentDetails.game_id + "</Color>");
+					Debug.Log ("<Color=Yellow> Tournament get detail Tournament ID: " + tournamentDetails.tournament_id + "</Color>");
 					// This is where the tournament's game_id reaches SingletonManager.gameID.
-					SingletonManager.Instance.gameID = userInfo.game_id;
-					Debug.Log ("Game tournamentGetdetails Success  ---: " + userInfo.game_id);
+					SingletonManager.Instance.gameID = tournamentDetails.game_id;
+					Debug.Log ("Game tournamentGetdetails Success  ---: " + tournamentDetails.game_id);
 				}
 				break;
 			case 207:
