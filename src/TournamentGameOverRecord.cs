@@ -149,12 +149,12 @@ public class TournamentGameOverRecord : MonoBehaviour
     /// <summary>
     /// Child order in the prefab is fixed: 0 rank, 1 name, 2 label, 3 time.
     /// </summary>
-    private void UserVsUserplayerRankDisplay(string currentKey, int rowCount, double time)
+    private void UserVsUserplayerRankDisplay(string currentKey, int rowIndex, double time)
     {
         // The cast to long truncates fractional milliseconds.
-        ScrollGameObjectList[rowCount].transform.GetChild(3).GetComponent<Text>().text =
+        ScrollGameObjectList[rowIndex].transform.GetChild(3).GetComponent<Text>().text =
                     System.TimeSpan.FromMilliseconds((long)time).ToLocalizedString();
-        ScrollGameObjectList[rowCount].transform.GetChild(1).GetComponent<Text>().text = SingletonManager
+        ScrollGameObjectList[rowIndex].transform.GetChild(1).GetComponent<Text>().text = SingletonManager
             .Instance.playerUsrVSUsrReachedStatus[currentKey].name;
         // Matches by trimmed display name against the exact user name, so two players with the
         // same name would both overwrite the user's placing.
@@ -162,8 +162,8 @@ public class TournamentGameOverRecord : MonoBehaviour
             ServerAPIManager.Instance.userName))
         {
             SingletonManager.Instance.laps_time = time;
-            PlayerPositionUpdate(rowCount);
-            userPosition = rowCount;
+            PlayerPositionUpdate(rowIndex);
+            userPosition = rowIndex;
         }
     }
     public void ClearGrid()
