@@ -33,7 +33,7 @@ public class TournamentRegisterHanduler
 
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     {
                         SeralizedClassServer.TournamentRegister msg = new SeralizedClassServer.TournamentRegister();
                         msg = JsonConvert.DeserializeObject<SeralizedClassServer.TournamentRegister>(GetResponseMessage(text));
@@ -65,7 +65,6 @@ public class TournamentRegisterHanduler
     string GetResponseMessage(string serverResponse)
     {
         IDictionary data = (IDictionary)Facebook.MiniJSON.Json.Deserialize(serverResponse);
-        string dataResult = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-        return dataResult;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }

@@ -46,7 +46,7 @@ public class TournamentUnRegisterHanduler
 
             switch (responseCode)
             {
-                case 1:
+                case ServerConstant.STATUS_SUCCESS:
                     {
                         UIManager.Instance.mainMenuController.loadingIcon.SetActive(false);
                     }
@@ -76,7 +76,6 @@ public class TournamentUnRegisterHanduler
     string GetResponseMessage(string serverResponse)
     {
         IDictionary data = (IDictionary)Facebook.MiniJSON.Json.Deserialize(serverResponse);
-        string dataResult = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-        return dataResult;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }
