@@ -17,7 +17,7 @@ public class ResetPasswordHanduler : MonoBehaviour
 	{
 		controller = instance;
 		// The user id and token are sent too, though the user is not signed in yet at this point.
-		FitnessApi mFitnessApi = new FitnessApi (ServerConstant.USER_RESETPASSWORD, ServerResponseForGetUserDetailList); 
+		FitnessApi mFitnessApi = new FitnessApi (ServerConstant.USER_RESETPASSWORD, ServerResponseForResetPassword); 
 		mFitnessApi.param ("userId", ServerAPIManager.Instance.userID); 
 		mFitnessApi.param ("accessToken", ServerAPIManager.Instance.accessToken);
 		mFitnessApi.param ("email_id", email_id);
@@ -25,7 +25,7 @@ public class ResetPasswordHanduler : MonoBehaviour
 	}
 
 	//Server Response For password reset
-	private void ServerResponseForGetUserDetailList (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+	private void ServerResponseForResetPassword (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
 	{
 		if (output != null) {
 			// Message Fetching

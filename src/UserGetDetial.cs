@@ -18,7 +18,7 @@ public class UserGetDetial : MonoBehaviour
 
     public void UserGetDetialAPI()
     {
-        FitnessApi api = new FitnessApi(ServerConstant.USER_GETDETAIL, ServerResponseForLogintoServer);
+        FitnessApi api = new FitnessApi(ServerConstant.USER_GETDETAIL, ServerResponseForGetUserDetailList);
         // userID is sent both as the caller and as user_detail_id, so the reply is the signed-in
         // player's own record.
         api.param("userId", ServerAPIManager.Instance.userID);
@@ -27,7 +27,7 @@ public class UserGetDetial : MonoBehaviour
         api.get(this);
     }
     #region LoginResponse
-    void ServerResponseForLogintoServer (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+    void ServerResponseForGetUserDetailList (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
     {
         //Custom data can pass values retrive it from input Cutom data
         if (output != null)

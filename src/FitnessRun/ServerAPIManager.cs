@@ -42,12 +42,12 @@ namespace FitnessRun
 		/// </summary>
 		public void UserUpdateDeviceToken(string token)
 		{
-			FitnessApi api = new FitnessApi (ServerConstant.USER_UPDATE, ServerResponseForLogintoServer);
+			FitnessApi api = new FitnessApi (ServerConstant.USER_UPDATE, ServerResponseForUserUpdate);
 			api.param ("android_push_token", token);
 			api.post (this);
 		}
 
-		void ServerResponseForLogintoServer (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+		void ServerResponseForUserUpdate (IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
 		{
 			//Custom data can pass values retrive it from input Cutom data
 			if (output != null)

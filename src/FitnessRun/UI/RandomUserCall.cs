@@ -324,7 +324,7 @@ namespace FitnessRun.UI
             {
                 Debug.Log("USER_GETRANDOM Api Call difficultyLevel" + difficultyLevel + "gender --:" + Singleton<SingletonManager>.Instance.gender + 1);
 
-                FitnessApi fitnessApi = new FitnessApi(ServerConstant.USER_GETRANDOM, ServerResponseForLogintoServer);
+                FitnessApi fitnessApi = new FitnessApi(ServerConstant.USER_GETRANDOM, ServerResponseForGetRandomUser);
                 fitnessApi.param("userId", Singleton<ServerAPIManager>.Instance.userID);
                 fitnessApi.param("accessToken", Singleton<ServerAPIManager>.Instance.accessToken.ToString());
                 fitnessApi.param("distance", Singleton<SingletonManager>.Instance.trackSelected.ToString()); //Selected Track
@@ -345,7 +345,7 @@ namespace FitnessRun.UI
         }
 
 
-        void ServerResponseForLogintoServer(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
+        void ServerResponseForGetRandomUser(IDictionary output, string text, string error, int responseCode, IDictionary inCustomData)
         {
 
             if (output != null)
