@@ -115,8 +115,6 @@ public class GameCreateHanduller  {
     private string GetResponseMessage(string serverResponse)
     {
         IDictionary data = (IDictionary)Json.Deserialize(serverResponse);
-        string dataString = JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
-
-        return dataString;
+        return JsonConvert.SerializeObject(data[ServerConstant.RESPONSE_MSG]);
     }
 }

@@ -122,7 +122,6 @@ public class InventoryGetMasterListHanduler
 	string GetResponseMessage (string serverResponse)
 	{
 		IDictionary serverMessage = (IDictionary)Facebook.MiniJSON.Json.Deserialize (serverResponse);
-		string responseItem = JsonConvert.SerializeObject (serverMessage [ServerConstant.RESPONSE_MSG]);
-		return responseItem;
+		return JsonConvert.SerializeObject (serverMessage [ServerConstant.RESPONSE_MSG]);
 	}
 }
